@@ -1,0 +1,9 @@
+/// <summary>
+/// Box is 0, so an unset HomeTreasureType field reads as Box.
+/// </summary>
+public enum HomeTreasureType
+{
+	Box,
+	EggR,
+	EggSR,
+}

@@ -1,0 +1,17 @@
+/// <summary>
+/// Has no behaviour; Start and Update are empty.
+/// </summary>
+public class ScrollViewPlayer : UnityEngine.MonoBehaviour
+{
+	// Use this for initialization
+	void Start ()
+	{
+	
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+}

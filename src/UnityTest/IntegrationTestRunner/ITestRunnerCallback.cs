@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace UnityTest.IntegrationTestRunner
+{
+	public interface ITestRunnerCallback
+	{
+		void RunStarted(string platform, List<TestResult> testsToRun);
+		void RunFinished(List<TestResult> testResults);
+		void TestStarted(TestResult test);
+		void TestFinished(TestResult test);
+		/// <summary>
+		/// Gets the tests not run, where RunFinished gets the results.
+		/// </summary>
+		void TestRunInterrupted(List<TestResult> testsNotRun);
+	}
+}
