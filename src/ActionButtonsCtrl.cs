@@ -131,7 +131,7 @@ public class ActionButtonsCtrl : GuildBattleCtrlBase
 	/// </summary>
 	/// <param name="active">Active.</param>
 	/// <param name="comboCount">Combo count.</param>
-	public void ManualUpdateForTutorial(bool active, int comboCount)
+	public void ManualUpdateForTutorial(bool active, int comboCount = 0)
 	{
 		// The tutorial only drives the assault button.
 		var button = AssaultButton;

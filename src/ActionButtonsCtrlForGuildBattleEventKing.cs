@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using Master;
 
 /// <summary>
 /// Runs the Assault, Magic and Heal buttons in the guild event battle. Frame sprites follow the

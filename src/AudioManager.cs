@@ -5,7 +5,6 @@ using System.Linq;
 using System;
 using System.IO;
 
-using SmartBeat;
 
 /// <summary>
 /// Plays BGM on one source and SEs on another, loading each clip as an mp3 from the external

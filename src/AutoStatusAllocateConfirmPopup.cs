@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using GameApi;
-using GameLogic;
 
 /// <summary>
 /// Confirms spending all earned points (UpCost) at once, split over orb, dragon and skill cost.

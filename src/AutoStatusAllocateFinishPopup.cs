@@ -1,7 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using GameApi;
-using GameLogic;
 /// <summary>
 /// Shows the result of the automatic allocation from the values passed by the confirm popup.
 /// </summary>

@@ -26,7 +26,7 @@ public abstract class BasePage : MonoBehaviour
         {
             BG_KIND bgKind = GetBgKind();
             // A page returning NONE gets no background.
-            if (bgKind == BG_KIND.NONE)
+            if (bgKind == BG_KIND.None)
             {
                 yield break;
             }

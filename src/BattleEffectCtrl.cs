@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Datas;
 using UnityEngine;
 
 public class BattleEffectCtrl : MonoBehaviour
@@ -67,7 +66,7 @@ public class BattleEffectCtrl : MonoBehaviour
 	[SerializeField]
 	private GameObject VSEffect;
 
-	public SkillEffectTimingSetting _SkillEffectTimingSetting;
+	public SkillEffectTimingSetting _SkillEffectTimingSetting = new SkillEffectTimingSetting();
 
 	[SerializeField]
 	private GameObject SkillNamePrefab;
@@ -1509,7 +1508,7 @@ public class BattleEffectCtrl : MonoBehaviour
 		{
 			playerGenes = PlayerEfGenes[no];
 		}
-		return playerGenes.PositionFromOrigin();
+		return TransformUtil.PositionFromOrigin(playerGenes);
 	}
 
 	private Transform searchTarget(Transform tf)

@@ -20,7 +20,7 @@ public class BattleEffectCtrlForGuildBattleEventKing : MonoBehaviour
 	// 各スキルに固有の演出に使用するリソースルート
 	public const string SKILL_RESOURCE_ROOT = "Prefab/Guild/Effect/Skill/";
 
-	public SkillEffectTimingSetting _SkillEffectTimingSetting;
+	public SkillEffectTimingSetting _SkillEffectTimingSetting = new SkillEffectTimingSetting();
 
 	public GameObject CameraRoot;
 	public GameObject CameraControl;

@@ -3,9 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using UniLinq;
-using WhJSON;
-using P31RestKit;
-using P31RestKit.MiniJSON;
 
 public class BlockListPage : BaseUserListPage {
 

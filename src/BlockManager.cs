@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SmartBeat;
 
 /// <summary>
 /// Touch blocking is counted: each Show needs a matching Hide before the block goes away.

@@ -85,7 +85,7 @@ public class CommonFooterCtrl : MonoBehaviour
     // the flag waits for a later press.
     if (!this.backButton.activeSelf || WhSingletonMonoBehaviour<TutorialManager>.Instance.NowTutorial || WhSingletonMonoBehaviour<WebViewManager>.Instance.GoBackCurrentPageWebView())
       return;
-    PageManager.REFRESH_TYPE type = !CommonFooterCtrl._isBackPageForceInitOnce ? PageManager.REFRESH_TYPE.None : PageManager.REFRESH_TYPE.ForceInit;
+    PageManager.REFRESH_TYPE type = !CommonFooterCtrl._isBackPageForceInitOnce ? PageManager.REFRESH_TYPE.None : PageManager.REFRESH_TYPE.ForcePage;
     WhSingletonMonoBehaviour<PageManager>.Instance.Back(PageManager.ANIME.Black, (Hashtable) null, type);
     // Cleared after Back so the flag covers exactly one navigation.
     CommonFooterCtrl.ResetBackPageForceInitOnce();

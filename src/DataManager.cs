@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SmartBeat;
 
 public class DataManager : WhSingletonMonoBehaviour<DataManager>
 {
@@ -37,7 +36,7 @@ public class DataManager : WhSingletonMonoBehaviour<DataManager>
 		return param;
 	}
 
-	public void PushStoredData(string key, object value)
+	public void PushStoredData<T>(string key, T value)
 	{
 		_temporaryStoredDataCache[key] = value;
 	}

@@ -12,7 +12,7 @@ public static class DateTimeUtil
 	}
 
 	// 지정된 DateTime 의 유닉스 시간.
-	public static long UnixTime(DateTime dt)
+	public static long UnixTime(this DateTime dt)
 	{
 		dt = dt.ToUniversalTime();
 		TimeSpan span = dt.Subtract(dtUnixEpoch);

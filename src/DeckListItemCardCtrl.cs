@@ -1,5 +1,4 @@
 using System;
-using UI;
 
 public class DeckListItemCardCtrl : BaseCardItemCtrl
 {

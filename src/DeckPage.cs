@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using P31RestKit;
 public class DeckPage : BasePage
 {
 	public GameObject userDeckCtrlPrefab;

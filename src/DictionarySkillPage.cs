@@ -114,7 +114,7 @@ public class DictionarySkillPage : BasePage
 		// The atlas is built from every published skill, not the filtered list, so switching kind
 		// tabs never needs a new download. The first tab is shown only once the atlas exists,
 		// because list items take it at Init.
-		yield return StartCoroutine(WhSingletonMonoBehaviour<ImageDownloadManager>.Instance.CreateAtlas(_allSkills, ICON_PING_TYPE.Small, onComplete: atlas => {
+		yield return StartCoroutine(WhSingletonMonoBehaviour<ImageDownloadManager>.Instance.CreateAtlas(_allSkills, ICON_PING_TYPE.Small, onCreateAtlas: atlas => {
 			_skillAtlas = atlas;
 
 			ShowTab(_tab);
@@ -145,7 +145,7 @@ public class DictionarySkillPage : BasePage
 			obj.name = string.Format("skill_{0:000}", index++);
 
 			var ctrl = obj.GetComponent<ListItemSkillCtrl>();
-			ctrl.Init(skill, buttonType: ListItemSkillCtrl.BUTTON_TYPE.SkillDictionary, atlas: _skillAtlas);
+			ctrl.Init(skill, null, ListItemSkillCtrl.BUTTON_TYPE.SkillDictionary, atlas: _skillAtlas);
 		}
 		
 		skillTable.Reposition();

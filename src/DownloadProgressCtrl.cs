@@ -72,7 +72,7 @@ public class DownloadProgressCtrl : MonoBehaviour
 	/// An alert is shown before yielding false, except for background images that fail with
 	/// IOError.
 	/// </summary>
-	public IEnumerator DownloadResources(bool onlyInitialResource)
+	public IEnumerator DownloadResources(bool onlyInitialResource = false)
 	{
 		UnityAsset unityAssetDartsGacha = UnityAsset.FindUnityAssetByAssetBundleType("gacha/gacha_darts");
 		UnityAsset unityAssetScout = UnityAsset.FindUnityAssetByAssetBundleType("event/event_scout");

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ANMiniJSON;
 using UnityEngine;
 using UniLinq;
-using StringExtentions;
 using System.Text.RegularExpressions;
 using System.Text;
 
@@ -262,6 +261,15 @@ public static class Extentions
 		}
 		return Json.Serialize(obj);	
 	}
+
+	// ダウンロードに失敗した画像は 8x8 の「?」画像になる
+	public static bool isBogus(this Texture2D tex)
+	{
+		return tex == null || (tex.width == 8 && tex.height == 8);
+	}
+
+	public static string F(this string format, params object[] args) { return string.Format(format, args); }
+	public static DateTime ToDateTime(this object obj) { return Data.ToDateTime(obj); }
 
 	#region Fibonacci Scramble , DeScramble
 

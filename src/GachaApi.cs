@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using P31RestKit;
 
 public class GachaApi {
   public static Coroutine<Data> lots(Dictionary<string, string> data, WhCallBack.WhNetworkAPICallback cb = null, WhCallBack.WhNetworkAPIErrorCallback onError = null) {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms.Impl;
 using System.Collections;
 using System.Collections.Generic;
 using UniLinq;

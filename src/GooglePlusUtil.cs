@@ -1,5 +1,4 @@
 using UnityEngine;
-using RennoRen.PackageCommon;
 
 public class GooglePlusUtil
 {

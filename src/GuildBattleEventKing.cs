@@ -18,7 +18,7 @@ public class GuildBattleEventKing : IModel
     /// Built from a single "id" cell so that Models is never null before the first Reload.
     /// </summary>
     private static Models<GuildBattleEventKing> _models = new Models<GuildBattleEventKing>(
-        columns: new object[,] { { "id" } },
+        data: new object[,] { { "id" } },
         creator: Creator()
     );
 
@@ -136,7 +136,7 @@ public class GuildBattleEventKing : IModel
     public static void Reload(object[,] data)
     {
         _models = new Models<GuildBattleEventKing>(
-            columns: data,
+            data: data,
             creator: Creator()
         );
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using MiniJSON;
 
 /// <summary>
 /// Shows the event info button only outside battle. Clicking it opens the event page in the web

@@ -31,7 +31,7 @@ public class GuildBattleEventKingReward : IModel
     /// Built from a single "id" cell so that Models is non-null before the first Reload.
     /// </summary>
     private static Models<GuildBattleEventKingReward> _models = new Models<GuildBattleEventKingReward>(
-        columns: new object[,] { { "id" } },
+        data: new object[,] { { "id" } },
         creator: Creator()
     );
 
@@ -159,7 +159,7 @@ public class GuildBattleEventKingReward : IModel
     public static void Reload(object[,] data)
     {
         _models = new Models<GuildBattleEventKingReward>(
-            columns: data,
+            data: data,
             creator: Creator()
         );
     }

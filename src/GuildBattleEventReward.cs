@@ -18,7 +18,7 @@ public class GuildBattleEventReward : IModel
     /// A single "id" cell makes Models non-null before any Reload.
     /// </summary>
     private static Models<GuildBattleEventReward> _models = new Models<GuildBattleEventReward>(
-        columns: new object[,] { { "id" } },
+        data: new object[,] { { "id" } },
         creator: Creator()
     );
 
@@ -98,7 +98,7 @@ public class GuildBattleEventReward : IModel
     public static void Reload(object[,] data)
     {
         _models = new Models<GuildBattleEventReward>(
-            columns: data,
+            data: data,
             creator: Creator()
         );
     }

@@ -63,7 +63,7 @@ public class GuildBattleEventRule : IModel
     }
 
     private static Models<GuildBattleEventRule> _models = new Models<GuildBattleEventRule>(
-        columns: new object[,] { { "id" } },
+        data: new object[,] { { "id" } },
         creator: Creator()
     );
 
@@ -155,7 +155,7 @@ public class GuildBattleEventRule : IModel
     public static void Reload(object[,] data)
     {
         _models = new Models<GuildBattleEventRule>(
-            columns: data,
+            data: data,
             creator: Creator()
         );
     }

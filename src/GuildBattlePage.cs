@@ -4,7 +4,6 @@ using System.Collections.Generic;
 /// 参加待機
 /// -----
 using System.Linq;
-using CallbackDefs;
 using UnityEngine;
 
 public class GuildBattlePage : BasePage

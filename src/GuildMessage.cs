@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using ES2;
 
 using System.Xml.Schema;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ES2;
 using System.Xml.Schema;
 
 [System.Serializable, ES2ReferenceProperties(new[] { "Position", "Guild", "GuildUser" }, new[] { true, true, true })]

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using MiniJSON;
 
 /// <summary>
 /// The ranking-battle info button is hidden during battle. Clicking it opens the ranking battle

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using MiniJSON;
 
 /// <summary>
 /// Hides the combined ranking battle and event king info button during battle. Clicking it opens

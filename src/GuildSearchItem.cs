@@ -94,7 +94,7 @@ public class GuildSearchItem : MonoBehaviour {
 
 		// Apply and recommend modes show the same search buttons; only scouted mode shows the
 		// accept/deny row.
-		if(_execMode == GuildSearchTopPage.EXECUTE_MODE.apply)
+		if(_execMode == GuildSearchTopPage.EXECUTE_MODE.search)
 		{
 			ApplyButtons.gameObject.SetActive(false);
 			ScoutButtons.gameObject.SetActive(false);

@@ -229,7 +229,7 @@ public class HeaderCtrl : GuildBattleCtrlBase
 
 		var now = Times.Now;
 
-		if (battle.EndAt != null && now > battle.EndAt.Value)
+		if (now > battle.EndAt)
 		{
 			TimeHeadline.SetActive(false);
 			TimeMinutes.gameObject.SetActive(false);
@@ -243,8 +243,8 @@ public class HeaderCtrl : GuildBattleCtrlBase
 			TimeSeconds.gameObject.SetActive(true);
 			TimeLossTime.SetActive(false);
 			// Only the Minutes and Seconds components are used, so any whole hours are not shown.
-			int minutes = (battle.EndAt - now).Value.Minutes;
-			int seconds = (battle.EndAt - now).Value.Seconds;
+			int minutes = (battle.EndAt - now).Minutes;
+			int seconds = (battle.EndAt - now).Seconds;
 			TimeMinutes.text = string.Format("{0:00}:", Mathf.Abs(minutes));
 			TimeSeconds.text = string.Format("{0:00}", Mathf.Abs(seconds));
 		}

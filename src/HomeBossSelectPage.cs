@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using JsonFx.Json;
-using P31RestKit;
 
 /// <summary>
 /// One entry per element of the server's "result" array, built in parseBossParam and handed to the

@@ -189,9 +189,9 @@ public class HomeDevilPopup : BasePopup {
 		// Default prefabs are used whenever no event set was loaded; the keys 1 to 3 must match
 		// the slime Ids looked up below.
 		if(slimeObjectDict.Count == 0) {
-			slimeObjectDict[1] = slimeRoot.AddChild (ResourceUtil.LoadPrefab (string.Format ("HomeQuest/Enemy/EnSlime{0:00}", 1)));
-			slimeObjectDict[2] = slimeRoot.AddChild (ResourceUtil.LoadPrefab (string.Format ("HomeQuest/Enemy/EnSlime{0:00}", 2)));
-			slimeObjectDict[3] = slimeRoot.AddChild (ResourceUtil.LoadPrefab (string.Format ("HomeQuest/Enemy/EnSlime{0:00}", 3)));
+			slimeObjectDict[1] = WhCommon.AddChild (slimeRoot, ResourceUtil.LoadPrefab (string.Format ("HomeQuest/Enemy/EnSlime{0:00}", 1)));
+			slimeObjectDict[2] = WhCommon.AddChild (slimeRoot, ResourceUtil.LoadPrefab (string.Format ("HomeQuest/Enemy/EnSlime{0:00}", 2)));
+			slimeObjectDict[3] = WhCommon.AddChild (slimeRoot, ResourceUtil.LoadPrefab (string.Format ("HomeQuest/Enemy/EnSlime{0:00}", 3)));
 		}
 
 		// Groups 4 and 5 get no page; any other slime needs an Id of 1, 2 or 3, or the dictionary
@@ -306,7 +306,7 @@ public class HomeDevilPopup : BasePopup {
 	private IEnumerator updateInfoImpl(Vector3 worldPos, float delay) {
 		// Input is blocked until the labels refresh, so Hide must be reached after the wait.
 		BlockManager.Instance.Show();
-		gameObject.AddChildWorldPos(satanTrappingRateEffect, worldPos);
+		WhCommon.AddChildWorldPos(gameObject, satanTrappingRateEffect, worldPos);
 		AudioManager.Instance.PlayUiSE(AudioManager.UI_SE.Potential, 1);
 		yield return new WaitForSeconds(delay);
 		updateLabels();

@@ -227,7 +227,7 @@ public class HomeMissionListPopup : BasePopup {
 					}
 				}
 
-				missionCtrl.InitMission(userMission, isNew);
+				missionCtrl.InitMission(userMission, isNew, false);
 				missionCtrls.Add(missionCtrl);
 
 				rewardPosY++;

@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TreesBestIniter;
-using WhSingletonMonoBehavioursReferenceMonitor;
-using WhAssetBundle;
 using System;
-using BridaFen.MR;
 
 public class HomeQuestCtrl : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZenviTia.SDG.Net;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -28,10 +27,10 @@ public class ImageDownloadManager : WhSingletonMonoBehaviour<ImageDownloadManage
     public int GetTotalBackgroundImageDownloadCount()
     {
         int totalImageFileNotExistCount = 0;
-        // BG_KIND.INIT is skipped; every other value is treated as a downloadable background.
+        // BG_KIND.None is skipped; every other value is treated as a downloadable background.
         foreach(BG_KIND bgKind in System.Enum.GetValues(typeof(BG_KIND)))
         {
-            if(bgKind == BG_KIND.INIT)
+            if(bgKind == BG_KIND.None)
             {
                 continue;
             }
@@ -53,7 +52,7 @@ public class ImageDownloadManager : WhSingletonMonoBehaviour<ImageDownloadManage
 
         Coroutine<DownloadProgressCtrl.DOWNLOAD_ERROR> downloadErrorCoroutine = null;
         foreach(BG_KIND bgKind in System.Enum.GetValues(typeof(BG_KIND))) {
-            if(bgKind == BG_KIND.INIT) {
+            if(bgKind == BG_KIND.None) {
                 continue;
             }
             ImageInfo imageInfo = CreateImageInfo(bgKind);

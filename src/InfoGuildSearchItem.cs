@@ -96,7 +96,7 @@ public class InfoGuildSearchItem : MonoBehaviour
         }
         // The search buttons are only switched on here, never off, so in other modes they keep
         // their prefab state.
-        if (_execMode == GuildSearchTopPage.EXECUTE_MODE.SEARCH)
+        if (_execMode == GuildSearchTopPage.EXECUTE_MODE.search)
         {
             SearchButtons.gameObject.SetActive(true);
         }

@@ -73,7 +73,7 @@ public class JsonData : Data
 		}
 		else {
 			var array = json.list;
-			var column = Convert.ToInt32(Strip(array[0].raw));
+			var column = System.Convert.ToInt32(Strip(array[0].raw));
 			var row = (array.Count - 1) / column;
 			var grid = new string[row, column];
 			for(int j = 0, i=1; j < row; j++) {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
 
 public class KingDragonInfoCtrl : GuildBattleCtrlBase
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using Object = UnityEngine.Object;
 using UnityEngine;
-using ValdaNia.Networking;
-using Cute;
 
 /// <summary>
 /// One chat entry, shown either as a stamp or as a text bubble; its row height comes from GetHeight

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using Object = UnityEngine.Object;
 using UnityEngine;
-using ValdaNia.Networking;
-using Cute;
 
 /// <summary>
 /// One member row; DISPLAY_TYPE decides which buttons show and which frame is used.

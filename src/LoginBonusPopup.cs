@@ -407,7 +407,7 @@ public class LoginBonusPopup : BasePopup
 		// With nothing left after the last item, only the count is shown and the milestone slot is
 		// hidden.
 		if (loginRewardItem.IsLast() 
-		    && loginRewardItem.NextLoginRewardItem(loopEnd: loopEnd) == null 
+		    && loginRewardItem.NextLoginRewardItem(loopEnd) == null 
 		    && loginRewardItem.NextMilestoneLoginRewardItem() == null)
 		{
 			loginBonusReceivedCountLabel.GetComponent<UILabel>().text = userLoginReward.Counter.ToString();
@@ -420,7 +420,7 @@ public class LoginBonusPopup : BasePopup
 			
 			// This branch expects a non-null next item, because its type is checked without a null
 			// test.
-			LoginRewardItem nextLoginRewardItem = loginRewardItem.NextLoginRewardItem(loopEnd: loopEnd);
+			LoginRewardItem nextLoginRewardItem = loginRewardItem.NextLoginRewardItem(loopEnd);
 			UITexture nextItemIcon = loginBonusNextItemImage.GetComponent<UITexture>();
 			if (nextLoginRewardItem.IsItem())
 			{
@@ -454,7 +454,7 @@ public class LoginBonusPopup : BasePopup
 					loginBonusNextItemLabel.GetComponent<UILabel>().text = nextLoginRewardItem.Card.Label;
 				}
 			}
-			else if (loginRewardItem.NextLoginRewardItem(loopEnd: loopEnd).IsBeast())
+			else if (loginRewardItem.NextLoginRewardItem(loopEnd).IsBeast())
 			{
 				GameObject thumbBeastCtrl = NGUITools.AddChild(loginBonusNextItemRoot, ThumbBeastCtrlPrefab);
 				thumbBeastCtrl.GetComponent<ThumbBeastCtrl>().Init(nextLoginRewardItem.Beast, 

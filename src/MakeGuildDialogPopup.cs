@@ -1,7 +1,5 @@
-using Cute;
 using System;
 using UnityEngine;
-using ValdaNia.Networking;
 
 public class MakeGuildDialogPopup : BasePopup
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using Object = UnityEngine.Object;
 using UnityEngine;
-using ValdaNia.Networking;
-using Cute;
 
 public class MemberLoopCtrl : MonoBehaviour 
 {

@@ -150,7 +150,7 @@ public class MessageListCtrl : MonoBehaviour {
     void DispList()
     {
         //子要素全削除
-        foreach(var transform in MessageTable.gameObject.transform.GetChildren(includeInactive:true))
+        foreach(var transform in MessageTable.gameObject.transform.GetChildren())
         {
             //NoMessagesWidget以外を削除。
             if(transform.name != NoMessagesWidget.name)

@@ -1,10 +1,8 @@
-using Cute;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using Object = UnityEngine.Object;
 using UnityEngine;
-using ValdaNia.Networking;
 
 public class NewInfoPopup : BasePopup
 {

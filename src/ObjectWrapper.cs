@@ -28,10 +28,10 @@ public class ObjectWrapper : Data
 	}
 	
 	
-	public override int ToInt() { return Convert.ToInt32(obj); }
-	public override long ToLong() { return Convert.ToInt64(obj); }
-	public override double ToDouble() { return Convert.ToDouble(obj); }
-	public override bool ToBool() { return Convert.ToBoolean(obj); }
+	public override int ToInt() { return System.Convert.ToInt32(obj); }
+	public override long ToLong() { return System.Convert.ToInt64(obj); }
+	public override double ToDouble() { return System.Convert.ToDouble(obj); }
+	public override bool ToBool() { return System.Convert.ToBoolean(obj); }
 	public override DateTime ToDateTime() { return ToDateTime(obj); }
 
 	public override bool IsArray() { return obj != null && obj is IList; }
@@ -62,7 +62,7 @@ public class ObjectWrapper : Data
 		var list = obj as IList;
 		if (list.Count == 0) return new object[0,0];
 		if (list.Count > 0 && list[0].IsNumeric()) {		// non header. plus 1 array
-			var column = Convert.ToInt32(list[0]);
+			var column = System.Convert.ToInt32(list[0]);
 			var row = (list.Count - 1) / column;
 			var grid = new object[row, column];
 			for(int j = 0, i=1; j < row; j++) {

@@ -198,7 +198,7 @@ public class PageManager : WhSingletonMonoBehaviour<PageManager>
 	/// <param name="refreshType">Refresh type.</param>
 	/// <param name="clearHistory">Clear history.</param>
 	/// <param name="addHistory">Add history.</param>
-    public Coroutine Go(string pageName, ANIME anime
+    public Coroutine Go(string pageName, ANIME anime = ANIME.Black
                         ,System.Collections.Hashtable param = null
                         , REFRESH_TYPE refreshType = REFRESH_TYPE.Force
                         , bool clearHistory = false

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Gsc.Core;
 
 public class PlayerInfoCtrlForGuildBattleEventKing : GuildBattleCtrlBase
 {

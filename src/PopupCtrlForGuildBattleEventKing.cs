@@ -287,7 +287,7 @@ public class PopupCtrlForGuildBattleEventKing : GuildBattleCtrlBase
         userDeckSkills = userDeckSkills.Where(uds => uds.Skill.AvailableToKing).ToList();
 
         // 前攻勢ライン
-        if (GuildDataManager.Instance.Line == (int)GuildBattle.LINE.FRONT)
+        if (GuildDataManager.Instance.Line == (int)UserDeckSkill.LINE.Front)
         {
             this.initAssaultSkills(userDeckSkills);
             this.initMagicSkills(userDeckSkills);
@@ -496,11 +496,11 @@ public class PopupCtrlForGuildBattleEventKing : GuildBattleCtrlBase
         }
         if (!userDeckSkill.Skill.IsDefault)
         {
-            if (GuildDataManager.Instance.Line == (int)GuildBattle.LINE.FRONT)
+            if (GuildDataManager.Instance.Line == (int)UserDeckSkill.LINE.Front)
             {
                 item.transform.Find("ButtonActive").GetComponent<UISprite>().spriteName = "popup_button_front";
             }
-            else if (GuildDataManager.Instance.Line == (int)GuildBattle.LINE.BACK)
+            else if (GuildDataManager.Instance.Line == (int)UserDeckSkill.LINE.Back)
             {
                 item.transform.Find("ButtonActive").GetComponent<UISprite>().spriteName =
                     "popup_button_back";
@@ -675,7 +675,7 @@ public class PopupCtrlForGuildBattleEventKing : GuildBattleCtrlBase
     public void ShowAllyMemberListPopup()
     {
         this.AllPopupClose();
-        StartCoroutine(this.memberListPopup.ShowMemberListPopupWithConnect());
+        StartCoroutine(this.memberListPopup.ShowMemberListPopupWithConnect(false));
     }
 
     private void HideMemberListPopup()
@@ -1063,7 +1063,7 @@ public class PopupCtrlForGuildBattleEventKing : GuildBattleCtrlBase
         }
 
         // With no activate switch, no target condition applies.
-        if (skill.ActivateSwitchKindEnum == Skill.ACTIVATE_SWITCH_KIND.None) {
+        if (skill.ActivateSwitchKindEnum == Skill.ACTIVATE_SWITCH_KIND.Always) {
             return failedReasonFlags;
         }
 

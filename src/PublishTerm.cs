@@ -2,10 +2,10 @@ using System.Linq;
 /// <summary>
 /// 公開期間をチェックするためのクラス
 /// </summary>
-public class PublishTerm
+public static class PublishTerm
 {
 	/// <summary>現在のユーザに対して公開しても良いか？</summary>
-	public static bool InPublishToCurentUser(IPublishTerm term) 
+	public static bool InPublishToCurentUser(this IPublishTerm term) 
 	{
 		// Both the publish window and the account-creation window must pass.
 		return InPublish(term) && InUserCreatedTerm(term);

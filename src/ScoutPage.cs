@@ -113,7 +113,7 @@ public class ScoutPage : BasePage
     ScoutTouchDownViewCtrl  m_TouchDownViewCtrl = null;
     ScoutDropViewCtrl       m_DropViewCtrl = null;
 
-    ScoutPageState          m_pageState = ScoutPageState.None;
+    ScoutPageState          m_pageState = ScoutPageState.Start;
 
     bool                    m_Loop = false;
 

@@ -98,7 +98,7 @@ public class ScoutPopupFaild : BasePopup
         gameObject.GetComponentInChildren<ScoutOrbStatus>().SetRarityForFaildPopup(m_Data.EnemyCardData.EvolOriginRarity);
         gameObject.GetComponentInChildren<ScoutOrbStatus>().SetLevel(m_Data.EnemyLevel);
         gameObject.GetComponentInChildren<ScoutOrbStatus>().SetScoutCount(m_Data.SuccessCount);
-        gameObject.GetComponentInChildren<ScoutOrbStatus>().SetHP(m_Data.EnemyMaxHp, m_Data.EnemyHp);
+        gameObject.GetComponentInChildren<ScoutOrbStatus>().SetHP(m_Data.EnemyMaxHp, m_Data.EnemyHp, false);
 
         var e = ScoutEvent.CurrentEvent();
         // Unlike the thumbnail, this coroutine runs on this popup and stops when it is destroyed.

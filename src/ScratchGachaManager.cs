@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins;
 
 /// <summary>
 /// Drives the scratch card flow as a state machine run by one coroutine; Init,

@@ -53,7 +53,7 @@ public class SelectSkillPage : BasePage {
 		line = (UserDeckSkill.LINE)(int)param["line"];
 		tab = (UserDeckSkillCtrl.TAB)(int)param["skill_tab"];
 		// SelectSkillPageで使うスキルのアトラスを生成
-		yield return StartCoroutine(ImageDownloadManager.Instance.CreateAtlas(selectableSkills.Keys.ToList(), ICON_PING_TYPE.Small, OnCreateSkillAtlas));
+		yield return StartCoroutine(ImageDownloadManager.Instance.CreateAtlas(selectableSkills.Keys.ToList(), ICON_PING_TYPE.Small, onCreateAtlas: OnCreateSkillAtlas));
 
 		// 上のコストを表示する
 		if (User.Me.UpCost > 0) {
@@ -84,7 +84,7 @@ public class SelectSkillPage : BasePage {
 		backTabs.SetActive(line == UserDeckSkill.LINE.Back);
 		// The starting tab must be the "all" tab of the shown line, because the other line's tab
 		// group is inactive.
-		tabKind = (line == UserDeckSkill.LINE.Back) ? SkillKindTabCtrl.TAB_KIND.BackAll : SkillKindTabCtrl.TAB_KIND.All;
+		tabKind = (line == UserDeckSkill.LINE.Back) ? SkillKindTabCtrl.TAB_KIND.BackAll : SkillKindTabCtrl.TAB_KIND.FrontAll;
 
 		int i = 0;
 		foreach (Skill skill in selectableSkills.Keys) {
@@ -130,7 +130,7 @@ public class SelectSkillPage : BasePage {
 		foreach (ListItemSkillCtrl listItemSkillCtrl in this.ListItemSkills) {
 			// Reactive skills appear under both the front and back reactive tabs, alongside the
 			// line-specific reactive flags. All and BackAll show every item regardless of kind.
-			if (tabKind == SkillKindTabCtrl.TAB_KIND.All ||
+			if (tabKind == SkillKindTabCtrl.TAB_KIND.FrontAll ||
 					(tabKind == SkillKindTabCtrl.TAB_KIND.Assault && listItemSkillCtrl.Skill.IsAssault) ||
 					(tabKind == SkillKindTabCtrl.TAB_KIND.Magic && listItemSkillCtrl.Skill.IsMagic) ||
 					(tabKind == SkillKindTabCtrl.TAB_KIND.Heal && listItemSkillCtrl.Skill.IsHeal) ||
@@ -170,7 +170,7 @@ public class SelectSkillPage : BasePage {
 			param.Add("tab", this.tab);
 			// Tells the previous page which line tab to open so the player lands where the skill
 			// was added.
-			param["viewSkillTab"] = (line == UserDeckSkill.LINE.Back) ? UserDeckSkillCtrl.TAB.Back : UserDeckSkillCtrl.TAB.Front;
+			param["viewSkillTab"] = (line == UserDeckSkill.LINE.Back) ? UserDeckSkillCtrl.TAB.SkillBack : UserDeckSkillCtrl.TAB.SkillFront;
 			// Forced refresh makes the deck page reload and show the newly attached skill.
 			PageManager.Instance.Go(beforePage, PageManager.ANIME.Black, param, PageManager.REFRESH_TYPE.Force, false, false);
 			return null;

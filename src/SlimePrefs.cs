@@ -90,7 +90,7 @@ public class SlimePrefs {
         // partitionId must be 0 to 3; anything else throws from the list indexer.
         PartitionSlimeIds[partitionId].Add(slime.Id);
 
-        if(slime.SlimeGroupId == (int)SLIME_ID.ALL_PURPOSE) {
+        if(slime.SlimeGroupId == (int)SLIME_ID.Ap) {
             ApSlimeCount ++;
         }
     }
@@ -101,7 +101,7 @@ public class SlimePrefs {
         // removed one at a time.
         PartitionSlimeIds[partitionId].Remove(slime.Id);
 
-        if(slime.SlimeGroupId == (int)SLIME_ID.ALL_PURPOSE) {
+        if(slime.SlimeGroupId == (int)SLIME_ID.Ap) {
             ApSlimeCount --;
         }
     }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using GameApi;
-using GameLogic;
 
 /// <summary>
 /// Confirms spending points on a single stat chosen by "statusType".

@@ -1,7 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using GameApi;
-using GameLogic;
 
 /// <summary>
 /// Shows the result of a single-stat allocation.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Setting;
 
 /// <summary>
 /// StoryViewer
@@ -49,7 +48,7 @@ public class StoryViewer : MonoBehaviour
 			return;
 		}
 		// Prefabをロード.
-		Transform t = ResourceUtil.LoadPrefab("Atlas/Story/AtlasStory");
+		GameObject t = ResourceUtil.LoadPrefab("Atlas/Story/AtlasStory");
 		UIAtlas atlas = t.GetComponent<UIAtlas>();
 		// アトラス生成.
 		this.TapAlertL.GetComponent<UISprite>().atlas = atlas;
@@ -210,7 +209,7 @@ public class StoryViewer : MonoBehaviour
 		yield return StartCoroutine(ImageDownloadManager.Instance.LoadTexture(baseDirName, fileName, version, InfoTexture.GetComponent<UITexture>()));
 	}
 
-	public IEnumerator ShowMiniTutorialInfo(User.MiniTutorialType miniTutorialType)
+	public IEnumerator ShowMiniTutorialInfo(Setting.User.MiniTutorialType miniTutorialType)
 	{
 		Clear ();
 		MiniTutorialInfo.SetActive(true);

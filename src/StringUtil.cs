@@ -55,7 +55,7 @@ public static class StringUtil
     /// <summary>
     /// True only when the width strictly exceeds the limit; equal to the limit passes.
     /// </summary>
-    public static bool IsOverwrapSize(string str, int limitSize)
+    public static bool IsOverwrapSize(this string str, int limitSize)
     {
         return (GetStringSizeCount(str) > limitSize);
     }

@@ -138,7 +138,9 @@ public class TutorialData {
 		OpenDragonPopup,
 		InvokeDragonSkill,
 		OpenUnderButton,
-		OpenTutorialBossSelectPopup
+		OpenTutorialBossSelectPopup,
+		TapScreen,		// 画面のどこかをタップ
+		DoNotOperate	// 操作させずに進める
 	}
 
 	public enum TutorialActionTypeOverrideSetting {

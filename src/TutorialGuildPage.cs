@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UniLinq;
-using TutorialData;
 
 /// <summary>　
 /// チュートリアルギルドページ　

@@ -64,7 +64,7 @@ public class TutorialMakeGuildEndPage : BasePage {
 
 			for (int i = 0; i < 10; i++)
 			{
-				SlimePrefs.AddReserve();
+				SlimePrefs.AddReserve(0);
 			}
 		}
 

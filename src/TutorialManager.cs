@@ -692,7 +692,7 @@ public class TutorialManager: WhSingletonMonoBehaviour<TutorialManager> {
 			new TutorialData(TutorialData.TutorialType.NoWaitAction,(TutorialManager tm)=>{
 				tm.ShowTutorialCutin("Prefab/Page/Tutorial/TutorialCutin/A/TutorialCutinA");
 			}),
-			new TutorialData(TutorialData.TutorialType.Wait,0),
+			new TutorialData(TutorialData.TutorialType.Wait,0f),
 			new TutorialData(new Story(
 				(Story.CHARA.Arena),(Story.Face.Smiling),(Story.CHARA_POS.Left),
 				"[633b08]こちらが[009ffa]私達のギルド[-]です。\n今回一緒に戦うギルドの前衛５人が表示\nされていますね。[-]",
@@ -745,7 +745,7 @@ public class TutorialManager: WhSingletonMonoBehaviour<TutorialManager> {
 				(true)
 			)),
 			new TutorialData(
-				TutorialData.TutorialActionType.ActionTabSelect,
+				TutorialData.TutorialActionType.OpenSkillPopup,
 				(tm)=>{
 					tm.FinishWaitingUserAction();
 				},
@@ -763,7 +763,7 @@ public class TutorialManager: WhSingletonMonoBehaviour<TutorialManager> {
 
 			#region 1回目の攻撃終了まで直結
 			new TutorialData(
-				TutorialData.TutorialActionType.SkillSelect,
+				TutorialData.TutorialActionType.InvokeSkill,
 				(TutorialManager tm)=>{
 					// The button is restored before the staged attack starts, because this
 					// Override action replaces the normal skill handler.
@@ -863,7 +863,7 @@ public class TutorialManager: WhSingletonMonoBehaviour<TutorialManager> {
 			new TutorialData(TutorialData.TutorialType.NoWaitAction,(TutorialManager tm)=>{
 				tm.ShowTutorialCutin("Prefab/Page/Tutorial/TutorialCutin/C/TutorialCutinC");
 			}),
-			new TutorialData(TutorialData.TutorialType.Wait,0),
+			new TutorialData(TutorialData.TutorialType.Wait,0f),
 			new TutorialData(new Story(
 				(Story.CHARA.Arena),(Story.Face.Smiling),(Story.CHARA_POS.Left),
 				"[633b08]攻撃や応援は仲間と交互に行動する事で\n[ef273a]『コンボ』[-]が発生します。[-]",
@@ -894,7 +894,7 @@ public class TutorialManager: WhSingletonMonoBehaviour<TutorialManager> {
 
 			#region 2回目の攻撃終了まで直結
 			new TutorialData(
-				TutorialData.TutorialActionType.DragonTabSelect,
+				TutorialData.TutorialActionType.OpenDragonPopup,
 				(tm)=>{
 					tm.FinishWaitingUserAction();
 				},
@@ -909,7 +909,7 @@ public class TutorialManager: WhSingletonMonoBehaviour<TutorialManager> {
 
 			#region レッドドラゴンのドラゴンブレイクを使う
 			new TutorialData(
-				TutorialData.TutorialActionType.DragonSkillSelect,
+				TutorialData.TutorialActionType.InvokeDragonSkill,
 				(tm)=>{
 
 					// The dragon skill button is restored first. The heart-ready effect then runs
@@ -1000,7 +1000,7 @@ public class TutorialManager: WhSingletonMonoBehaviour<TutorialManager> {
 				(true)
 			)),
 			new TutorialData(
-				TutorialData.TutorialActionType.ActionTabSelect,
+				TutorialData.TutorialActionType.OpenSkillPopup,
 				(tm)=>{
 					tm.FinishWaitingUserAction();
 				},
@@ -1010,7 +1010,7 @@ public class TutorialManager: WhSingletonMonoBehaviour<TutorialManager> {
 
 			#region ３回目の攻撃終了まで直結
 			new TutorialData(
-				TutorialData.TutorialActionType.SkillSelect,
+				TutorialData.TutorialActionType.InvokeSkill,
 				(TutorialManager tm)=>{
 					tm.reset();
 					FindObjectOfType<PopupCtrl>().AllPopupClose();
@@ -1384,7 +1384,7 @@ public class TutorialManager: WhSingletonMonoBehaviour<TutorialManager> {
 		// on the final Pause.
 		NowTutorial = true;
 
-		WhSingletonMonoBehaviour<AudioManager>.Instance.DownloadSounds();		//tutorial_sound AudioClipを強制的にDL・ロードを行う。AF上、本来DLタイプは必要時にしか行わない為
+		WhSingletonMonoBehaviour<AudioManager>.Instance.DownloadSounds(true);		//tutorial_sound AudioClipを強制的にDL・ロードを行う。AF上、本来DLタイプは必要時にしか行わない為
 
 		int tutorialIndex = 0;
 		int tutorialRecommendIndex = 0;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using UniLinq;
-using TutorialData;
+using static TutorialData;
 
 /// <summary>　
 /// チュートリアルギルドページ　

@@ -155,7 +155,7 @@ public class UseSlimePowderPopup : BasePopup
 			}
 		}
 		else {
-			var result = HomeApi.UsePowder(Item.Types.Potion, 1);
+			var result = HomeApi.UsePowder((int)Item.Types.Potion, 1);
 			yield return result.Wait;
 
 			if (ApiCommon.HasError(result.Value)) {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using P31RestKit;
 
 /// <summary>
 /// One board's progress for one user; Bingo1 to Bingo8 each hold a flag read from the matching

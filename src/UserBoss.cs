@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using P31RestKit;
 
 public class UserBoss : IModel {
   public static Func<UserBoss, int?> _ByBossId = _ => _.BossId;

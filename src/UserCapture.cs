@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using P31RestKit;
 
 public class UserCapture : IModel {
   public static Func<UserCapture, int?> _ByUserId = _ => _.UserId;

@@ -162,7 +162,7 @@ public class UserDeckCardCtrl : MonoBehaviour
         // removal.
         if (userDeckCard.Leader)
         {
-            var type = _isEditLock ? CardItemLayoutCtrl.FOOTER_TYPE.DEFAULT : CardItemLayoutCtrl.FOOTER_TYPE.CHANGE_DECK;
+            var type = _isEditLock ? CardItemLayoutCtrl.FOOTER_TYPE.None : CardItemLayoutCtrl.FOOTER_TYPE.Change;
             var gobj_car = NGUITools.AddChild(table.gameObject, deckMainCardCtrlPrefab);
             gobj_car.name = "03_card" + string.Format("_{0:0000}", num);
             DeckMainCardCtrl component = gobj_car.GetComponent<DeckMainCardCtrl>();
@@ -173,7 +173,7 @@ public class UserDeckCardCtrl : MonoBehaviour
             return;
         }
 
-        var type2 = _isEditLock ? CardItemLayoutCtrl.FOOTER_TYPE.NONE : CardItemLayoutCtrl.FOOTER_TYPE.REMOVE_DECK;
+        var type2 = _isEditLock ? CardItemLayoutCtrl.FOOTER_TYPE.None : CardItemLayoutCtrl.FOOTER_TYPE.ChangRemove;
         var gobj_card = NGUITools.AddChild(table.gameObject, deckListItemCardCtrlPrefab);
         // The object name carries the group, then 100 minus rarity so that higher rarity gives a
         // smaller value, then the deck entry id. For group 3, rarity 5 and id 12 this gives
@@ -193,7 +193,7 @@ public class UserDeckCardCtrl : MonoBehaviour
     {
         if (userDeckBeast.Leader)
         {
-            var type = _isEditLock ? CardItemLayoutCtrl.FOOTER_TYPE.DEFAULT : CardItemLayoutCtrl.FOOTER_TYPE.CHANGE_DECK;
+            var type = _isEditLock ? CardItemLayoutCtrl.FOOTER_TYPE.None : CardItemLayoutCtrl.FOOTER_TYPE.Change;
             var gobj_car = NGUITools.AddChild(table.gameObject, deckMainCardCtrlPrefab);
             gobj_car.name = "03_card" + string.Format("_{0:0000}", num);
             gobj_car.GetComponent<DeckMainCardCtrl>().Init(userDeckBeast, delegate
@@ -203,7 +203,7 @@ public class UserDeckCardCtrl : MonoBehaviour
             return;
         }
 
-        var type2 = _isEditLock ? CardItemLayoutCtrl.FOOTER_TYPE.NONE : CardItemLayoutCtrl.FOOTER_TYPE.REMOVE_DECK;
+        var type2 = _isEditLock ? CardItemLayoutCtrl.FOOTER_TYPE.None : CardItemLayoutCtrl.FOOTER_TYPE.ChangRemove;
         var gobj_card = NGUITools.AddChild(table.gameObject, deckListItemCardCtrlPrefab);
         gobj_card.name = "04_card" + string.Format("_{0:0000}", num) + string.Format("_{0:00}", 100 - userDeckBeast.UserBeast.Rarity) + string.Format("_{0:00}", userDeckBeast.Id);
         gobj_card.GetComponent<DeckListItemCardCtrl>().Init(userDeckBeast.UserBeast, delegate
@@ -288,7 +288,7 @@ public class UserDeckCardCtrl : MonoBehaviour
         // A remaining budget of zero or less stops the selection, even if low-cost units exist.
         if (num <= 0)
         {
-            WhSingletonMonoBehaviour<WhDialogManager>.Instance.ShowAlertDialog("コストが足りません。", null, WhDialogManager.ANIME_TYPE.DEFAULT);
+            WhSingletonMonoBehaviour<WhDialogManager>.Instance.ShowAlertDialog("コストが足りません。", null);
             return null;
         }
         hashtable.Add("selectableUserCards", userUnitList);
@@ -327,11 +327,11 @@ public class UserDeckCardCtrl : MonoBehaviour
         }
         if (isBeast)
         {
-            WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/GridDeckBeastPage", PageManager.ANIME.SlideLeft, hashtable, PageManager.REFRESH_TYPE.Force, false, true, false, null, PageManager.GO_BACK_TYPE.NONE, true);
+            WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/GridDeckBeastPage", PageManager.ANIME.SlideLeft, hashtable, PageManager.REFRESH_TYPE.Force, false, true);
         }
         else
         {
-            WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/GridDeckCardPage", PageManager.ANIME.SlideLeft, hashtable, PageManager.REFRESH_TYPE.Force, false, true, false, null, PageManager.GO_BACK_TYPE.NONE, true);
+            WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/GridDeckCardPage", PageManager.ANIME.SlideLeft, hashtable, PageManager.REFRESH_TYPE.Force, false, true);
         }
     }
 
@@ -342,7 +342,7 @@ public class UserDeckCardCtrl : MonoBehaviour
         {
             return;
         }
-        WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/GridDeckCardPage", PageManager.ANIME.SlideLeft, hashtable, PageManager.REFRESH_TYPE.Force, false, true, false, null, PageManager.GO_BACK_TYPE.NONE, true);
+        WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/GridDeckCardPage", PageManager.ANIME.SlideLeft, hashtable, PageManager.REFRESH_TYPE.Force, false, true);
     }
 
     public void ChangeDeckBeast(UserDeckBeast userDeckBeast)
@@ -352,7 +352,7 @@ public class UserDeckCardCtrl : MonoBehaviour
         {
             return;
         }
-        WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/GridDeckBeastPage", PageManager.ANIME.SlideLeft, hashtable, PageManager.REFRESH_TYPE.Force, false, true, false, null, PageManager.GO_BACK_TYPE.NONE, true);
+        WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/GridDeckBeastPage", PageManager.ANIME.SlideLeft, hashtable, PageManager.REFRESH_TYPE.Force, false, true);
     }
 
     #endregion
@@ -373,7 +373,7 @@ public class UserDeckCardCtrl : MonoBehaviour
             hashtable.Add("tabDeckNo", this.userDeck.No);
             hashtable.Add("deckState", DeckPage.DECK_STATE.Card);
             hashtable.Add("tab", this.tab);
-            WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/DeckPage", PageManager.ANIME.Black, hashtable, PageManager.REFRESH_TYPE.Force, false, true, false, null, PageManager.GO_BACK_TYPE.NONE, true);
+            WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/DeckPage", PageManager.ANIME.Black, hashtable, PageManager.REFRESH_TYPE.Force, false, true);
             return null;
         }, delegate
         {
@@ -397,7 +397,7 @@ public class UserDeckCardCtrl : MonoBehaviour
             // brings the view back to the dragon tab.
             hashtable.Add("deckState", DeckPage.DECK_STATE.Card);
             hashtable.Add("tab", this.tab);
-            WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/DeckPage", PageManager.ANIME.Black, hashtable, PageManager.REFRESH_TYPE.Force, false, true, false, null, PageManager.GO_BACK_TYPE.NONE, true);
+            WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/DeckPage", PageManager.ANIME.Black, hashtable, PageManager.REFRESH_TYPE.Force, false, true);
             return null;
         }, delegate
         {
@@ -457,7 +457,7 @@ public class UserDeckCardCtrl : MonoBehaviour
         Hashtable hashtable = this.createSelectPageParam(false, null, null);
         if (hashtable != null)
         {
-            WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/SelectFromSkillPage", PageManager.ANIME.SlideLeft, hashtable, PageManager.REFRESH_TYPE.Force, false, true, false, null, PageManager.GO_BACK_TYPE.NONE, true);
+            WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/SelectFromSkillPage", PageManager.ANIME.SlideLeft, hashtable, PageManager.REFRESH_TYPE.Force, false, true);
         }
     }
 

@@ -397,8 +397,8 @@ public class UserDeckSkillCtrl : MonoBehaviour
         var param = new Hashtable();
 
         // Maps this screen's tab to the dictionary's tab, with front as the fallback.
-        param["initialTab"] = tab == TAB.Heart ? DictionarySkillPage.TAB.DragonBreak :
-            tab == TAB.SkillBack ? DictionarySkillPage.TAB.BackAttribute : DictionarySkillPage.TAB.FrontAttribute;
+        param["initialTab"] = tab == TAB.Heart ? DictionarySkillPage.TAB.Hearts :
+            tab == TAB.SkillBack ? DictionarySkillPage.TAB.BackSkills : DictionarySkillPage.TAB.FrontSkills;
         WhSingletonMonoBehaviour<PageManager>.Instance.Go("Prefab/Page/DictionarySkillPage", PageManager.ANIME.Black, param, PageManager.REFRESH_TYPE.Force, false, true);
     }
 

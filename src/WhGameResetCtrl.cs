@@ -10,7 +10,7 @@ public class WhGameResetCtrl : MonoBehaviour
     {
         WhSingletonRoot root = null;
 
-        if (WhCommon.FindObj(out root))
+        if (WhCommon.FindObj(ref root))
         {
             GameObject obj = root.gameObject;
             //Rootが持つシングルトンクラスすべてに、自分自身を殺してよろしい、と命令

@@ -1,12 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using GameLogic;
-using ExitGames.Client.Photon;
 using System.Collections.Generic;
-using Thrift;
-using Thrift.Protocol;
-using Thrift.Transport;
-using GameApi;
 
 /// <summary>
 /// Splash screen: loads language text and, on Android, expansion files, then opens the home scene

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GachaEffectPage.Param; //WebAPI
+using static GachaEffectPage.Param; //WebAPI
 
 /// <summary>
 /// Drives the drum draw as a state machine run by one coroutine; states advance only inside

@@ -1,0 +1,126 @@
+// The start: does Unity's part for src/ (scene objects, the first scene, the frame loop) and answers a
+// person's taps. Program.cs reads them from stdin; the tests call the same methods.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using GameServer;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class GamePlayer
+{
+	public static StandInServer Server;
+
+	// Starts the stand-in server and the first scene (Title with Prefab/Page/TitlePage).
+	public static void Start(string dataDir, string persistentDir, int port = 18080)
+	{
+		Directory.CreateDirectory(persistentDir);
+		Application.persistentDataPath = persistentDir;
+		Application.temporaryCachePath = Path.Combine(persistentDir, "cache");
+		Server = new StandInServer(dataDir, port);
+		Server.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.BaseUrl);
+		Application.SceneLoadHook = BuildScene;
+		Application.LoadLevel("Title");
+		EngineLoop.Step();
+		PageManager.Instance.GoScene("Title", "Prefab/Page/TitlePage");
+		Settle();
+	}
+
+	public static void Stop()
+	{
+		EngineLoop.Reset();
+		Server?.Stop();
+	}
+
+	// Scenes are not written: each load builds the few objects the code looks up by tag, name or type.
+	static void BuildScene(string scene)
+	{
+		var uiRoot = new GameObject("UIRoot");
+		uiRoot.AddComponent<UIRoot>();
+		Child(uiRoot, "RootPanel").tag = "RootPanel";
+		Child(uiRoot, "SlideRoot").tag = "SlideRoot";
+		Child(Child(new GameObject("UIDialog2DCamera"), "30_DialogPanel").transform.parent.gameObject, "60_AlertPanel");
+		Child(new GameObject("UISub2DCamera"), "00_PopupPanel");
+		new GameObject("QuestMainCamera").tag = "QuestMainCamera";
+		foreach (string name in new[] { "3DObjRoot", "3DObjRootForGuildBattleEventKing", "GachaRoot", "BGPowerup", "GestureRoot", "HomeCtrl2" })
+			Object.Instantiate(Resources.Load<GameObject>(name)).name = name;
+		foreach (string name in new[] { "TransitionEffect", "TouchBlock", "WhLoading" })
+			Object.Instantiate(Resources.Load<GameObject>("Prefab/Common/" + name)).name = name;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	// Steps frames until nothing is loading or waiting on the server for a while.
+	public static void Settle(int maxFrames = 5000)
+	{
+		int quiet = 0;
+		for (int i = 0; i < maxFrames && quiet < 60; i++)
+		{
+			EngineLoop.Step();
+			bool busy = WWW.pending > 0 || Application.isLoadingLevel || (PageManager.Instance != null && PageManager.Instance.IsLoading());
+			quiet = busy ? 0 : quiet + 1;
+		}
+	}
+
+	// One command line: tap, web, show, wait. Returns what it prints.
+	public static string Run(string line)
+	{
+		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return "";
+		try
+		{
+			switch (words[0])
+			{
+				case "tap": Tap(words[1], words[2], words.Skip(3).ToArray()); break;
+				case "web": Object.FindObjectsOfType<UniWebView>().Last().DeliverMessage(words[1]); break;
+				case "show": return Show();
+				case "wait": EngineLoop.Step(int.Parse(words[1])); return "";
+				default: return "unknown command: " + words[0] + "\n";
+			}
+		}
+		catch (Exception e) { return "error: " + (e.InnerException ?? e).Message + "\n"; }
+		Settle();
+		return "";
+	}
+
+	// Calls a public handler on the live component, as its button's EventDelegate would.
+	public static void Tap(string component, string method, params string[] args)
+	{
+		MonoBehaviour target = Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(m => m.GetType().Name == component && m.gameObject.activeInHierarchy)
+			?? throw new Exception("no live " + component);
+		MethodInfo info = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			.First(m => m.Name == method && m.GetParameters().Length == args.Length);
+		object[] values = info.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+		object result = info.Invoke(target, values);
+		if (result is System.Collections.IEnumerator routine) target.StartCoroutine(routine);
+	}
+
+	// The active objects with their labels' text.
+	public static string Show()
+	{
+		var text = new StringBuilder();
+		foreach (GameObject go in Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null && g.activeInHierarchy))
+			Print(go.transform, 0, text);
+		return text.ToString();
+	}
+
+	static void Print(Transform t, int depth, StringBuilder text)
+	{
+		if (!t.gameObject.activeSelf) return;
+		var label = t.GetComponent<UILabel>();
+		string components = string.Join(",", t.GetComponents<MonoBehaviour>().Select(m => m.GetType().Name).Where(n => n != "UILabel"));
+		text.Append(new string(' ', depth * 2)).Append(t.name);
+		if (components.Length > 0) text.Append(" [").Append(components).Append(']');
+		if (label != null && !string.IsNullOrEmpty(label.text)) text.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+		text.Append('\n');
+		foreach (Transform child in t) Print(child, depth + 1, text);
+	}
+}

@@ -1,0 +1,17 @@
+// dotnet run --project player [-- DATA_DIR]: starts the game and reads a person's taps from stdin.
+using System;
+using System.IO;
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		string dataDir = args.Length > 0 ? Path.GetFullPath(args[0]) : GameServer.StandInServer.DefaultDataDir;
+		GamePlayer.Start(dataDir, Path.Combine(Environment.CurrentDirectory, "run", "persistent"));
+		Console.WriteLine("ready: tap <Component> <method> [args] | web <message> | show | wait <frames> | quit");
+		string line;
+		while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+			Console.Write(GamePlayer.Run(line));
+		GamePlayer.Stop();
+	}
+}

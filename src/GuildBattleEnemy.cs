@@ -1,0 +1,6 @@
+/// <summary>
+/// ギルドバトルの相手 (GuildBattleMatch または GuildBattleKing).
+/// </summary>
+public abstract class GuildBattleEnemy
+{
+}

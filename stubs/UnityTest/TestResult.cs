@@ -1,0 +1,5 @@
+// Stand-in for Unity Test Tools' UnityTest.TestResult (only named by the vendored ITestRunnerCallback).
+namespace UnityTest
+{
+	public class TestResult { }
+}
