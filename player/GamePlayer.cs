@@ -23,6 +23,10 @@ public static class GamePlayer
 		Server.Start();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.BaseUrl);
 		Application.SceneLoadHook = BuildScene;
+		Resources.PrefabHook = TagPrefab;
+		// The managers that live in the first scene from the start (the rest come when first used)
+		foreach (string name in new[] { "ApplicationManager", "PurchaseManager", "DataManager", "AudioManager", "WhLocalizeManager", "WhHardwareManager", "WhLogManager", "AndroidHardwareKeyManager", "NotificationManager" })
+			typeof(PageManager).Assembly.GetType(name).GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
 		Application.LoadLevel("Title");
 		EngineLoop.Step();
 		PageManager.Instance.GoScene("Title", "Prefab/Page/TitlePage");
@@ -42,13 +46,38 @@ public static class GamePlayer
 		uiRoot.AddComponent<UIRoot>();
 		Child(uiRoot, "RootPanel").tag = "RootPanel";
 		Child(uiRoot, "SlideRoot").tag = "SlideRoot";
-		Child(Child(new GameObject("UIDialog2DCamera"), "30_DialogPanel").transform.parent.gameObject, "60_AlertPanel");
+		var dialogCamera = new GameObject("UIDialog2DCamera");
+		foreach (string name in new[] { "30_DialogPanel", "60_AlertPanel" })
+		{
+			// The dialog panels carry the Alert layout (WhDialogManager); hidden until a dialog shows
+			GameObject panel = Object.Instantiate(Resources.Load<GameObject>("Alert"));
+			panel.name = name;
+			panel.transform.parent = dialogCamera.transform;
+			panel.SetActive(false);
+		}
 		Child(new GameObject("UISub2DCamera"), "00_PopupPanel");
 		new GameObject("QuestMainCamera").tag = "QuestMainCamera";
-		foreach (string name in new[] { "3DObjRoot", "3DObjRootForGuildBattleEventKing", "GachaRoot", "BGPowerup", "GestureRoot", "HomeCtrl2" })
+		foreach (string name in new[] { "3DObjRoot", "3DObjRootForGuildBattleEventKing", "GachaRoot", "BGPowerup", "GestureRoot", "HomeCtrl2", "StoryViewer", "TutorialBlock" })
 			Object.Instantiate(Resources.Load<GameObject>(name)).name = name;
+		if (scene != "Title" && scene != "Transfer" && scene != "ConfirmResourcesUnload")
+			foreach (string name in new[] { "CommonHeaderCtrl", "CommonFooterCtrl" })
+				Object.Instantiate(Resources.Load<GameObject>(name)).transform.parent = uiRoot.transform;
 		foreach (string name in new[] { "TransitionEffect", "TouchBlock", "WhLoading" })
 			Object.Instantiate(Resources.Load<GameObject>("Prefab/Common/" + name)).name = name;
+		// The tutorial's opening: the sleeping hero and the receivers of its animations' events (tap them)
+		if (scene == "SceneForTutorial")
+			foreach (string name in new[] { "Hero01", "WakeUp", "TutorialStartEffectTrigger" })
+				Object.Instantiate(Resources.Load<GameObject>(name)).name = name;
+		// The boss battle's stage: the receiver of the battle animations' events (tap it)
+		if (scene == "HomeBoss")
+			Object.Instantiate(Resources.Load<GameObject>("HomeBattleCtrl")).name = "HomeBattleCtrl";
+	}
+
+	// What the prefabs held that the code looks up: the home pages' tag, the home page's second page component.
+	static void TagPrefab(string path, GameObject prefab)
+	{
+		if (prefab.GetComponents<MonoBehaviour>().Any(m => m is HomeQuestPage || m is HomeBossPage)) prefab.tag = "Home";
+		if (prefab.GetComponents<HomeQuestPage>().Length > 0) Resources.AddBlankComponent(prefab, typeof(HomePage));
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -62,15 +91,15 @@ public static class GamePlayer
 	public static void Settle(int maxFrames = 5000)
 	{
 		int quiet = 0;
-		for (int i = 0; i < maxFrames && quiet < 60; i++)
+		for (int i = 0; i < maxFrames && quiet < 300; i++)
 		{
 			EngineLoop.Step();
-			bool busy = WWW.pending > 0 || Application.isLoadingLevel || (PageManager.Instance != null && PageManager.Instance.IsLoading());
+			bool busy = WWW.pending > 0 || Application.isLoadingLevel;
 			quiet = busy ? 0 : quiet + 1;
 		}
 	}
 
-	// One command line: tap, web, show, wait. Returns what it prints.
+	// One command line: tap, web, touch, type <input's object> <text>, show, wait. Returns what it prints.
 	public static string Run(string line)
 	{
 		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -81,6 +110,8 @@ public static class GamePlayer
 			{
 				case "tap": Tap(words[1], words[2], words.Skip(3).ToArray()); break;
 				case "web": Object.FindObjectsOfType<UniWebView>().Last().DeliverMessage(words[1]); break;
+				case "touch": Gesture.TouchDown(Vector2.zero); Gesture.TouchUp(Vector2.zero); Gesture.ShortTap(Vector2.zero); break;
+				case "type": Object.FindObjectsOfType<UIInput>().Last(i => i.name == words[1] && i.gameObject.activeInHierarchy).value = string.Join(" ", words.Skip(2)); break;
 				case "show": return Show();
 				case "wait": EngineLoop.Step(int.Parse(words[1])); return "";
 				default: return "unknown command: " + words[0] + "\n";

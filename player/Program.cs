@@ -7,7 +7,8 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		string dataDir = args.Length > 0 ? Path.GetFullPath(args[0]) : GameServer.StandInServer.DefaultDataDir;
-		GamePlayer.Start(dataDir, Path.Combine(Environment.CurrentDirectory, "run", "persistent"));
+		int port = int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out int p) ? p : 18080;
+		GamePlayer.Start(dataDir, Path.Combine(Environment.CurrentDirectory, "run", "persistent"), port);
 		Console.WriteLine("ready: tap <Component> <method> [args] | web <message> | show | wait <frames> | quit");
 		string line;
 		while ((line = Console.ReadLine()) != null && line.Trim() != "quit")

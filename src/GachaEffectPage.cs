@@ -34,6 +34,49 @@ public class GachaEffectPage : BasePage
 	}
 	#endregion
 
+	#region 初期化
+	public override IEnumerator Init( Hashtable param )
+	{
+		yield return StartCoroutine( base.Init( param ) );
+
+		var gachaParam = (Param)param["Param"];
+		units = gachaParam.units;
+		m_GachaType = gachaParam.EffectFunc;
+		if( gachaParam.isEffectFix )
+		{
+			bgRank = gachaParam.bgRank;
+			swordRank = gachaParam.swordRank;
+			circleRank = gachaParam.circleRank;
+			orbAppearRank = gachaParam.orbAppearRank;
+			devilCutin = gachaParam.devilCutin;
+			fairyCutins = gachaParam.fairyCutins;
+		}
+		else
+		{
+			// 最高レアリティのユニットで演出を選ぶ
+			int highestIndex = 0;
+			for( int i = 0; i < units.Count; i++ )
+			{
+				fairyCutins.Add( false );
+				if( units[i].Rarity > units[highestIndex].Rarity ) highestIndex = i;
+			}
+			randomEffectChoise( highestIndex );
+		}
+
+		m_Bg = WhCommon.AddChild( LC_RotateControl, ResourceUtil.LoadPrefab( "Gacha/GachaBG" + (int)bgRank ) );
+		sword = WhCommon.AddChild( LC_RotateControl, ResourceUtil.LoadPrefab( "Gacha/GachaSword" + (int)swordRank ) );
+		swordAnimator = sword.GetComponent<Animator>();
+		circle = WhCommon.AddChild( LC_RotateControl, ResourceUtil.LoadPrefab( "Gacha/GachaCircle" + (int)circleRank ) );
+		if( units.Count > 1 )
+		{
+			preInstatiateOrbs();
+		}
+
+		initGestureEvent();
+		StartCoroutine( phase0() );
+	}
+	#endregion
+
 #region インスペクタ項目
 	//====================================
 	// インスペクタ項目

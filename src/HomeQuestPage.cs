@@ -795,6 +795,11 @@ public class HomeQuestPage : BasePage
 	{
 		// HomePageのAfterInitの実行を待ってからゲームを始める
 		yield return StartCoroutine(this.HomePage.AfterInit(param));
+		StartCoroutine(this.AlwaysUpdates());
+		if (this.initialized && LoginBonusPopupCtrl.HasReward())
+		{
+			LoginBonusPopupCtrl.ShowLoginBonusPopup();
+		}
 	}
 
 	/// <summary>

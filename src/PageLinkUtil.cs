@@ -188,7 +188,7 @@ public class PageLinkUtil
 		case PageLinks.POPUP_PURCHASE:
 			// 購入
 
-			WhSingletonMonoBehaviour<PurchaseManager>.Instance.ShowPurchasePopup();
+			WhSingletonMonoBehaviour<PurchaseManager>.Instance.StartCoroutine(WhSingletonMonoBehaviour<PurchaseManager>.Instance.ShowPurchasePopup());
 			break;
 		case PageLinks.POPUP_UNIT_DETAIL:
 			if (link.LinkUrl != null) {

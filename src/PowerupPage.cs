@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using System.Collections;
 
 public class SkillUp
 {
@@ -81,6 +82,35 @@ public class PowerupPage : BasePage
     UserBeast _powerBaseBeast;
     // 素材として選択中の一時保存
     List<UserBeast> _powerupFeedBeasts;
+
+    public override IEnumerator Init(Hashtable param = null)
+    {
+        // 演出画面から戻った時は演出前に保存したパラメータで開く
+        param = WhSingletonMonoBehaviour<DataManager>.Instance.GetBeforeSceneParam("Prefab/Page/PowerupPage") ?? param;
+        tabState = param.GetValueOrDefault("tabState", POWERUP_CARD_TAB_STATE.Powerup);
+        var selectType = param.GetValueOrDefault("selectType", CardBaseTabCtrl.SELECT_TYPE.None);
+        // 選択画面から戻った時は選択結果を反映
+        var selected = param == null ? null : param["selectUserCards"] as List<IUserUnit>;
+        if (selected != null) {
+            switch (selectType) {
+            case CardBaseTabCtrl.SELECT_TYPE.Powerup: PowerupBaseCard = (UserCard)selected.FirstOrDefault(); break;
+            case CardBaseTabCtrl.SELECT_TYPE.PowerupFeed: PowerupFeedCards = selected.ConvertAll(a => (UserCard)a); break;
+            case CardBaseTabCtrl.SELECT_TYPE.Evol: EvolBaseCard = (UserCard)selected.FirstOrDefault(); break;
+            case CardBaseTabCtrl.SELECT_TYPE.Burst: BurstBaseCard = (UserCard)selected.FirstOrDefault(); break;
+            case CardBaseTabCtrl.SELECT_TYPE.Inherit: InheritBaseCard = (UserCard)selected.FirstOrDefault(); break;
+            case CardBaseTabCtrl.SELECT_TYPE.InheritFeed: InheritFeedCard = (UserCard)selected.FirstOrDefault(); break;
+            case CardBaseTabCtrl.SELECT_TYPE.BeastPowerup: PowerupBaseBeast = (UserBeast)selected.FirstOrDefault(); break;
+            case CardBaseTabCtrl.SELECT_TYPE.BeastPowerupFeed: PowerupFeedBeasts = selected.ConvertAll(a => (UserBeast)a); break;
+            }
+        }
+        powerupTabCtrl.Init(selectType, this, PowerupBaseCard, PowerupFeedCards);
+        evolTabCtrl.Init(selectType, this, EvolBaseCard);
+        burstTabCtrl.Init(selectType, this, BurstBaseCard);
+        inheritTabCtrl.Init(selectType, this, InheritBaseCard, InheritFeedCard);
+        beastPowerupTabCtrl.Init(selectType, this, PowerupBaseBeast, PowerupFeedBeasts);
+        ChangeCardTab(tabState);
+        yield return null;
+    }
 
     public void ChangeTabCard()
     {

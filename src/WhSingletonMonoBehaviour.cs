@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// シーンに一つだけ存在するコンポーネントの基底. 無ければ WhSingletonRoot の下に作る.
+/// シーンに一つだけ存在するコンポーネントの基底. 無ければ WhSingletonRoot の下にプレハブから作る.
 /// </summary>
 public class WhSingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 {
@@ -18,9 +18,11 @@ public class WhSingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 					root = new GameObject("WhSingletonRoot").AddComponent<WhSingletonRoot>();
 					DontDestroyOnLoad(root.gameObject);
 				}
-				var obj = new GameObject(typeof(T).Name);
+				// インスペクタで設定される参照はプレハブから
+				var obj = (GameObject)Instantiate(Resources.Load(typeof(T).Name));
+				obj.name = typeof(T).Name;
 				obj.transform.parent = root.transform;
-				_instance = obj.AddComponent<T>();
+				_instance = obj.GetComponent<T>();
 			}
 			return _instance;
 		}

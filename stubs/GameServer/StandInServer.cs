@@ -89,7 +89,7 @@ namespace GameServer
         {
             var file = Path.Combine(dataDir, path + ".json");
             if (path.Length == 0 || path.Contains("..") || !File.Exists(file)) return null;
-            using var json = JsonDocument.Parse(File.ReadAllText(file));
+            using var json = JsonDocument.Parse(File.ReadAllText(file).Replace("{base_url}", BaseUrl)); // web page URLs in replies point here
             return Plain(json.RootElement) as Dictionary<string, object>;
         }
 

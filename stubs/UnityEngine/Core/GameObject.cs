@@ -91,7 +91,10 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-			return blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? Resources.Blank(this, type) : null;
+			// 空のオブジェクトは聞かれた部品を持つ. ただし同じ基底のプロジェクトのクラス (ページなど) を既に持つものは別の種類にならない
+			for (Type b = type.BaseType; b != null && b.Assembly != typeof(Object).Assembly; b = b.BaseType)
+				if (components.Any(c => !c.destroyed && b.IsInstanceOfType(c))) return null;
+			return blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? Resources.Blank(this, Resources.Featured(this, type)) : null;
 		}
 		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }

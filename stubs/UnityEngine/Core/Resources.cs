@@ -49,6 +49,9 @@ namespace UnityEngine
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 		public static void UnloadAsset(Object assetToUnload) { }
 		internal static void Reset() { cache.Clear(); }
+		// プレイヤーが設定する: プレハブに保存されていた値 (タグなど) を空のプレハブに与える
+		public static Action<string, GameObject> PrefabHook;
+		public static Component AddBlankComponent(GameObject prefab, Type type) { return Blank(prefab, type); }
 
 		internal static Object Placeholder(string path, Type type)
 		{
@@ -64,6 +67,7 @@ namespace UnityEngine
 					var go = new GameObject(last, true) { blank = true };
 					Type t = FindType(last);
 					if (t != null) Blank(go, t);
+					PrefabHook?.Invoke(path, go);
 					o = go;
 				}
 				finally { building--; }
@@ -94,6 +98,26 @@ namespace UnityEngine
 			go.transform.SetParent(parent.transform, false);
 			return go;
 		}
+		// インスペクタで並べられた部品の配列: 長さは分からないので空の部品を 8 つ
+		static Array BlankArray(GameObject go, string name, Type et)
+		{
+			bool parts = et == typeof(GameObject) || et == typeof(Transform) || (typeof(Component).IsAssignableFrom(et) && !et.IsAbstract);
+			Array a = Array.CreateInstance(et, parts ? 8 : 0);
+			for (int i = 0; i < a.Length; i++)
+			{
+				GameObject child = BlankChild(go, name + i);
+				a.SetValue(et == typeof(GameObject) ? child : et == typeof(Transform) ? (object)child.transform : Blank(child, et), i);
+			}
+			return a;
+		}
+		// 基底クラスを求められた空のオブジェクト: 親のページ等と同じ機能名の派生クラスを付ける (GachaPage の下の WebViewCtrl → GachaWebViewCtrl). Unity のプレハブはそれを持つ
+		internal static Type Featured(GameObject go, Type type)
+		{
+			if (type.Assembly == typeof(Object).Assembly) return type;
+			var owners = go.GetComponentsInParent<MonoBehaviour>(true).Select(c => c.GetType().Name).ToList();
+			return type.Assembly.GetTypes().FirstOrDefault(x => x.IsSubclassOf(type) && !x.IsAbstract && x.Name.EndsWith(type.Name) && x.Name != type.Name
+				&& owners.Any(n => n.StartsWith(x.Name.Substring(0, x.Name.Length - type.Name.Length)))) ?? type;
+		}
 		static int depth;
 		// 空のコンポーネント: プロジェクトのクラスのシリアライズされる参照フィールドを空のオブジェクトで埋める
 		internal static Component Blank(GameObject go, Type type)
@@ -109,7 +133,7 @@ namespace UnityEngine
 						{
 							if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null) continue;
 							Type ft = f.FieldType;
-							if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+							if (ft.IsArray) f.SetValue(c, BlankArray(go, f.Name, ft.GetElementType()));
 							else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 							else if (ft == typeof(string)) f.SetValue(c, "");
 							else if (ft == typeof(GameObject)) f.SetValue(c, BlankChild(go, f.Name));

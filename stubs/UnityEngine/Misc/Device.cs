@@ -106,10 +106,17 @@ namespace UnityEngine
 		protected readonly string className;
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; calls.Add("new " + className); }
 		public void Call(string methodName, params object[] args) { calls.Add(className + "." + methodName); }
-		public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return default(T); }
+		public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return Answer<T>(methodName); }
 		public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
-		public T Get<T>(string fieldName) { return default(T); }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T Get<T>(string fieldName) { return Answer<T>(fieldName); }
+		public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName); }
+		// Java hands back objects for chained calls; the package's versionName is the app's version
+		static T Answer<T>(string name)
+		{
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(name);
+			if (typeof(T) == typeof(string) && name == "versionName") return (T)(object)Application.version;
+			return default(T);
+		}
 		public void Dispose() { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject

@@ -1,0 +1,34 @@
+// The tests drive the game as the player does: the same bootstrap, the stand-in server in-process.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GameServer;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class PlayerTest : IDisposable
+{
+	public const string SampleUserKey = "sample-user-key-0001";
+
+	protected PlayerTest()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		GamePlayer.Start(StandInServer.DefaultDataDir, dir, 0);
+	}
+
+	public void Dispose() { GamePlayer.Stop(); }
+
+	protected static string Run(params string[] lines) { return string.Concat(lines.Select(GamePlayer.Run)); }
+
+	// The requests the server saw since the given count, by path.
+	protected static List<string> Requests(int from = 0) { return GamePlayer.Server.Log.Skip(from).ToList(); }
+	protected static bool Requested(string path, int from = 0) { return Requests(from).Any(l => l.Contains(" /" + path)); }
+
+	// A user who has played before: the key is stored, so the title logs in and goes home.
+	protected static void LogIn()
+	{
+		Setting.User.UserKey = SampleUserKey;
+		Run("tap TitlePage NormalStart");
+	}
+}
