@@ -62,6 +62,7 @@ public static class GamePlayer
 		if (scene != "Title" && scene != "Transfer" && scene != "ConfirmResourcesUnload")
 			foreach (string name in new[] { "CommonHeaderCtrl", "CommonFooterCtrl" })
 				Object.Instantiate(Resources.Load<GameObject>(name)).transform.parent = uiRoot.transform;
+		if (scene.StartsWith("GuildBattle")) new GameObject("GuildDataManager").AddComponent<GuildDataManager>();
 		foreach (string name in new[] { "TransitionEffect", "TouchBlock", "WhLoading" })
 			Object.Instantiate(Resources.Load<GameObject>("Prefab/Common/" + name)).name = name;
 		// The tutorial's opening: the sleeping hero and the receivers of its animations' events (tap them)
@@ -78,7 +79,21 @@ public static class GamePlayer
 	{
 		if (prefab.GetComponents<MonoBehaviour>().Any(m => m is HomeQuestPage || m is HomeBossPage)) prefab.tag = "Home";
 		if (prefab.GetComponents<HomeQuestPage>().Length > 0) Resources.AddBlankComponent(prefab, typeof(HomePage));
+		if (path.StartsWith("Prefab/Hello/Hello")) Resources.AddBlankComponent(prefab, typeof(HelloPopup));
+		// Prefabs named otherwise than their component: the login bonus popup, the capture event panel, the bingo board, the scout page
+		if (path == "Prefab/HomeQuest/LoginBonus/LoginBonus") Resources.AddBlankComponent(prefab, typeof(LoginBonusPopup));
+		if (path == "CaptureEvent/CaptureEventInfoFrame") Resources.AddBlankComponent(prefab, typeof(CaptureEventComponent));
+		if (path == "Prefab/HomeBingoMission/HomeBingoRoot") Resources.AddBlankComponent(prefab, typeof(HomeBingoMissionPopup));
+		if (path == "Prefab/Page/EventScoutPage") Resources.AddBlankComponent(prefab, typeof(ScoutPage));
+		if (path == "Prefab/Page/GridSelectSellPage") Resources.AddBlankComponent(prefab, typeof(GridSellPage));
+		// A grid page's gallery view pages through that grid (GridSelectCtrl, DictionaryCardPage)
+		const BindingFlags F = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		foreach (MonoBehaviour m in prefab.GetComponents<MonoBehaviour>())
+			if (m.GetType().GetField("galleryView", F)?.GetValue(m) is GalleryView g && m.GetType().GetField("grid", F)?.GetValue(m) is UIGrid grid)
+				typeof(GalleryView).GetField("scrollObject", F).SetValue(g, grid.gameObject);
 	}
+
+	static string ObjectPath(Transform t) { return t == null ? "" : ObjectPath(t.parent) + "/" + t.name; }
 
 	static GameObject Child(GameObject parent, string name)
 	{
@@ -99,7 +114,7 @@ public static class GamePlayer
 		}
 	}
 
-	// One command line: tap, web, touch, type <input's object> <text>, show, wait. Returns what it prints.
+	// One command line: tap, click <object path's end> (a tap on its button or trigger), web, touch, type <input's object> <text>, show, wait. Returns what it prints.
 	public static string Run(string line)
 	{
 		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -110,6 +125,7 @@ public static class GamePlayer
 			{
 				case "tap": Tap(words[1], words[2], words.Skip(3).ToArray()); break;
 				case "web": Object.FindObjectsOfType<UniWebView>().Last().DeliverMessage(words[1]); break;
+				case "click": Object.FindObjectsOfType<GameObject>().Last(g => g.activeInHierarchy && ObjectPath(g.transform).EndsWith("/" + words[1])).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); break;
 				case "touch": Gesture.TouchDown(Vector2.zero); Gesture.TouchUp(Vector2.zero); Gesture.ShortTap(Vector2.zero); break;
 				case "type": Object.FindObjectsOfType<UIInput>().Last(i => i.name == words[1] && i.gameObject.activeInHierarchy).value = string.Join(" ", words.Skip(2)); break;
 				case "show": return Show();

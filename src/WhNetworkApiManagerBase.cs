@@ -122,6 +122,8 @@ public class WhNetworkApiManagerBase<T> : WhSingletonMonoBehaviour<T> where T : 
 			var msg = stop == null ? null : stop.IsArray() ? stop[0].ToString() : stop.ToString();
 			dialog.ShowAlertDialog(string.IsNullOrEmpty(msg) || msg == "True" ? CONNECTION_ERROR : msg, () =>
 				WhSingletonMonoBehaviour<PageManager>.Instance.GoScene(WhConst.SCENE_NAME_TITLE, "Prefab/Page/TitlePage", null, PageManager.REFRESH_TYPE.Force, true));
+			// 呼び出し元には失敗として返す (ApiCommon.HasError で止まる)
+			data = new ObjectWrapper(new Dictionary<string, object> { { WhConst.ERRORS, new List<object> { msg ?? CONNECTION_ERROR } } });
 			if (onError != null) yield return onError(data, ex);
 		} else if (data.HasError()) {
 			if (!ignoreAlert) dialog.ShowAlertDialog(string.Join("\n", data.Errors().ToArray()));

@@ -11,10 +11,26 @@ public abstract class PlayerTest : IDisposable
 {
 	public const string SampleUserKey = "sample-user-key-0001";
 
-	protected PlayerTest()
+	protected static readonly string TempDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+	protected PlayerTest() : this(StandInServer.DefaultDataDir) { }
+
+	// Another data folder: the default documents with some replaced, e.g. ("init/reload.json", text).
+	protected PlayerTest(params (string path, string json)[] documents) : this(DataWith(documents)) { }
+
+	PlayerTest(string dataDir) { GamePlayer.Start(dataDir, Path.Combine(TempDir, Guid.NewGuid().ToString("N")), 0); }
+
+	static string DataWith((string path, string json)[] documents)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		GamePlayer.Start(StandInServer.DefaultDataDir, dir, 0);
+		string dir = Path.Combine(TempDir, Guid.NewGuid().ToString("N"));
+		foreach (string file in Directory.GetFiles(StandInServer.DefaultDataDir, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(dir, Path.GetRelativePath(StandInServer.DefaultDataDir, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to);
+		}
+		foreach (var d in documents) File.WriteAllText(Path.Combine(dir, d.path), d.json);
+		return dir;
 	}
 
 	public void Dispose() { GamePlayer.Stop(); }

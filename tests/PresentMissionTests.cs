@@ -1,21 +1,83 @@
 using System;
+using System.IO;
+using GameServer;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
 public class PresentMissionTests : PlayerTest
 {
-	[Fact]
-	public void Probe()
+	// Answers every later request from an empty data folder (`_errors`), as a server refusing it.
+	static void ServerRefuses()
 	{
-		var err = new System.IO.StreamWriter("/tmp/run-scout/probe-err.txt") { AutoFlush = true };
-		Console.SetError(err);
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", "refusing");
+		Directory.CreateDirectory(dir);
+		int port = GamePlayer.Server.Port;
+		GamePlayer.Server.Stop();
+		GamePlayer.Server = new StandInServer(dir, port);
+		GamePlayer.Server.Start();
+	}
+
+	[Fact]
+	public void J17_PresentBoxListsAndAcceptsOneAndAll()
+	{
 		LogIn();
-		var o = "";
-		o += Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickPresent", "tap PresentPage ChangeTabNormalSphere", "tap PresentPage OnClickAcceptAllPresentButton", "show");
-		var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "empty-data");
-		System.IO.Directory.CreateDirectory(dir);
-		int port = GamePlayer.Server.Port; GamePlayer.Server.Stop(); GamePlayer.Server = new GameServer.StandInServer(dir, port); GamePlayer.Server.Start();
-		o += Run("tap PresentPage OnClickAcceptAllPresentButton", "show");
-		System.IO.File.WriteAllText("/tmp/run-scout/probe.txt", o + "\n" + string.Join("\n", Requests()));
+		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickPresent");
+		Assert.True(Requested("my/presents"));
+		Assert.Contains("\"ログインボーナス\"", GamePlayer.Show());
+		int n = Requests().Count;
+		Run("tap PresentItemCtrl OnClickRecieve");
+		Assert.True(Requested("my/accept_present present_id=1&current_page=1", n));
+		Assert.Contains("nameLabel \"ペニー\"", GamePlayer.Show());
+		n = Requests().Count;
+		Run("tap PresentPage ChangeTabNormalEtc", "tap PresentPage OnClickAcceptAllPresentButton");
+		Assert.True(Requested("my/accept_presents kind=Item&current_page=1", n));
+	}
+
+	[Fact]
+	public void J17_AcceptRefusedByServerShowsAlertAndKeepsList()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickPresent");
+		ServerRefuses();
+		Run("tap PresentPage OnClickAcceptAllPresentButton");
+		Assert.True(Requested("my/accept_presents"));
+		string shown = GamePlayer.Show();
+		Assert.Contains("60_AlertPanel", shown);
+		Assert.Contains("present_item_001", shown);
+		Assert.DoesNotContain("id_001", shown);
+	}
+
+	[Fact]
+	public void J18_MissionListAcceptsRewardsAndShowsCompleted()
+	{
+		LogIn();
+		Run("tap HomeQuestPage OnClickHomeMission", "wait 200", "tap HomeBingoMissionPopup OpenNorlamMission");
+		for (int i = 0; i < 12 && !Requested("home/accept_all_mission_rewards"); i++) Run("tap StoryViewer Tap");
+		Assert.True(Requested("home/accept_all_mission_rewards"));
+		Assert.Contains("報酬はプレゼントから受け取れるよ", GamePlayer.Show());
+		Run("tap HomeMissionListPopup OnClickGoDone");
+		Assert.True(Requested("home/completed_missions"));
+		Assert.Contains("timeTitleLabel \"達成：\"", GamePlayer.Show());
+	}
+
+	[Fact]
+	public void J18_BingoBoardAndQuizSendsDoneOnlyWhenAllRight()
+	{
+		LogIn();
+		Run("tap HomeQuestPage OnClickHomeMission", "wait 200");
+		Assert.True(Requested("bingo_missions/update"));
+		var popup = Object.FindObjectOfType<HomeBingoMissionPopup>();
+		Assert.Equal(9, popup.GetComponentsInChildren<UIEventTrigger>().Length - 1);
+		Run("click PanelRoots4/BingoPanelPrefab(Clone)");
+		Assert.Contains("MissionQuizStatus \"0/2問正解！\"", GamePlayer.Show());
+		Run("tap HomeBingoMissionPopup GotoQuizScene");
+		Assert.Contains("QuestionLabel \"バトルは1日に決まった時間に始まる？\"", GamePlayer.Show());
+		Run("tap QuizPage OnClickBatsu", "tap QuizPage OnClickMaru", "tap QuizPage OnClickMaru");
+		Assert.Contains("ResultLabel \"不正解…\"", GamePlayer.Show());
+		Assert.Equal(1, Setting.HomeMission.QuizProgression(105));
+		Assert.False(Requested("bingo_missions/done"));
+		Run("tap QuizPage OnClickBatsu");
+		Assert.True(Requested("bingo_missions/done mission_id=105"));
+		Assert.NotNull(Object.FindObjectOfType<HomeQuestPage>());
 	}
 }

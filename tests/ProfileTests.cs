@@ -1,9 +1,100 @@
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public class ProfileTests : PlayerTest
 {
 	static Alert ShownAlert() { return Object.FindObjectsOfType<Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy); }
+	static T Live<T>() where T : MonoBehaviour { return Object.FindObjectsOfType<T>().Last(c => c.gameObject.activeInHierarchy); }
+
+	// From home, the header's menu → profile (users/show answers another user, "Friend", id 2)
+	static ProfilePage OpenProfile()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickProfile");
+		return Live<ProfilePage>();
+	}
+
+	[Fact]
+	public void J24_OtherUsersProfileFavBlockHelloMessageAndCaption()
+	{
+		ProfilePage page = OpenProfile();
+		Assert.True(Requested("users/show"));
+		Assert.Equal("Friend", page.UserNameLabel.text);
+		Assert.Equal("ライバルギルド", page.GuildNameLabel.text);
+		Run("tap ProfilePage OnBattleDataButton");
+		Assert.Contains(Requests(), l => l.Contains(" /users/user_summary user_id=2"));
+		Assert.Equal("3回", Live<UserBattleRecordPopup>().transform.Find("BattleCountLabel").GetComponent<UILabel>().text);
+		Run("tap ProfilePage OnFavButton", "click close_closeBtn", "tap ProfilePage OnFavButton", "click close_closeBtn");
+		Assert.Contains(Requests(), l => l.Contains(" /users/fav user_id=2"));
+		Assert.Contains(Requests(), l => l.Contains(" /users/destroy_fav user_id=2"));
+		Run("tap ProfilePage OnBlockUser", "tap AddBlockPopup OnClickAddBlock", "tap ProfilePage OnBlockUser", "tap RemoveBlockPopup OnClickRemoveBlock");
+		Assert.Contains(Requests(), l => l.Contains(" /users/block_user target_user_id=2"));
+		Assert.Contains(Requests(), l => l.Contains(" /users/unblock_user target_user_id=2"));
+		Run("tap ProfilePage OnHelloButton");
+		Assert.Contains(Requests(), l => l.Contains(" /users/hello user_id=2"));
+		Live<HelloPopup>().newCommentLabel.text = "はじめまして";
+		Run("tap HelloPopup OnSendComment");
+		Assert.Contains(Requests(), l => l.Contains(" /users/post_message_all") && l.Contains("はじめまして"));
+		page.UserCommentEditLabel.text = "新しい紹介文";
+		Run("tap ProfilePage OnUserTextEdit");
+		Assert.Contains(Requests(), l => l.Contains(" /my/update_caption caption=新しい紹介文"));
+	}
+
+	[Fact]
+	public void J24_EmptyCaptionAndCommentAreRefusedWithoutRequest()
+	{
+		ProfilePage page = OpenProfile();
+		page.UserCommentEditLabel.text = " \n ";
+		Run("tap ProfilePage OnUserTextEdit");
+		Assert.Equal("コメントが入力されていません。", Live<Alert>().contentLabel.text);
+		Run("click close_closeBtn", "tap ProfilePage OnHelloButton");
+		Live<HelloPopup>().newCommentLabel.text = "";
+		int from = Requests().Count;
+		Run("tap HelloPopup OnSendComment");
+		Assert.Equal("コメントが入力されていません。", ShownAlert().contentLabel.text);
+		Assert.False(Requested("my/update_caption") || Requested("users/post_message_all", from));
+	}
+
+	[Fact]
+	public void J24_HelloToSelfIsRefused()
+	{
+		OpenProfile();
+		FavActions.Hello(User.Me);
+		Assert.Equal("自分自身に、あいさつすることはできません。", Live<Alert>().contentLabel.text);
+		Assert.False(Requested("users/hello"));
+	}
+
+	[Fact]
+	public void J25_VolumeAndNotificationSwitchAreKeptAcrossRestart()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickSettings");
+		var page = Live<SettingsPage>();
+		page.transform.Find("seSlider").GetComponent<UISlider>().value = 0.25f;
+		bool wasOn = NotificationManager.Instance.GetNotificationEnabled(NotificationManager.LOCAL_NOTIFICATION_TYPE.GuildBattleStart);
+		Run("tap SettingsPage OnSeSliderChanged", "tap SettingsPage OnClickBattleStart");
+		string dir = Application.persistentDataPath;
+		GamePlayer.Stop();
+		GamePlayer.Start(GameServer.StandInServer.DefaultDataDir, dir, 0);
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickSettings");
+		Assert.Equal(0.25f, Live<SettingsPage>().transform.Find("seSlider").GetComponent<UISlider>().value);
+		Assert.Equal(!wasOn, NotificationManager.Instance.GetNotificationEnabled(NotificationManager.LOCAL_NOTIFICATION_TYPE.GuildBattleStart));
+	}
+
+	[Fact]
+	public void J26_J28_NewsWebPageLinkOpensTwitterPinCodePopupThatRegistersPin()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickNotification");
+		Assert.True(Requested("news/index"));
+		Run("web uniwebview://popup_twitter_pincode", "tap TwitterPinCodePopup OnClickGetPinCode");
+		Assert.True(Requested("users/get_pin_code_url"));
+		Run("type PinCodeInput 123456", "tap TwitterPinCodePopup OnClickSendPinCode");
+		Assert.Contains(Requests(), l => l.Contains(" /users/register_pin_code_for_twitter") && l.Contains("123456"));
+		Assert.Equal("認証が完了しました。", ShownAlert().contentLabel.text);
+	}
 
 	[Fact]
 	public void J03_TransferCodeFromWebPageStoresServerKey()

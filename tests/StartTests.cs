@@ -22,4 +22,25 @@ public class StartTests : PlayerTest
 		Assert.True(Setting.User.ExistsUserKey);
 		Assert.Equal("SceneForTutorial", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void J02_ResumeSendsSavedHomeRewardsElseResumes()
+	{
+		LogIn();
+		Setting.Home.SavedExp = 30;
+		int from = GamePlayer.Server.Log.Count;
+		EngineLoop.Pause(true);
+		EngineLoop.Pause(false);
+		GamePlayer.Settle();
+		Assert.True(Requested("home/get_items", from));
+		Assert.False(Requested("init/resume", from));
+		Assert.Equal(0, Setting.Home.SavedExp);
+
+		from = GamePlayer.Server.Log.Count;
+		EngineLoop.Pause(true);
+		EngineLoop.Pause(false);
+		GamePlayer.Settle();
+		Assert.True(Requested("init/resume", from));
+		Assert.False(Requested("home/get_items", from));
+	}
 }

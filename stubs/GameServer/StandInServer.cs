@@ -109,8 +109,8 @@ namespace GameServer
         static byte[] Pack(Dictionary<string, object> doc)
         {
             var o = ContractlessStandardResolver.Options;
-            // user_slimes の改ざんチェック: ModelLoader.VerifyChecksum と同じ計算
-            if (doc.TryGetValue("_reloads", out var r) && r is Dictionary<string, object> reloads && reloads.TryGetValue("user_slimes", out var us)) {
+            // user_slimes の改ざんチェック: ModelLoader.VerifyChecksum と同じ計算 (文書が値を持つときはそれを送る)
+            if (doc.TryGetValue("_reloads", out var r) && r is Dictionary<string, object> reloads && reloads.TryGetValue("user_slimes", out var us) && !doc.ContainsKey("user_slimes_checksum")) {
                 using var md5 = MD5.Create();
                 var v = Hex(md5.ComputeHash(MessagePackSerializer.Serialize<object>(us, o)));
                 doc["user_slimes_checksum"] = Hex(md5.ComputeHash(Encoding.UTF8.GetBytes("<CHECKSUM_SALT>" + v))).Substring(0, 5);

@@ -33,6 +33,7 @@ public class GoogleIABManager : MonoBehaviour
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
 
+	internal static void Reset() { billingSupportedEvent = null; billingNotSupportedEvent = null; queryInventorySucceededEvent = null; queryInventoryFailedEvent = null; purchaseCompleteAwaitingVerificationEvent = null; purchaseSucceededEvent = null; purchaseFailedEvent = null; consumePurchaseSucceededEvent = null; consumePurchaseFailedEvent = null; }
 	internal static void BillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
 	internal static void QueryInventoryFailed(string error) { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent(error); }
 	internal static void PurchaseFailed(string error, int code) { if (purchaseFailedEvent != null) purchaseFailedEvent(error, code); }
@@ -64,6 +65,9 @@ public class GoogleIAB
 	// Only purchases that a test completed with TestCompletePurchase, until consumed.
 	static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
 	public static readonly List<string> Calls = new List<string>();
+
+	// A new run: no store state or listeners of the last one
+	internal static void Reset() { bound = false; owned.Clear(); Calls.Clear(); GoogleIABManager.Reset(); }
 
 	public static void enableLogging(bool shouldEnable) { Calls.Add("enableLogging " + shouldEnable); }
 

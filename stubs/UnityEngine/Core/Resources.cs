@@ -98,15 +98,16 @@ namespace UnityEngine
 			go.transform.SetParent(parent.transform, false);
 			return go;
 		}
-		// インスペクタで並べられた部品の配列: 長さは分からないので空の部品を 8 つ
+		// インスペクタで並べられた部品の配列: 長さは分からないので空の部品を 9 つ (3×3 の盤にも足りる)
 		static Array BlankArray(GameObject go, string name, Type et)
 		{
-			bool parts = et == typeof(GameObject) || et == typeof(Transform) || (typeof(Component).IsAssignableFrom(et) && !et.IsAbstract);
-			Array a = Array.CreateInstance(et, parts ? 8 : 0);
+			Type ct = Concrete(et);
+			bool parts = et == typeof(GameObject) || et == typeof(Transform) || (typeof(Component).IsAssignableFrom(et) && !ct.IsAbstract);
+			Array a = Array.CreateInstance(et, parts ? 9 : 0);
 			for (int i = 0; i < a.Length; i++)
 			{
 				GameObject child = BlankChild(go, name + i);
-				a.SetValue(et == typeof(GameObject) ? child : et == typeof(Transform) ? (object)child.transform : Blank(child, et), i);
+				a.SetValue(et == typeof(GameObject) ? child : et == typeof(Transform) ? (object)child.transform : Blank(child, ct), i);
 			}
 			return a;
 		}
@@ -117,6 +118,11 @@ namespace UnityEngine
 			var owners = go.GetComponentsInParent<MonoBehaviour>(true).Select(c => c.GetType().Name).ToList();
 			return type.Assembly.GetTypes().FirstOrDefault(x => x.IsSubclassOf(type) && !x.IsAbstract && x.Name.EndsWith(type.Name) && x.Name != type.Name
 				&& owners.Any(n => n.StartsWith(x.Name.Substring(0, x.Name.Length - type.Name.Length)))) ?? type;
+		}
+		// 抽象の部品 (UITweener など) は空のオブジェクトでは最初の具体的な派生型になる
+		internal static Type Concrete(Type type)
+		{
+			return type.IsAbstract && type.Assembly == typeof(Object).Assembly ? type.Assembly.GetTypes().Where(x => x.IsSubclassOf(type) && !x.IsAbstract).OrderBy(x => x.Name).FirstOrDefault() ?? type : type;
 		}
 		static int depth;
 		// 空のコンポーネント: プロジェクトのクラスのシリアライズされる参照フィールドを空のオブジェクトで埋める
@@ -138,7 +144,7 @@ namespace UnityEngine
 							else if (ft == typeof(string)) f.SetValue(c, "");
 							else if (ft == typeof(GameObject)) f.SetValue(c, BlankChild(go, f.Name));
 							else if (ft == typeof(Transform)) f.SetValue(c, BlankChild(go, f.Name).transform);
-							else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
+							else if (typeof(Component).IsAssignableFrom(ft) && !(ft = Concrete(ft)).IsAbstract)
 								f.SetValue(c, (ft.Assembly == typeof(Object).Assembly ? null : go.GetComponentsInParent<Component>(true).FirstOrDefault(ft.IsInstanceOfType)) ?? Blank(BlankChild(go, f.Name), ft));
 						}
 				}

@@ -1,0 +1,62 @@
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public class ScoutTests : PlayerTest
+{
+	// From home during the sample event: the gate → the scout page, which explores and meets a card (scout/encounter).
+	static void EnterEvent()
+	{
+		LogIn();
+		Run("tap ScoutEventComponent OnToGateButton", "wait 100");
+		if (Object.FindObjectOfType<ScoutPopupTutorial>() != null) Run("tap ScoutPopupTutorial OnCloseBtnAction", "wait 60");
+	}
+
+	[Fact]
+	public void J06_EncounterScoutAndHomeWithRewards()
+	{
+		EnterEvent();
+		Assert.True(Requested("scout/encounter"));
+		Assert.Contains("m_CardNameLabel \"アクア\"", GamePlayer.Show());
+		Assert.Contains("m_NegotiationCountLabel \"500/500\"", GamePlayer.Show());
+		// The scout button, the word chosen, then the animations' events as they fire
+		Run("tap ScoutPrepareFooter OnTouchScoutBtn", "wait 60", "tap ScoutScoutingFooter OnTouchUpLeftBtn", "wait 30",
+			"tap ScoutAttackUICtrl Event_DamageUIActive", "tap ScoutGionNormal Event_AnimationCallback", "wait 30");
+		Assert.True(Requested("scout/scout user_scout_card_id=1&kind=1"));
+		string shown = GamePlayer.Show();
+		Assert.Contains("m_DamageNormalLabel \"200\"", shown);
+		Assert.Contains("m_NegotiationCountLabel \"300/500\"", shown);
+		Run("tap ScoutEnemyCtrl Event_ResultUIActive", "tap ScoutResultUICtrl Event_BackJudgeResultSelif", "wait 120",
+			"tap HomeMeCtrl ClearWaitForAttackTresure", "wait 200");
+		Assert.Equal("HomeQuest", Application.loadedLevelName);
+		Assert.Contains("Label \"ペニー 500P\"", GamePlayer.Show());
+		Assert.False(Setting.ScoutEvent.BetweenEncountAndScout);
+	}
+
+	[Fact]
+	public void J06_NoStaminaShowsStaminaPopupThatRecoversSp()
+	{
+		LogIn();
+		typeof(UserScout).GetProperty("Sp").SetValue(User.Me.UserScout, 0);
+		typeof(UserScout).GetProperty("SpUpdatedAt").SetValue(User.Me.UserScout, null);
+		Run("tap ScoutEventComponent OnToGateButton", "wait 100");
+		if (Object.FindObjectOfType<ScoutPopupTutorial>() != null) Run("tap ScoutPopupTutorial OnCloseBtnAction", "wait 60");
+		Assert.Contains("m_BtnStaminaRecoverCenter", GamePlayer.Show());
+		Run("tap ScoutPrepareFooter OnTouchScoutFullBtn");
+		Assert.False(Requested("scout/scout"));
+		Assert.NotNull(Object.FindObjectOfType<ScoutPopupStamina>());
+		Run("tap ScoutPopupStamina OnTouchUpRecovery");
+		Assert.True(Requested("scout/recover_sp"));
+	}
+
+	[Fact]
+	public void J06_GiveUpEndsTheEncounterAndGoesHome()
+	{
+		EnterEvent();
+		Assert.True(Setting.ScoutEvent.BetweenEncountAndScout);
+		Run("tap ScoutPrepareFooter OnTouchGiveUpBtn", "tap ScoutPopupCancel OnTouchUpGiveUpBtn", "wait 60");
+		Assert.True(Requested("scout/give_up"));
+		Assert.False(Setting.ScoutEvent.BetweenEncountAndScout);
+		Assert.Equal("HomeQuest", Application.loadedLevelName);
+	}
+}

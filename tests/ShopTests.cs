@@ -1,0 +1,37 @@
+using System.Linq;
+using UnityEngine;
+
+public class ShopTests : PlayerTest
+{
+	static Alert Panel(string name) { return GameObject.Find("UIDialog2DCamera").transform.Find(name).GetComponent<Alert>(); }
+
+	// From home: menu → shop → gem link → age check → first gem → the confirm dialog's decide button
+	static void ChooseGem()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickShop", "web popup_purchase", "tap PurchaseAgreementPopupCtrl OnOver20", "tap PurchaseItemCtrl OnPurchaseSubmit");
+		EventDelegate.Execute(Panel("30_DialogPanel").decideCancel_decideBtn.onClick);
+	}
+
+	[Fact]
+	public void J20_GemPurchaseUnpaidShowsFailureAndCreditsNothing()
+	{
+		ChooseGem();
+		GamePlayer.Settle();
+		Assert.True(Requested("shops/index"));
+		Assert.True(Requested("my/set_adult"));
+		Assert.Contains("purchaseProduct jewel_10", GoogleIAB.Calls);
+		Assert.False(Requested("purchases/verify"));
+		Assert.StartsWith("購入処理に失敗しました。", Panel("60_AlertPanel").contentLabel.text);
+	}
+
+	[Fact]
+	public void BoughtItemIsVerifiedWithItsReceipt()
+	{
+		ChooseGem();
+		GoogleIAB.TestCompletePurchase(new GooglePurchase { orderId = "o1", productId = "jewel_10", purchaseState = GooglePurchase.GooglePurchaseState.Purchased, signature = "sig1", originalJson = "{\"orderId\":\"o1\"}" });
+		GamePlayer.Settle();
+		Assert.Contains(Requests(), l => l.Contains(" /purchases/verify ") && l.Contains("transaction_id=sig1"));
+		Assert.Equal("購入処理に成功しました。", Panel("30_DialogPanel").contentLabel.text);
+	}
+}

@@ -1,0 +1,94 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using GameServer;
+using UnityEngine;
+
+public class TutorialTests : PlayerTest
+{
+	public TutorialTests()
+	{
+		// a new process: the branch flags start cleared
+		TutorialManager.FLAG_RECOMMEND_SERIF = TutorialManager.FLAG_MAKEGUILD_SERIF = false;
+	}
+
+	static string Story(int taps) { return string.Concat(Enumerable.Repeat("tap StoryViewer Tap\n", taps)); }
+
+	static void RunLines(string lines) { foreach (string line in lines.Split('\n')) Run(line); }
+
+	// A restart with the sample user part-way through the tutorial: reload answers the user unfinished and in no guild.
+	static void RestartMidway(TutorialData.TutorialProgress progress)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+		foreach (string f in Directory.GetFiles(StandInServer.DefaultDataDir, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(dir, Path.GetRelativePath(StandInServer.DefaultDataDir, f));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(f, to);
+		}
+		string reload = Path.Combine(dir, "init", "reload.json");
+		var doc = JsonNode.Parse(File.ReadAllText(reload));
+		var tables = doc["_reloads"].AsObject();
+		var users = tables["users"].AsArray();
+		users[1][users[0].AsArray().Select(c => (string)c).ToList().IndexOf("tutorial_finished_at")] = null;
+		foreach (var t in tables.Where(t => t.Key.StartsWith("guild") || t.Key == "daily_want_backs").ToList())
+			tables[t.Key] = new JsonArray(t.Value[0].DeepClone());
+		File.WriteAllText(reload, doc.ToJsonString());
+		GamePlayer.Stop();
+		GamePlayer.Start(dir, Path.Combine(dir, "persistent"), 0);
+		Setting.User.UserKey = SampleUserKey;
+		Setting.User.TutorialProgress = progress;
+		Run("tap TitlePage NormalStart", "wait 300");
+	}
+
+	[Fact]
+	public void J01_NewUserPlaysOpeningRegistersAndReachesHomeQuest()
+	{
+		RunLines("tap TitlePage NormalStart\nwait 600\ntap WakeUp Wake\ntap TutorialStartEffectTrigger OnTutorialStartEffectEnd\n" + Story(17));
+		Assert.Equal("GachaEffect", Application.loadedLevelName);
+		RunLines(Story(6) + "touch\nwait 300\ntouch\n" + Story(4));
+		Assert.NotNull(Object.FindObjectOfType<UserRegisterPage>());
+
+		// an empty name is refused before any request
+		Run("tap UserRegisterPage OnRegisterButtonClick");
+		Assert.False(Requested("init/register_user_label_and_invite_code"));
+
+		RunLines("type input Hero\ntap UserRegisterPage OnRegisterButtonClick\n" + Story(2));
+		Assert.Contains(Requests(), l => l.Contains("/init/register_user_label_and_invite_code label=Hero&"));
+		Assert.Equal(TutorialData.TutorialProgress.NameRegister, Setting.User.TutorialProgress);
+		Assert.Equal("HomeQuest", Application.loadedLevelName);
+		Assert.True(TutorialManager.Instance.NowTutorial);
+		Assert.Contains("召喚バトル", Object.FindObjectOfType<StoryViewer>().TextLabelL.text);
+	}
+
+	[Fact]
+	public void J01_RestartAfterNameRegisterResumesOnRegisterPageThenHome()
+	{
+		RestartMidway(TutorialData.TutorialProgress.NameRegister);
+		Assert.False(Requested("init/tutorial_start"));
+		Assert.NotNull(Object.FindObjectOfType<UserRegisterPage>());
+		Run("tap StoryViewer Tap", "tap StoryViewer Tap");
+		Assert.Equal("HomeQuest", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void J01_RestartAfterBattleMakesGuildAndFinishesAtHome()
+	{
+		RestartMidway(TutorialData.TutorialProgress.BattleEnd);
+		Assert.NotNull(Object.FindObjectOfType<TutorialResultPage>());
+		RunLines(Story(7) + "tap TutorialResultPage OnUserRegister\nwait 300");
+		Assert.True(Requested("init/finish_tutorial2"));
+		Assert.True(Requested("guilds/recommended_guild"));
+		RunLines("tap TutorialGuildPage OnClickMakeGuild\n" + Story(4));
+		Assert.Contains(Requests(), l => l.Contains("/guilds/update_label text=SampleUser団"));
+		Assert.Contains(Requests(), l => l.Contains("/my_guilds/update_approval auto_approval=0"));
+		Assert.Equal(TutorialData.TutorialProgress.MakeGuild, Setting.User.TutorialProgress);
+		Assert.False(Requested("init/setting_for_tutorial_finish"));
+
+		RunLines("tap TutorialMakeGuildEndPage OnUserRegister\nwait 300");
+		Assert.True(Requested("init/setting_for_tutorial_finish"));
+		Assert.False(TutorialManager.Instance.NowTutorial);
+		Assert.True(User.Me.IsTutorialFinished());
+		Assert.Equal("HomeQuest", Application.loadedLevelName);
+	}
+}
