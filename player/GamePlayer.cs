@@ -61,7 +61,12 @@ public static class GamePlayer
 			Object.Instantiate(Resources.Load<GameObject>(name)).name = name;
 		if (scene != "Title" && scene != "Transfer" && scene != "ConfirmResourcesUnload")
 			foreach (string name in new[] { "CommonHeaderCtrl", "CommonFooterCtrl" })
-				Object.Instantiate(Resources.Load<GameObject>(name)).transform.parent = uiRoot.transform;
+			{
+				// named as the scenes name them (UIRoot/Header, UIRoot/Footer)
+				GameObject bar = Object.Instantiate(Resources.Load<GameObject>(name));
+				bar.name = name == "CommonHeaderCtrl" ? "Header" : "Footer";
+				bar.transform.parent = uiRoot.transform;
+			}
 		if (scene.StartsWith("GuildBattle")) new GameObject("GuildDataManager").AddComponent<GuildDataManager>();
 		foreach (string name in new[] { "TransitionEffect", "TouchBlock", "WhLoading" })
 			Object.Instantiate(Resources.Load<GameObject>("Prefab/Common/" + name)).name = name;
@@ -79,13 +84,32 @@ public static class GamePlayer
 	{
 		if (prefab.GetComponents<MonoBehaviour>().Any(m => m is HomeQuestPage || m is HomeBossPage)) prefab.tag = "Home";
 		if (prefab.GetComponents<HomeQuestPage>().Length > 0) Resources.AddBlankComponent(prefab, typeof(HomePage));
+		// The home field (HomeCtrl: HomeQuestCtrl); its camera looks down on the field from above the hero (at 0,0,-2; slimes at y 0)
+		if (path == "HomeQuest/HomeCtrl")
+		{
+			Transform eye = ((HomeQuestCtrl)Resources.AddBlankComponent(prefab, typeof(HomeQuestCtrl))).QuestCamera.transform;
+			eye.localPosition = new Vector3(0, 10, -2);
+			eye.localRotation = Quaternion.Euler(90, 0, 0);
+		}
 		if (path.StartsWith("Prefab/Hello/Hello")) Resources.AddBlankComponent(prefab, typeof(HelloPopup));
-		// Prefabs named otherwise than their component: the login bonus popup, the capture event panel, the bingo board, the scout page
-		if (path == "Prefab/HomeQuest/LoginBonus/LoginBonus") Resources.AddBlankComponent(prefab, typeof(LoginBonusPopup));
+		// Prefabs named otherwise than their component: the login bonus popup (and its animations' event receiver: tap it), the capture event panel, the bingo board, the scout page
+		if (path == "Prefab/HomeQuest/LoginBonus/LoginBonus") { Resources.AddBlankComponent(prefab, typeof(LoginBonusPopup)); Resources.AddBlankComponent(prefab, typeof(LoginBonusAnimatorTrigger)); }
 		if (path == "CaptureEvent/CaptureEventInfoFrame") Resources.AddBlankComponent(prefab, typeof(CaptureEventComponent));
 		if (path == "Prefab/HomeBingoMission/HomeBingoRoot") Resources.AddBlankComponent(prefab, typeof(HomeBingoMissionPopup));
 		if (path == "Prefab/Page/EventScoutPage") Resources.AddBlankComponent(prefab, typeof(ScoutPage));
 		if (path == "Prefab/Page/GridSelectSellPage") Resources.AddBlankComponent(prefab, typeof(GridSellPage));
+		// The battle pages carry their screen's controllers (GuildBattleCtrlBase) beside the page
+		if (path == "Prefab/Page/GuildBattlePage")
+			foreach (Type t in new[] { typeof(HeaderCtrl), typeof(FooterCtrl), typeof(PlayerInfoCtrl), typeof(ActionButtonsCtrl), typeof(PopupCtrl), typeof(HeartCtrl), typeof(PlayerEnemiesCtrl), typeof(BattleLogCtrl), typeof(ChatLogCtrl), typeof(AllFrontCtrl) })
+				Resources.AddBlankComponent(prefab, t);
+		if (path == "Prefab/Page/GuildBattleEventKingPage")
+			foreach (Type t in new[] { typeof(HeaderCtrlForGuildBattleEventKing), typeof(FooterCtrl), typeof(PlayerInfoCtrlForGuildBattleEventKing), typeof(KingDragonInfoCtrl), typeof(HeroCtrl), typeof(ActionButtonsCtrlForGuildBattleEventKing), typeof(PopupCtrlForGuildBattleEventKing), typeof(HeartCtrlForGuildBattleEventKing), typeof(BattleLogCtrlForGuildBattleEventKing), typeof(ChatLogCtrl) })
+				Resources.AddBlankComponent(prefab, t);
+		// the chat log's table is the one its rows are added to
+		if (prefab.GetComponents<ChatLogCtrl>().FirstOrDefault() is ChatLogCtrl chat) chat.Table = chat.ChatContentRoot.GetComponent<UITable>();
+		// their popups' member list object carries the MemberListPopup and is the root it shows
+		foreach (MonoBehaviour m in prefab.GetComponents<MonoBehaviour>())
+			if (m.GetType().GetField("MemberListPopupObj")?.GetValue(m) is GameObject list) ((MemberListPopup)Resources.AddBlankComponent(list, typeof(MemberListPopup))).MemberListPopupRoot = list;
 		// A grid page's gallery view pages through that grid (GridSelectCtrl, DictionaryCardPage)
 		const BindingFlags F = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		foreach (MonoBehaviour m in prefab.GetComponents<MonoBehaviour>())
@@ -111,10 +135,11 @@ public static class GamePlayer
 			EngineLoop.Step();
 			bool busy = WWW.pending > 0 || Application.isLoadingLevel;
 			quiet = busy ? 0 : quiet + 1;
+			if (!busy) System.Threading.Thread.Sleep(1); // some waits of the game run on the wall clock
 		}
 	}
 
-	// One command line: tap, click <object path's end> (a tap on its button or trigger), web, touch, type <input's object> <text>, show, wait. Returns what it prints.
+	// One command line: tap, click <object path's end> (a tap on its button or trigger), web, touch [x y | <object path's end>], type <input's object> <text>, show, wait. Returns what it prints.
 	public static string Run(string line)
 	{
 		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -126,7 +151,7 @@ public static class GamePlayer
 				case "tap": Tap(words[1], words[2], words.Skip(3).ToArray()); break;
 				case "web": Object.FindObjectsOfType<UniWebView>().Last().DeliverMessage(words[1]); break;
 				case "click": Object.FindObjectsOfType<GameObject>().Last(g => g.activeInHierarchy && ObjectPath(g.transform).EndsWith("/" + words[1])).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); break;
-				case "touch": Gesture.TouchDown(Vector2.zero); Gesture.TouchUp(Vector2.zero); Gesture.ShortTap(Vector2.zero); break;
+				case "touch": TouchAt(words.Skip(1).ToArray()); break;
 				case "type": Object.FindObjectsOfType<UIInput>().Last(i => i.name == words[1] && i.gameObject.activeInHierarchy).value = string.Join(" ", words.Skip(2)); break;
 				case "show": return Show();
 				case "wait": EngineLoop.Step(int.Parse(words[1])); return "";
@@ -137,6 +162,24 @@ public static class GamePlayer
 		Settle();
 		return "";
 	}
+
+	// A finger's tap: `touch` (gesture only, at 0,0), `touch x y` or `touch <object path's end>` (at its screen point by the camera nearest it in the tree): a touch begins for a frame, then ends.
+	static void TouchAt(string[] at)
+	{
+		Vector2 p = Vector2.zero;
+		if (at.Length == 2) p = new Vector2(float.Parse(at[0]), float.Parse(at[1]));
+		else if (at.Length == 1)
+		{
+			Transform t = Object.FindObjectsOfType<GameObject>().Last(g => ObjectPath(g.transform).EndsWith("/" + at[0])).transform;
+			Camera cam = Camera.allCameras.OrderByDescending(c => Chain(c.transform).Intersect(Chain(t)).Count()).First();
+			p = cam.WorldToScreenPoint(t.position);
+		}
+		if (at.Length > 0) { Input.touches = new[] { new Touch { position = p, phase = TouchPhase.Began } }; EngineLoop.Step(); }
+		Gesture.TouchDown(p);
+		if (at.Length > 0) { Input.touches = new[] { new Touch { position = p, phase = TouchPhase.Ended } }; EngineLoop.Step(); Input.touches = new Touch[0]; }
+		Gesture.TouchUp(p); Gesture.ShortTap(p);
+	}
+	static System.Collections.Generic.IEnumerable<Transform> Chain(Transform t) { for (; t != null; t = t.parent) yield return t; }
 
 	// Calls a public handler on the live component, as its button's EventDelegate would.
 	public static void Tap(string component, string method, params string[] args)

@@ -63,7 +63,59 @@ public class GachaEffectPage : BasePage
 			randomEffectChoise( highestIndex );
 		}
 
-		m_Bg = WhCommon.AddChild( LC_RotateControl, ResourceUtil.LoadPrefab( "Gacha/GachaBG" + (int)bgRank ) );
+		// ガチャ種別ごとの演出を準備
+		var ab = gachaParam.m_AssetBundle;
+		switch( m_GachaType )
+		{
+			case Gacha.FUNC.Wonder:
+				m_Bg = (GameObject)Instantiate( ResourceUtil.LoadPrefab( "WonderGacha/GachaBGWonder0" ) );
+				m_Garagara = Add3DObj( ResourceUtil.LoadPrefab( "WonderGacha/GachaGaragara" ) );
+				m_WonderGachaRoom = Add3DObj( ResourceUtil.LoadPrefab( "WonderGacha/GachaWonderRoom" ) );
+				m_WonderGachaManager = gameObject.AddComponent<WonderGachaManager>();
+				m_WonderGachaManager.Init( m_Garagara, m_WonderGachaRoom, Add3DObj, AddUI, GachaEffectEnd );
+				m_WonderGachaManager.BGCameraSet( m_Bg.GetComponent<WonderGachaBGController>() );
+				m_WonderGachaManager.DataSet( gachaParam.WonderGachaLotoList, gachaParam.WonderGachaBoxItemList );
+				break;
+			case Gacha.FUNC.Scratch:
+				m_ScratchGachaRoot = Add3DObj( (GameObject)ab.Load( ScratchGachaManager.m_PfbNameRoot ) );
+				m_ScratchGachaManager = m_ScratchGachaRoot.GetComponent<ScratchGachaManager>();
+				m_ScratchGachaManager.Init( AddUI, Add3DObj, GachaEffectEnd );
+				yield return StartCoroutine( m_ScratchGachaManager.CreateResourceFromAssetBundle( ab ) );
+				m_ScratchGachaManager.SetGameObject( GachaStartAnimator, Cam3 );
+				m_ScratchGachaManager.SetData( gachaParam.ScratchGachaData );
+				break;
+			case Gacha.FUNC.Dart:
+				m_DartsMaxStep = gachaParam.DartGachaData.MaxStep;
+				m_DartsStepCount = gachaParam.DartGachaData.CurrentStep;
+				m_GachaBGDarts1 = (GameObject)ab.Load( "GachaBGDarts1" );
+				m_Bg = (GameObject)Instantiate( ab.Load( "GachaBGDarts0" ) );
+				m_DartsMain = gameObject.AddComponent<DartsGachaMain>();
+				m_DartsMain.SetBgCamera( m_Bg.GetComponent<DartsGachaBgCtrl>() );
+				m_LillPanelTextures = new Texture[] { (Texture)ab.Load( "LillPanelTexRainbow", typeof( Texture ) ), (Texture)ab.Load( "LillPanelTexGold", typeof( Texture ) ), (Texture)ab.Load( "LillPanelTexSilver", typeof( Texture ) ) };
+				m_DartsMain.Init( this, (GameObject)ab.Load( "DartsUIRoot" ), (GameObject)ab.Load( "Darts3DRoot" ), (GameObject)ab.Load( "DartsLockon" ), (GameObject)ab.Load( "DartsArrow" ),
+					(GameObject)ab.Load( "DartsTapEffectO" ), (GameObject)ab.Load( "DartsTapEffectR" ), (GameObject)ab.Load( "DartsGetIcon" ), m_LillPanelTextures, gachaParam.DartGachaData );
+				m_DartsStepUICtrl = AddUI( (GameObject)ab.Load( "Darts4thStep" ) ).GetComponent<DartsGetStockCtrl>();
+				m_DartsStepUICtrl.gameObject.SetActive( false );
+				break;
+			case Gacha.FUNC.Stamp:
+				m_StampBoard = Add3DObj( (GameObject)ab.Load( "StampBoard" ) );
+				m_StampBoard.SetActive( false );
+				m_StampMain = gameObject.AddComponent<StampGachaMain>();
+				m_StampMain.Init( this, (GameObject)ab.Load( "Stamp3DRoot" ), (GameObject)ab.Load( "StampUIRoot" ), (Texture)ab.Load( "StampBalloonLimina", typeof( Texture ) ), gachaParam.StampGachaData );
+				break;
+			case Gacha.FUNC.Lottery:
+				m_bgPrefab = (GameObject)ab.Load( MILLION_GACHA_PFBNAME_BG );
+				m_Bg = (GameObject)Instantiate( m_bgPrefab );
+				m_SlimeGachaRoot = Add3DObj( (GameObject)ab.Load( "SlimeGachaRoot" ) );
+				m_SlimeGachaRoot.SetActive( false );
+				m_SlimeGachaComponent = m_SlimeGachaRoot.GetComponent<SlimeGachaComponent>();
+				m_SlimeGachaComponent.m_AddUICall = AddUI;
+				m_SlimeGachaComponent.m_Add3DObjCall = Add3DObj;
+				m_SlimeGachaComponent.m_EndCall = GachaEffectEnd;
+				m_SlimeGachaComponent.Init( gachaParam.WonderGachaLotoList );
+				break;
+		}
+		if( m_Bg == null ) m_Bg = WhCommon.AddChild( LC_RotateControl, ResourceUtil.LoadPrefab( "Gacha/GachaBG" + (int)bgRank ) );
 		sword = WhCommon.AddChild( LC_RotateControl, ResourceUtil.LoadPrefab( "Gacha/GachaSword" + (int)swordRank ) );
 		swordAnimator = sword.GetComponent<Animator>();
 		circle = WhCommon.AddChild( LC_RotateControl, ResourceUtil.LoadPrefab( "Gacha/GachaCircle" + (int)circleRank ) );
@@ -613,6 +665,14 @@ public class GachaEffectPage : BasePage
 			Debug.Log( data["wonder_gacha"]["box"] );
 			Debug.Log( temp );
 
+		}
+
+		/// <summary>
+		/// ロッタリーガチャ用
+		/// </summary>
+		public void InitGachaLottery( Data data )
+		{
+			m_WonderGachaData = data["lottery_gacha"]["hit_items"].As<List<ParamWonderGacha>>();
 		}
 
 		/// <summary>
@@ -2313,6 +2373,9 @@ public class GachaEffectPage : BasePage
 				case Gacha.FUNC.Stamp:
 					normalGachaReset( startStampGacha );
 					break;
+				case Gacha.FUNC.Lottery:
+					normalGachaReset( startSlimeGacha );
+					break;
 				default:
 					var value0 = WhSingletonMonoBehaviour<DataManager>.Instance.GetBeforeSceneParam( "GachaEffect" );
 					WhSingletonMonoBehaviour<PageManager>.Instance.GoScene( "01_Home", "Prefab/Page/GachaPage", value0, PageManager.REFRESH_TYPE.Force, false, true );
@@ -3071,6 +3134,7 @@ public class GachaEffectPage : BasePage
 	{
 		Debug.Log( "---- start Darts gacha ----" );
 		CameraControlGo.SetActive( false );
+		StartCoroutine( m_DartsMain.LoadDartsGachaThumbNail() );
 		m_DartsMain.StartSequence();
 	}
 	#endregion

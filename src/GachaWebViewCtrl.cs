@@ -157,7 +157,6 @@ public class GachaWebViewCtrl : WebViewCtrl
 			//演出データ
 			gachaParam.InitGachaScratch(data) ;
 			break ;
-		// The lottery bundle is attached, but no Init call is made for lottery data here.
 		case Gacha.FUNC.Lottery:
 			//カード演出に使うAssetBundle
 			Coroutine<AssetBundleOrError> coroutineLotteryAb = WhSingletonMonoBehaviour<WhNetworkApiManager>.Instance.RequestAssetBundle("gacha_million",3);
@@ -173,6 +172,8 @@ public class GachaWebViewCtrl : WebViewCtrl
 			}
 			//演出生成に使うAssetBundle
 			gachaParam.m_AssetBundle = abLottery.AssetBundle;
+			//演出データ
+			gachaParam.InitGachaLottery(data) ;
 			break;
 		case Gacha.FUNC.Dart:
 			//カード演出に使うAssetBundle

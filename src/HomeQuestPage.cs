@@ -647,9 +647,8 @@ public class HomeQuestPage : BasePage
 		// クエストボスのモデルをセット
 		this.HomeQuestCtrl.slimeDic[91] = ResourceUtil.LoadPrefab(string.Format("HomeQuest/Enemy/EnSlime{0:00}", 91));
 		
-		// No event term is treated as the home right after the tutorial: either the return from
-		// the tutorial boss or the first tutorial set-up.
-		if (eventType == EventTermType.None)
+		// During the tutorial: either the return from the tutorial boss or the first tutorial set-up.
+		if (eventType == EventTermType.Event_TutorialInProgress)
 		{
 			// チュートリアル終了後のホーム
 			if (param.ContainsKey(PARAM_KEY_FROM_BOSS))
@@ -949,9 +948,9 @@ public class HomeQuestPage : BasePage
 	{
 		if (this.HomeQuestCtrl.IsUIActionBlock) return;
 
-		if (DetectEventTerm.GetEventTermType() == EventTermType.None)
+		if (DetectEventTerm.GetEventTermType() == EventTermType.Event_TutorialInProgress)
 		{
-			// With no event this opens the tutorial boss popup and resumes the tutorial instead of
+			// In the tutorial this opens the tutorial boss popup and resumes the tutorial instead of
 			// going to the boss select scene.
 			Hashtable param = new Hashtable();
 

@@ -51,6 +51,86 @@ public class GuildTests : PlayerTest
 		Assert.Contains("POST /my_guilds/standup label=新ギルド", string.Join("\n", Requests()));
 	}
 
+	static Alert AlertPanel() { return GameObject.Find("UIDialog2DCamera").transform.Find("60_AlertPanel").GetComponent<Alert>(); }
+	static T Find<T>(System.Func<T, bool> f) where T : Object { return Object.FindObjectsOfType<T>().Last(f); }
+
+	[Fact]
+	public void J21_MasterIsPassedToTheChosenMember()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickGuildMasterChangeButton");
+		Find<ListItemMemberCtrl>(c => c.transform.parent.name == "ItemTable").OnClickChangeGuildMasterButton();
+		GamePlayer.Settle();
+		Assert.Equal("Friendにマスターを引き継ぎますか？", Object.FindObjectOfType<ChangeGuildMasterPopup>().transform.Find("ConfirmLabel").GetComponent<UILabel>().text);
+		Find<ListItemMemberCtrl>(c => c.GetComponentInParent<ChangeGuildMasterPopup>() != null).OnClickChangeGuildMasterButton();
+		GamePlayer.Settle();
+		Assert.Contains(Requests(), l => l.Contains("/my_guilds/pass_leader user_id=2&"));
+		Assert.Equal("Friendにマスターを引き継ぎました。", Dialog().contentLabel.text);
+	}
+
+	[Fact]
+	public void J21_RequestsAreRefusedRecruitingAndUserSearchRun()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickGuildSearchButton", "tap GuildSearchTopPage OnClickRequesteds", "tap ListItemMemberCtrl OnClickRequestDenyButton");
+		Assert.False(Requested("guilds/refuse_request"));
+		Press(Dialog().close_closeBtn);
+		Assert.Contains(Requests(), l => l.Contains("/guilds/refuse_request guild_id=1&target_user_id=7&"));
+		Assert.Equal("拒否しました。", Dialog().contentLabel.text);
+
+		Run("tap GuildSearchTopPage OnClickRecruit", "tap RecruitPopup OnClickRecruitExecute");
+		Assert.Contains(Requests(), l => l.Contains("/my_guilds/register_guild rookie=1&appeal=メンバー募集中&grade_id=1&"));
+		Assert.Equal("メンバー募集条件を登録しました。", AlertPanel().contentLabel.text);
+
+		Run("tap GuildSearchTopPage OnClickUserSearch");
+		Assert.True(Requested("guilds/search_users"));
+		Assert.Contains("userNameLabel \"Seeker\"", GamePlayer.Show());
+	}
+
+	[Fact]
+	public void J21_GuildTrophyIsSetAsDecoration()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickTrophy", "tap ListItemDecorationCtrl OnClickSelectButton");
+		Assert.Contains(Requests(), l => l.Contains("/my_guilds/update_guild_trophy guild_trophy_id=1&"));
+		Assert.Equal("ギルド勲章を変更しました。", Dialog().contentLabel.text);
+	}
+
+	[Fact]
+	public void J21_GuildChatSendsTheTypedMessage()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage ChangeTabTalk");
+		Object.FindObjectOfType<GuildChatCtrl>().GetComponentInChildren<UIInput>(true).value = "やあ";
+		Run("tap GuildChatCtrl OnClickSend");
+		Assert.Contains(Requests(), l => l.Contains("/my_guilds/message text=やあ&"));
+	}
+
+	[Fact]
+	public void J21_MasterOfAGuildWithMembersCannotJoinAnother()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickGuildSearchButton", "tap GuildSearchTopPage OnClickGuildSearch");
+		Assert.Contains("GuildName \"よそのギルド\"", GamePlayer.Show());
+		Run("tap GuildSearchItem PushApplyButton");
+		Assert.Equal("マスターを引き継がないと他のギルドに加入できません。", AlertPanel().contentLabel.text);
+		Assert.False(Requested("guilds/join"));
+	}
+
+	[Fact]
+	public void J21_TalkPollAddsOnlyMessagesNewerThanTheNewestHeld()
+	{
+		LogIn();
+		var talk = new GameObject("TalkDataManager").AddComponent<TalkDataManager>();
+		GamePlayer.Settle();
+		Assert.Equal(new[] { 1 }, talk.Messages.Select(m => m.Id));
+		talk.enableSubscribe = true;
+		for (int i = 0; i < 5000 && Requests().Count(l => l.Contains(" /sub/s3cr3t-guild-1")) < 2; i++) EngineLoop.Step();
+		talk.enableSubscribe = false;
+		GamePlayer.Settle();
+		Assert.Equal(new[] { 2, 1 }, talk.Messages.Select(m => m.Id));
+	}
+
 	[Fact]
 	public void J22_PreparePageShowsMatchScheduleAndHistory()
 	{
@@ -63,5 +143,49 @@ public class GuildTests : PlayerTest
 		Assert.Contains("enemyNameLabel \"ライバルギルド\"", show);
 		Assert.Contains("昼の部", show);
 		Assert.Contains("myBpLabel \"120\"", show);
+	}
+}
+
+// The sample user as a plain member; Friend holds the member rank, a second member rank is free and Rookie has none.
+public class GuildMemberTests : PlayerTest
+{
+	public GuildMemberTests() : base(("init/reload.json", Reload())) { }
+
+	static string Reload()
+	{
+		var d = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(GameServer.StandInServer.DefaultDataDir, "init/reload.json")));
+		var r = d["_reloads"];
+		r["guild_users"][1][7] = 0;
+		r["guild_users"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("[\"Rookie\",20,\"2020-01-03 00:00:00\",2,1000,\"2020-01-04 00:00:00\",3,0,30,3,1,null,null,0,false,false,false,true,true]"));
+		r["guild_positions"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("[\"2020-01-01 00:00:00\",2,1,2,2]"));
+		r["guild_positions"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("[\"2020-01-01 00:00:00\",3,1,2,null]"));
+		return d.ToJsonString();
+	}
+	static Alert Dialog() { return GameObject.Find("UIDialog2DCamera").transform.Find("30_DialogPanel").GetComponent<Alert>(); }
+
+	[Fact]
+	public void J21_APositionIsGivenAndTaken()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickPositionButton", "tap PositionPage ChangeTabNoAppointment",
+			"tap ListItemPositionCtrl OnClickListAppointment", "tap ListItemUserCtrl OnClickListAppointment", "tap AppointmentConfirmPopup OnClickDecide");
+		Assert.Contains(Requests(), l => l.Contains("/my_guilds/attach_position user_id=3&guild_position_id=3&"));
+		Assert.Equal("任命しました。", Dialog().contentLabel.text);
+
+		Run("tap GuildPage OnClickPositionButton", "tap PositionPage ChangeTabAppointment", "tap ListItemPositionUserCtrl OnClickRemoveButton", "tap RemoveConfirmPopup OnClickDecide");
+		Assert.Contains(Requests(), l => l.Contains("/my_guilds/detach_position user_id=2&guild_position_id=2&"));
+		Assert.Equal("解任しました。", Dialog().contentLabel.text);
+	}
+
+	[Fact]
+	public void J21_AMemberSearchesAndAppliesToAGuild()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickGuildSearchButton", "tap GuildSearchTopPage OnClickGuildSearch", "tap GuildSearchItem PushApplyButton");
+		Assert.Equal("よそのギルドに加入しますか？", Dialog().contentLabel.text);
+		EventDelegate.Execute(Dialog().decideCancel_decideBtn.onClick);
+		GamePlayer.Settle();
+		Assert.Contains(Requests(), l => l.Contains("/guilds/join guild_id=5&"));
+		Assert.StartsWith("加入申請しました。", Dialog().contentLabel.text);
 	}
 }

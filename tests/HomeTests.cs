@@ -40,6 +40,32 @@ public class HomeTests : PlayerTest
 		string shown = GamePlayer.Show();
 		Assert.Contains("NormalLoginBonusItemLabel \"ペニー\\n2000P\"", shown);
 		Assert.Contains("_TotalCapturePLabel \"40\"", shown);
+		// The intro and end animations' events, and the player's tap in between, close it
+		Run("tap LoginBonusAnimatorTrigger SetShowWaiting", "tap LoginBonusPopup OnClickClose", "tap LoginBonusAnimatorTrigger SetEndWaiting");
+		Assert.Null(Object.FindObjectOfType<LoginBonusPopup>());
+	}
+
+	[Fact]
+	public void J04_SlimePowerupAndDropRateShowTheServersRows()
+	{
+		LogIn();
+		Run("tap HomeQuestPage OnClickDevil", "wait 100", "tap HomeDevilPopup OnClickTabSlime", "tap InfoItemSlimeCtrl OnClickPowerup", "tap ConfirmUseHomePointPopup OnClickUseHomePoint", "wait 100");
+		Assert.True(Requested("home/powerup_slime"));
+		Assert.Equal(2, UserSlime.Models.ToList().First(u => u.SlimeId == 3).Level);
+		Run("tap HomeDevilPopup OnClickTabBoss", "tap DragonDropRateCtrl OnClickUseFang", "tap ConfirmUseHomePointPopup OnClickUseHomePoint", "wait 100");
+		Assert.True(Requested("home/raise_drop_rate"));
+		Assert.Contains("rateLabel \"11%\"", GamePlayer.Show());
+	}
+
+	[Fact]
+	public void J04_FooterHomeMenuOpensAndClosesAndStaminaRecovers()
+	{
+		LogIn();
+		Run("tap CommonFooterCtrl OnClickHomeMenu", "wait 50", "tap CommonFooterCtrl OnClickHomeMenu", "wait 50");
+		Assert.False(Setting.User.IsOpenHomeMenu());
+		Run("tap HomeQuestPage OnClickBoss", "tap HomeBossSelectPage OnClickRegainStamina", "tap ConfirmRegainStaminaPopup OnClickRegainStamina", "wait 50");
+		Assert.True(Requested("my/recover_stamina"));
+		Assert.Null(Object.FindObjectOfType<ConfirmRegainStaminaPopup>());
 	}
 
 	[Fact]
@@ -50,9 +76,9 @@ public class HomeTests : PlayerTest
 		Assert.True(Requested("home/use_free_powder"));
 		var ctrl = Object.FindObjectOfType<HomeQuestCtrl>();
 		var slime = Object.FindObjectsOfType<HomeMonsterCtrl>().First(m => m.IsSpawned);
-		// What a touch on the slime does (HomeQuestCtrl.OnTouchEnd's raycast hit)
-		slime.Lockon();
-		ctrl.LockonMonsterCtrls.Add(slime);
+		// A finger on the slime: TouchCtrl → HomeQuestCtrl.OnTouchEnd's raycast locks it on
+		Run("touch " + slime.name);
+		Assert.Contains(slime, ctrl.LockonMonsterCtrls);
 		Run("wait 10", "tap AnimMeEvent OnHit", "wait 30");
 		Assert.Equal(1, Setting.Home.SavedSlimeHuntCount);
 		int penny = Setting.Home.SavedPenny, exp = Setting.Home.SavedExp;
@@ -77,5 +103,34 @@ public class HomeTests : PlayerTest
 		Run("tap HomeBossPage OnTap");
 		Assert.NotNull(Object.FindObjectOfType<HomeQuestPage>());
 		Assert.Contains("Label \"レッドドラゴン\"", GamePlayer.Show());
+	}
+}
+
+// A marked boss with its chase time left (combat_min of many years).
+public class HomeChaseTests : PlayerTest
+{
+	static string With(string doc, string table, string column, object value)
+	{
+		var d = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, doc)));
+		var t = d["_reloads"][table].AsArray();
+		int c = t[0].AsArray().Select(n => (string)n).ToList().IndexOf(column);
+		t[1][c] = JsonValue.Create(value);
+		return d.ToJsonString();
+	}
+
+	public HomeChaseTests() : base(("home/init.json", With("home/init.json", "user_bosses", "marked", true)), ("init/reload.json", With("init/reload.json", "bosses", "combat_min", 60000000))) { }
+
+	[Fact]
+	public void J05_ChaseGiveUpAndNoOrbPopup()
+	{
+		LogIn();
+		Run("tap HomeQuestPage OnClickBoss", "tap HomeBossSelectPage OnClickedAddMemberButton");
+		Assert.Contains("hpLabelForChase \"1000 / 1000\"", GamePlayer.Show());
+		Assert.NotNull(Object.FindObjectOfType<NoOrbPopup>());
+		Run("tap NoOrbPopup OnClickBoss", "tap HomeBossSelectPage OnClickGiveUpChase", "tap ConfirmGiveUpPopup OnClickCancelChase");
+		Assert.True(Requested("home/cancel_chase"));
+		Run("tap HomeBossSelectPage OnClickChaseBoss");
+		Assert.True(Requested("home/chase_boss"));
+		Assert.NotNull(Object.FindObjectOfType<HomeBossPage>());
 	}
 }

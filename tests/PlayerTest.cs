@@ -18,7 +18,19 @@ public abstract class PlayerTest : IDisposable
 	// Another data folder: the default documents with some replaced, e.g. ("init/reload.json", text).
 	protected PlayerTest(params (string path, string json)[] documents) : this(DataWith(documents)) { }
 
-	PlayerTest(string dataDir) { GamePlayer.Start(dataDir, Path.Combine(TempDir, Guid.NewGuid().ToString("N")), 0); }
+	// One port for the whole run, as one game process keeps its server (WhConst builds its web page URLs once).
+	static readonly int Port = FreePort();
+
+	static int FreePort()
+	{
+		var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
+	}
+
+	PlayerTest(string dataDir) { GamePlayer.Start(dataDir, Path.Combine(TempDir, Guid.NewGuid().ToString("N")), Port); }
 
 	static string DataWith((string path, string json)[] documents)
 	{
@@ -35,7 +47,12 @@ public abstract class PlayerTest : IDisposable
 
 	public void Dispose() { GamePlayer.Stop(); }
 
-	protected static string Run(params string[] lines) { return string.Concat(lines.Select(GamePlayer.Run)); }
+	protected static string Run(params string[] lines)
+	{
+		string output = string.Concat(lines.Select(GamePlayer.Run));
+		Assert.DoesNotContain("error: ", output);
+		return output;
+	}
 
 	// The requests the server saw since the given count, by path.
 	protected static List<string> Requests(int from = 0) { return GamePlayer.Server.Log.Skip(from).ToList(); }

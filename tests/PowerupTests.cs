@@ -12,7 +12,8 @@ public class PowerupTests : PlayerTest
 
 	static Alert Shown() { return Object.FindObjectsOfType<Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy); }
 
-	static void Confirm() { Shown().decideCancel_decideBtn.SendMessage("OnClick"); GamePlayer.Settle(); }
+	// The dialog's button: decide when it asks, else its single close button that runs the action
+	static void Confirm() { Alert a = Shown(); (a.decideCancelRoot.activeSelf ? a.decideCancel_decideBtn : a.close_closeBtn).SendMessage("OnClick"); GamePlayer.Settle(); }
 
 	static void OpenPowerup(string tab) { LogIn(); Run("tap CommonFooterCtrl OnClickPowerup", "tap PowerupTopPage " + tab); }
 
@@ -101,6 +102,7 @@ public class PowerupTests : PlayerTest
 		OpenPowerup("OnClickSellCard");
 		Run("tap GridSellPage OnClickDecide");
 		Assert.Equal("売却するオーブを選んでください。", Shown().contentLabel.text);
+		Confirm();
 		Pick(5);
 		Run("tap GridSellPage OnClickDecide");
 		Confirm();

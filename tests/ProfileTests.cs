@@ -88,7 +88,8 @@ public class ProfileTests : PlayerTest
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickNotification");
-		Assert.True(Requested("news/index"));
+		// WhConst's page URLs are fixed at their first use (an earlier test's server): the page asked, not the server's log
+		Assert.EndsWith("/news/index", Live<UniWebView>().url);
 		Run("web uniwebview://popup_twitter_pincode", "tap TwitterPinCodePopup OnClickGetPinCode");
 		Assert.True(Requested("users/get_pin_code_url"));
 		Run("type PinCodeInput 123456", "tap TwitterPinCodePopup OnClickSendPinCode");
@@ -100,7 +101,7 @@ public class ProfileTests : PlayerTest
 	public void J03_TransferCodeFromWebPageStoresServerKey()
 	{
 		Run("tap TitlePage OnClickTransfer");
-		Assert.True(Requested("transfer/index"));
+		Assert.EndsWith("/transfer/index", Live<UniWebView>().url);
 		Run("web uniwebview://transfer?code=ABC123");
 		Assert.Contains(Requests(), l => l.Contains(" /init/transfer code=ABC123"));
 		Assert.True(Requested("init/transferred"));

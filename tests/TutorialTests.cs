@@ -17,7 +17,7 @@ public class TutorialTests : PlayerTest
 	static void RunLines(string lines) { foreach (string line in lines.Split('\n')) Run(line); }
 
 	// A restart with the sample user part-way through the tutorial: reload answers the user unfinished and in no guild.
-	static void RestartMidway(TutorialData.TutorialProgress progress)
+	static string RestartMidway(TutorialData.TutorialProgress progress, params (string path, string json)[] documents)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
 		foreach (string f in Directory.GetFiles(StandInServer.DefaultDataDir, "*", SearchOption.AllDirectories))
@@ -34,12 +34,22 @@ public class TutorialTests : PlayerTest
 		foreach (var t in tables.Where(t => t.Key.StartsWith("guild") || t.Key == "daily_want_backs").ToList())
 			tables[t.Key] = new JsonArray(t.Value[0].DeepClone());
 		File.WriteAllText(reload, doc.ToJsonString());
+		foreach (var d in documents) File.WriteAllText(Path.Combine(dir, d.path), d.json);
+		Restart(dir, () => { Setting.User.UserKey = SampleUserKey; Setting.User.TutorialProgress = progress; });
+		return dir;
+	}
+
+	// The app started again on the same data and the same stored state.
+	static void Restart(string dir, System.Action before = null)
+	{
 		GamePlayer.Stop();
 		GamePlayer.Start(dir, Path.Combine(dir, "persistent"), 0);
-		Setting.User.UserKey = SampleUserKey;
-		Setting.User.TutorialProgress = progress;
+		before?.Invoke();
 		Run("tap TitlePage NormalStart", "wait 300");
 	}
+
+	const string RookieGuild = "{\"guilds\":{\"list\":[{\"id\":7,\"label\":\"ルーキーギルド\",\"auto_approval\":true,\"capacity\":20,\"users_count\":5,\"grade_id\":1,\"leader_card_id\":2,"
+		+ "\"guild_search\":{\"id\":7,\"rookie\":true,\"needed_level_id\":1,\"first_mood_id\":1,\"second_mood_id\":2,\"guild_id\":7}}],\"total_pages\":1,\"total_count\":1,\"current_page\":1}}";
 
 	[Fact]
 	public void J01_NewUserPlaysOpeningRegistersAndReachesHomeQuest()
@@ -59,6 +69,39 @@ public class TutorialTests : PlayerTest
 		Assert.Equal("HomeQuest", Application.loadedLevelName);
 		Assert.True(TutorialManager.Instance.NowTutorial);
 		Assert.Contains("召喚バトル", Object.FindObjectOfType<StoryViewer>().TextLabelL.text);
+
+		// part 2: the tutorial's slime is touched; the hero's hit (an animation event) kills it and the tutorial goes on
+		RunLines(Story(6) + "wait 30\ntouch " + System.Linq.Enumerable.First(Object.FindObjectsOfType<HomeMonsterCtrl>(), m => m.partitionId == 0).name + "\nwait 60\ntap AnimMeEvent OnHit\nwait 100");
+		Assert.Contains("うまくやっつけたね", Object.FindObjectOfType<StoryViewer>().TextLabelL.text);
+	}
+
+	[Fact]
+	public void J01_RestartAfterHomeQuestResumesAtColosseum()
+	{
+		RestartMidway(TutorialData.TutorialProgress.HomeQuest);
+		Assert.Equal("SceneForTutorialColosseum", Application.loadedLevelName);
+		Assert.Contains("お待ちしておりました", Object.FindObjectOfType<StoryViewer>().TextLabelL.text);
+	}
+
+	[Fact]
+	public void J01_RestartAfterBattleJoinsRecommendedGuildAndResumesAfterJoin()
+	{
+		string dir = RestartMidway(TutorialData.TutorialProgress.BattleEnd, ("guilds/recommended_guild.json", RookieGuild));
+		RunLines(Story(7) + "tap TutorialResultPage OnUserRegister\nwait 300\ntap TutorialGuildPage OnClickRecommend\nwait 100");
+		Assert.Single(Object.FindObjectsOfType<GuildSearchItem>());
+		// the confirm dialog, then "joined"
+		RunLines("tap GuildSearchItem PushApplyButton\nclick close_closeBtn\nwait 100\nclick close_closeBtn\nwait 100");
+		Assert.Contains(Requests(), l => l.Contains("/guilds/join_for_tutorial guild_id=7&"));
+		Assert.Equal(7, User.Me.GuildUser.GuildId);
+		Assert.Equal(TutorialData.TutorialProgress.Recommend, Setting.User.TutorialProgress);
+		Assert.NotNull(Object.FindObjectOfType<TutorialMakeGuildEndPage>());
+
+		Restart(dir);
+		Assert.Equal("SceneForTutorialMakeGuildEnd", Application.loadedLevelName);
+		Assert.Contains("加入が", Object.FindObjectOfType<StoryViewer>().TextLabelL.text);
+		RunLines(Story(10) + "tap TutorialMakeGuildEndPage OnUserRegister\nwait 300");
+		Assert.True(Requested("init/setting_for_tutorial_finish"));
+		Assert.Equal("HomeQuest", Application.loadedLevelName);
 	}
 
 	[Fact]

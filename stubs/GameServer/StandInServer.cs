@@ -89,7 +89,10 @@ namespace GameServer
         {
             var file = Path.Combine(dataDir, path + ".json");
             if (path.Length == 0 || path.Contains("..") || !File.Exists(file)) return null;
-            using var json = JsonDocument.Parse(File.ReadAllText(file).Replace("{base_url}", BaseUrl)); // web page URLs in replies point here
+            var text = File.ReadAllText(file).Replace("{base_url}", BaseUrl); // web page URLs in replies point here
+            // {now+3600}, {now-60}: a time relative to now, as the client's Data.ToDateTime parses it
+            text = System.Text.RegularExpressions.Regex.Replace(text, @"\{now([+-]\d+)?\}", m => DateTime.Now.AddSeconds(m.Groups[1].Success ? long.Parse(m.Groups[1].Value) : 0).ToString("yyyy-MM-dd HH:mm:ss"));
+            using var json = JsonDocument.Parse(text);
             return Plain(json.RootElement) as Dictionary<string, object>;
         }
 

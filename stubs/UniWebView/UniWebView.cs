@@ -48,7 +48,7 @@ public class UniWebView : MonoBehaviour
 	public event LoadCompleteDelegate OnLoadComplete;
 	public event ReceivedMessageDelegate OnReceivedMessage;
 
-	static readonly HttpClient http = new HttpClient();
+	static readonly HttpClient http = new HttpClient { DefaultRequestHeaders = { ConnectionClose = true } };
 	readonly List<string> history = new List<string>();
 
 	public string url { get; set; }

@@ -91,16 +91,17 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-			// 空のオブジェクトは聞かれた部品を持つ. ただし同じ基底のプロジェクトのクラス (ページなど) を既に持つものは別の種類にならない
-			for (Type b = type.BaseType; b != null && b.Assembly != typeof(Object).Assembly; b = b.BaseType)
-				if (components.Any(c => !c.destroyed && b.IsInstanceOfType(c))) return null;
+			// 空のオブジェクトは聞かれた部品を持つ. ただし最初のプロジェクトのクラス (ページなど) と同じ基底の別の種類にはならない
+			Component first = components.FirstOrDefault(c => !c.destroyed && c.GetType().Assembly != typeof(Object).Assembly);
+			for (Type b = type.BaseType; first != null && b != null && b.Assembly != typeof(Object).Assembly; b = b.BaseType)
+				if (b.IsInstanceOfType(first)) return null;
 			return blank && typeof(Component).IsAssignableFrom(type) && !(type = Resources.Concrete(type)).IsAbstract ? Resources.Blank(this, Resources.Featured(this, type)) : null;
 		}
 		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>()
 		{
-			// 空のオブジェクトは抽象の部品 (UITweener) を表示と非表示の対で 2 つ持つ
-			if (blank && typeof(T).IsAbstract && typeof(Component).IsAssignableFrom(typeof(T)) && typeof(T).Assembly == typeof(Object).Assembly && !components.OfType<T>().Any())
+			// 空のオブジェクトは抽象の部品やトゥイーン (UITweener, TweenPosition) を表示と非表示の対で 2 つ持つ
+			if (blank && (typeof(T).IsAbstract || typeof(UITweener).IsAssignableFrom(typeof(T))) && typeof(Component).IsAssignableFrom(typeof(T)) && typeof(T).Assembly == typeof(Object).Assembly && !components.OfType<T>().Any())
 				for (int i = 0; i < 2; i++) Resources.Blank(this, Resources.Concrete(typeof(T)));
 			return components.OfType<T>().ToArray();
 		}
@@ -161,8 +162,7 @@ namespace UnityEngine
 				Transform t = g.tr.Find(p[1]);
 				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}
-			// ページはパスそのものを名前に持つ (PageManager.CreateNewPage): その名前でも見つける
-			return p.Length > 1 ? scene.FirstOrDefault(g => g.name == name && g.activeInHierarchy) : null;
+			return null;
 		}
 		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }

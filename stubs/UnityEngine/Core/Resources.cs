@@ -98,13 +98,13 @@ namespace UnityEngine
 			go.transform.SetParent(parent.transform, false);
 			return go;
 		}
-		// インスペクタで並べられた部品の配列: 長さは分からないので空の部品を 9 つ (3×3 の盤にも足りる)
+		// インスペクタで並べられた部品・値 (float など) の配列: 長さは分からないので 9 つ (3×3 の盤にも足りる)
 		static Array BlankArray(GameObject go, string name, Type et)
 		{
 			Type ct = Concrete(et);
 			bool parts = et == typeof(GameObject) || et == typeof(Transform) || (typeof(Component).IsAssignableFrom(et) && !ct.IsAbstract);
-			Array a = Array.CreateInstance(et, parts ? 9 : 0);
-			for (int i = 0; i < a.Length; i++)
+			Array a = Array.CreateInstance(et, parts || et.IsValueType ? 9 : 0);
+			for (int i = 0; parts && i < a.Length; i++)
 			{
 				GameObject child = BlankChild(go, name + i);
 				a.SetValue(et == typeof(GameObject) ? child : et == typeof(Transform) ? (object)child.transform : Blank(child, ct), i);
@@ -144,6 +144,9 @@ namespace UnityEngine
 							else if (ft == typeof(string)) f.SetValue(c, "");
 							else if (ft == typeof(GameObject)) f.SetValue(c, BlankChild(go, f.Name));
 							else if (ft == typeof(Transform)) f.SetValue(c, BlankChild(go, f.Name).transform);
+							// 当たり判定はふつう部品自身の物に付いている (まだ無ければそこに付ける)
+							else if (typeof(Collider).IsAssignableFrom(ft) && !(ft = Concrete(ft)).IsAbstract && !go.components.OfType<Collider>().Any())
+								f.SetValue(c, Blank(go, ft));
 							else if (typeof(Component).IsAssignableFrom(ft) && !(ft = Concrete(ft)).IsAbstract)
 								f.SetValue(c, (ft.Assembly == typeof(Object).Assembly ? null : go.GetComponentsInParent<Component>(true).FirstOrDefault(ft.IsInstanceOfType)) ?? Blank(BlankChild(go, f.Name), ft));
 						}

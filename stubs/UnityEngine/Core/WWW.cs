@@ -49,7 +49,7 @@ namespace UnityEngine
 
 	public class WWW : IDisposable
 	{
-		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(60), DefaultRequestHeaders = { ConnectionClose = true } };
 		static int m_pending;
 		public static int pending { get { return Volatile.Read(ref m_pending); } }
 		volatile bool done;

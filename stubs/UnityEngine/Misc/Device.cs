@@ -110,10 +110,12 @@ namespace UnityEngine
 		public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
 		public T Get<T>(string fieldName) { return Answer<T>(fieldName); }
 		public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName); }
-		// Java hands back objects for chained calls; the package's versionName is the app's version
+		// Java hands back objects (an array: one) for chained calls; the package's versionName is the app's version; a network is connected as Application.internetReachability says
 		static T Answer<T>(string name)
 		{
 			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(name);
+			if (typeof(T) == typeof(AndroidJavaObject[])) return (T)(object)new[] { new AndroidJavaObject(name) };
+			if (typeof(T) == typeof(bool) && name == "isConnected") return (T)(object)(Application.internetReachability != NetworkReachability.NotReachable);
 			if (typeof(T) == typeof(string) && name == "versionName") return (T)(object)Application.version;
 			return default(T);
 		}

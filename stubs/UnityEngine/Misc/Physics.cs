@@ -1,7 +1,7 @@
-// Stand-in for UnityEngine's physics and particle types (Collider, BoxCollider, MeshCollider, Rigidbody, Physics, ParticleSystem): they keep their settings and simulate nothing.
+// Stand-in for UnityEngine's physics and particle types (Collider, BoxCollider, MeshCollider, Rigidbody, Physics, ParticleSystem): they keep their settings and simulate nothing but Physics.Raycast against box colliders.
 namespace UnityEngine
 {
-	public class Collider : Component
+	public abstract class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
@@ -22,8 +22,27 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// 当たり判定の形を持たないので、光線は何にも当たらない
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
+		// 有効な BoxCollider (center/size をその transform でワールドへ) との交わり: 始点を含まない、いちばん近いもの
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = default(RaycastHit);
+			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+			{
+				if (!box.enabled || box.gameObject.layer == 2) continue;
+				Vector3 a = box.transform.InverseTransformPoint(ray.origin) - box.center, d = box.transform.InverseTransformPoint(ray.origin + ray.direction) - box.center - a;
+				float from = float.NegativeInfinity, to = float.PositiveInfinity;
+				for (int i = 0; i < 3; i++)
+				{
+					float h = Mathf.Abs(box.size[i]) / 2f;
+					if (Mathf.Abs(d[i]) < 1e-7f) { if (Mathf.Abs(a[i]) > h) to = float.NegativeInfinity; continue; }
+					float t0 = (-h - a[i]) / d[i], t1 = (h - a[i]) / d[i];
+					from = Mathf.Max(from, Mathf.Min(t0, t1)); to = Mathf.Min(to, Mathf.Max(t0, t1));
+				}
+				if (from <= to && from > 0f && from <= maxDistance && (hitInfo.collider == null || from < hitInfo.distance))
+					hitInfo = new RaycastHit { collider = box, point = ray.GetPoint(from), distance = from };
+			}
+			return hitInfo.collider != null;
+		}
 	}
 
 	// 粒子は出さない: Play から duration 秒 (loop なら Stop まで) 再生中とする
