@@ -61,7 +61,8 @@ public class HomeTests : PlayerTest
 	public void J04_FooterHomeMenuOpensAndClosesAndStaminaRecovers()
 	{
 		LogIn();
-		Run("tap CommonFooterCtrl OnClickHomeMenu", "wait 50", "tap CommonFooterCtrl OnClickHomeMenu", "wait 50");
+		// The buttons' tweens end with EndTween (their finish hook in the prefab: tapped)
+		Run("tap CommonFooterCtrl OnClickHomeMenu", "tap HomeFooterMenuCtrl EndTween", "tap CommonFooterCtrl OnClickHomeMenu", "tap HomeFooterMenuCtrl EndTween");
 		Assert.False(Setting.User.IsOpenHomeMenu());
 		Run("tap HomeQuestPage OnClickBoss", "tap HomeBossSelectPage OnClickRegainStamina", "tap ConfirmRegainStaminaPopup OnClickRegainStamina", "wait 50");
 		Assert.True(Requested("my/recover_stamina"));
@@ -78,7 +79,7 @@ public class HomeTests : PlayerTest
 		var slime = Object.FindObjectsOfType<HomeMonsterCtrl>().First(m => m.IsSpawned);
 		// A finger on the slime: TouchCtrl → HomeQuestCtrl.OnTouchEnd's raycast locks it on
 		Run("touch " + slime.name);
-		Assert.Contains(slime, ctrl.LockonMonsterCtrls);
+		Assert.False(slime.GetCollider().enabled);
 		Run("wait 10", "tap AnimMeEvent OnHit", "wait 30");
 		Assert.Equal(1, Setting.Home.SavedSlimeHuntCount);
 		int penny = Setting.Home.SavedPenny, exp = Setting.Home.SavedExp;

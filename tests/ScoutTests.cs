@@ -38,7 +38,7 @@ public class ScoutTests : PlayerTest
 	{
 		LogIn();
 		typeof(UserScout).GetProperty("Sp").SetValue(User.Me.UserScout, 0);
-		typeof(UserScout).GetProperty("SpUpdatedAt").SetValue(User.Me.UserScout, null);
+		typeof(UserScout).GetProperty("SpUpdatedAt").SetValue(User.Me.UserScout, (System.DateTime?)Times.Now);
 		Run("tap ScoutEventComponent OnToGateButton", "wait 100");
 		if (Object.FindObjectOfType<ScoutPopupTutorial>() != null) Run("tap ScoutPopupTutorial OnCloseBtnAction", "wait 60");
 		Assert.Contains("m_BtnStaminaRecoverCenter", GamePlayer.Show());
