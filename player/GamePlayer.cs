@@ -98,6 +98,35 @@ public static class GamePlayer
 		if (path == "Prefab/HomeBingoMission/HomeBingoRoot") Resources.AddBlankComponent(prefab, typeof(HomeBingoMissionPopup));
 		if (path == "Prefab/Page/EventScoutPage") Resources.AddBlankComponent(prefab, typeof(ScoutPage));
 		if (path == "Prefab/Page/GridSelectSellPage") Resources.AddBlankComponent(prefab, typeof(GridSellPage));
+		// The label styles set in the inspector: one per setting type
+		if (path == "CustomLabelManager")
+		{
+			var styles = (System.Collections.Generic.List<CustomLabelSetting>)typeof(CustomLabelManager).GetField("customSettings", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<CustomLabelManager>());
+			foreach (CustomLabelManager.SETTING_TYPE t in Enum.GetValues(typeof(CustomLabelManager.SETTING_TYPE)))
+			{
+				var style = Child(prefab, t.ToString()).AddComponent<CustomLabelSetting>();
+				style.settingType = t;
+				styles.Add(style);
+			}
+		}
+		// The gacha sheets' touch targets: the scratch masks (ID 1..3) and the darts board, with colliders in front of their ray cameras
+		if (path == "GachaScratchRoot")
+		{
+			var scratch = (ScratchGachaManager)Resources.AddBlankComponent(prefab, typeof(ScratchGachaManager));
+			for (int i = 1; i <= 3; i++)
+			{
+				var mask = (GameObject)typeof(ScratchGachaManager).GetField("m_Mask" + i, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scratch);
+				typeof(ScratchGachaMaskCollider).GetField("m_ID", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Resources.AddBlankComponent(mask, typeof(ScratchGachaMaskCollider)), i);
+				Resources.AddBlankComponent(mask, typeof(BoxCollider));
+				mask.transform.localPosition = new Vector3(2 * i - 4, 0, 10);
+			}
+		}
+		if (path == "GachaBGDarts0" || path == "GachaBGDarts1")
+		{
+			GameObject board = ((DartsGachaBgCtrl)Resources.AddBlankComponent(prefab, typeof(DartsGachaBgCtrl))).m_Board;
+			Resources.AddBlankComponent(board, typeof(BoxCollider));
+			board.transform.localPosition = new Vector3(0, 0, 10);
+		}
 		// The battle pages carry their screen's controllers (GuildBattleCtrlBase) beside the page
 		if (path == "Prefab/Page/GuildBattlePage")
 			foreach (Type t in new[] { typeof(HeaderCtrl), typeof(FooterCtrl), typeof(PlayerInfoCtrl), typeof(ActionButtonsCtrl), typeof(PopupCtrl), typeof(HeartCtrl), typeof(PlayerEnemiesCtrl), typeof(BattleLogCtrl), typeof(ChatLogCtrl), typeof(AllFrontCtrl) })

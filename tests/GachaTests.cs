@@ -63,20 +63,64 @@ public class GachaDartTests : GachaVariantTest
 	}
 }
 
+// 最後の手前の段: 12 枠の盤を回し、盤に触れて当たりの景品を受け取る
+public class GachaDartStepTests : GachaVariantTest
+{
+	public GachaDartStepTests() : base("dart_gacha", "{\"max_step\":4,\"hit_effect_id\":7,\"stock_effect_ids\":[5],\"board_effects\":[" + string.Join(",", Enumerable.Range(1, 12).Select(i => "{\"rarity\":" + (i % 3 + 1) + ",\"effect_id\":" + i + ",\"sort_order\":" + i + "}")) + "]}") { }
+
+	[Fact]
+	public void J08_DartBoardTouchHitsPrizeThenResultPage()
+	{
+		DrawAndReveal();
+		Run("touch", "wait 400", "touch 0 0", "wait 100");
+		Assert.DoesNotContain("DartsArrow(Clone)", GamePlayer.Show());
+		Run("touch m_Board", "wait 600");
+		Assert.Contains("DartsArrow(Clone)", GamePlayer.Show());
+		Run("touch", "wait 100");
+		AssertResultPage();
+	}
+}
+
 public class GachaScratchTests : GachaVariantTest
 {
 	public GachaScratchTests() : base("scratch_gacha", "{\"has_point\":100,\"total_point\":320,\"next_fever_need_point\":500,\"sheet\":{\"rank\":2,\"get_points\":[50],\"get_point_ranks\":[2]}}") { }
 
 	[Fact]
-	public void J09_ScratchSheetEntersWithPoints()
+	public void J09_ScratchTouchOnMaskAddsPointsThenResultPage()
 	{
 		DrawAndReveal();
-		Run("touch", "wait 300");
+		Run("touch", "wait 300", "touch 0 0", "wait 100");
 		var scratch = Object.FindObjectOfType<ScratchGachaManager>();
 		Assert.Equal(ScratchGachaManager.ScratchGachaState.scratchtap_state, scratch.State);
 		string show = GamePlayer.Show();
 		Assert.Contains("m_CurrentPointLabel \"100\"", show);
 		Assert.Contains("m_RemainFeverPtLabel \"180\"", show);
+		Run("touch m_Mask2", "wait 300");
+		show = GamePlayer.Show();
+		Assert.Contains("m_CurrentPointLabel \"150\"", show);
+		Assert.Contains("m_RemainFeverPtLabel \"130\"", show);
+		Run("touch", "wait 100");
+		AssertResultPage();
+	}
+}
+
+// フィーバー中は 1 枚おまけ: 同じマスクは二度削れず、別のマスクで 2 つ目の点
+public class GachaScratchFeverTests : GachaVariantTest
+{
+	public GachaScratchFeverTests() : base("scratch_gacha", "{\"has_point\":100,\"total_point\":320,\"next_fever_need_point\":500,\"in_current_fever\":true,\"sheet\":{\"rank\":1,\"get_points\":[50,30],\"get_point_ranks\":[2,3]}}") { }
+
+	[Fact]
+	public void FeverGivesOneMoreScratchOnAnotherMask()
+	{
+		DrawAndReveal();
+		Run("touch", "wait 300", "touch m_Mask1", "wait 300", "touch m_Mask1", "wait 300");
+		var scratch = Object.FindObjectOfType<ScratchGachaManager>();
+		Assert.Equal(ScratchGachaManager.ScratchGachaState.scratchtap_state, scratch.State);
+		Run("touch m_Mask3", "wait 300");
+		Assert.Equal(ScratchGachaManager.ScratchGachaState.wait_state, scratch.State);
+		Assert.Contains("m_CurrentPointLabel \"180\"", GamePlayer.Show());
+		Run("touch", "wait 100");
+		AssertResultPage();
 	}
 }
 

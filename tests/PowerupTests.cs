@@ -111,11 +111,75 @@ public class PowerupTests : PlayerTest
 	}
 
 	[Fact]
+	public void J13_AutoSelectSettingDecideFillsTheTabAndHintsShow()
+	{
+		OpenPowerup("OnClickPowerupCard");
+		Assert.Contains("_HintText \"ヒント 4\"", GamePlayer.Show());
+		Run("tap PowerupTabCtrl OnClickSelectBase");
+		Pick(1);
+		Run("tap GridSelectCtrl OnClickDecide", "tap PowerupTabCtrl AutoSelectPowerupFeedSetting", "tap AutoSelectSettingPopup OnClickDecide");
+		Assert.True(Requested("cards/feed_select user_card_id=1&"));
+		Assert.Contains("powerupUsePennyLabel \"200\"", GamePlayer.Show());
+	}
+
+	[Theory]
+	[InlineData(false, "OnClickPowerupItemTab", "育成の実", "cards/powerup_by_item user_card_id=1&item_id=201&amount=1&", "13")]
+	[InlineData(false, "OnClickSkillupItemTab", "潜在の実", "cards/skillup_by_item user_card_id=1&item_id=211&amount=1&", null)]
+	[InlineData(true, "OnClickBeastPowerupItemTab", "竜の肉", "beasts/powerup_by_item user_beast_id=1&item_id=231&amount=1&", null)]
+	[InlineData(true, "OnClickBeastPowerupItemTab", "進化の角", "beasts/evolup_by_item user_beast_id=1&item_id=241&amount=1&", null)]
+	public void J13_ItemUseSendsBaseAndItemThenTapsBack(bool beast, string tab, string item, string request, string level)
+	{
+		string ctrl = beast ? "BeastPowerupTabCtrl" : "PowerupTabCtrl";
+		OpenPowerup(beast ? "OnClickPowerupBeast" : "OnClickPowerupCard");
+		Run("tap " + ctrl + " OnClickSelectBase");
+		Pick(1, beast);
+		Run("tap GridSelectCtrl OnClickDecide", "tap " + ctrl + " " + tab);
+		Object.FindObjectsOfType<PowerupTabCtrl>().First(c => c.GetType().Name == ctrl).GetComponentsInChildren<UILabel>().First(l => l.text == item).GetComponentInParent<UseItemCtrl>().OnClickUse();
+		Run("tap UseItemPopup OnClickDecide");
+		Assert.True(Requested(request));
+		Assert.Equal("04_PowerupEffect", Application.loadedLevelName);
+		if (level != null) Assert.Contains("Level \"" + level + "\"", GamePlayer.Show());
+		// The effect waits for taps, then goes back to the page
+		for (int i = 0; i < 4 && Application.loadedLevelName != "01_Home"; i++) Run("tap PowerupEffectPage OnTap");
+		Assert.True(Object.FindObjectOfType<PowerupPage>().gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void J13_BeastSellSendsChosenBeast()
+	{
+		OpenPowerup("OnClickSellBeast");
+		Pick(2, true);
+		Run("tap GridSellPage OnClickDecide");
+		Confirm();
+		Assert.True(Requested("beasts/sell user_beast_ids[]=2&"));
+		Assert.Null(UserBeast.Models.Find(2));
+	}
+
+	[Fact]
 	public void J16_CardDictionaryListsOwnedAndUnowned()
 	{
 		OpenPowerup("OnClickDictionaryCard");
 		string shown = GamePlayer.Show();
 		Assert.Contains("currentCountLabel \"4\"", shown);
 		Assert.True(Object.FindObjectsOfType<DictionaryUnitItemCtrl>().Length > 4);
+	}
+}
+
+// The server picks no feed: the tab shows NoFeedPopup pointing to the gacha
+public class PowerupNoFeedTests : PlayerTest
+{
+	public PowerupNoFeedTests() : base(("cards/feed_select.json", "{\"selected_user_card_ids\":[]}")) { }
+
+	[Fact]
+	public void J13_AutoSelectWithNoFeedShowsNoFeedPopup()
+	{
+		LogIn();
+		Run("tap CommonFooterCtrl OnClickPowerup", "tap PowerupTopPage OnClickPowerupCard", "tap PowerupTabCtrl OnClickSelectBase");
+		Object.FindObjectsOfType<GridUnitItemCtrl>().Last(c => c.gameObject.activeInHierarchy && c.UserUnit.Id == 1 && !c.UserUnit.IsBeast).OnClickItem();
+		Run("tap GridSelectCtrl OnClickDecide", "tap PowerupTabCtrl AutoSelectPowerupFeed");
+		Assert.Contains("goGachaLabel \"ガチャでオーブを手に入れよう！\"", GamePlayer.Show());
+		Run("tap NoFeedPopup OnClickGacha");
+		Assert.NotNull(Object.FindObjectOfType<GachaPage>());
+		Assert.False(Requested("cards/powerup"));
 	}
 }

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.IO;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -98,6 +100,20 @@ public class ProfileTests : PlayerTest
 	}
 
 	[Fact]
+	public void J27_DeckMiniTutorialPlaysItsPagesToTheEndThenIsKeptAsShown()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickNotification", "web uniwebview://deck");
+		Assert.NotNull(Live<DeckPage>());
+		Assert.Contains("『デッキ編成』[-]へようこそ。", GamePlayer.Show());
+		for (int i = 1; i < StoryData.DeckTutorialStory.Length; i++) Run("tap StoryManager Tap");
+		Assert.False(Setting.User.IsShowedMiniTutorial(Setting.User.MiniTutorialType.Deck));
+		Run("tap StoryManager Tap");
+		Assert.True(Setting.User.IsShowedMiniTutorial(Setting.User.MiniTutorialType.Deck));
+		Assert.False(StoryManager.Instance.IsStartableMiniTutorial(Setting.User.MiniTutorialType.Deck));
+	}
+
+	[Fact]
 	public void J03_TransferCodeFromWebPageStoresServerKey()
 	{
 		Run("tap TitlePage OnClickTransfer");
@@ -109,5 +125,46 @@ public class ProfileTests : PlayerTest
 		ShownAlert().close_closeBtn.SendMessage("OnClick");
 		GamePlayer.Settle();
 		Assert.Equal("Title", Application.loadedLevelName);
+	}
+}
+
+// The sample data with a present letter (page "present") and a home banner to a web page ("web_others": campaigns/index)
+public class NewsLinkTests : PlayerTest
+{
+	public NewsLinkTests() : base(("init/reload.json", With("init/reload.json", d => d["_reloads"]["user_letters"].AsArray().Add(JsonNode.Parse("[\"present\",null,\"プレゼントが届いています\",\"2019-12-31 00:00:00\",901,1,1]")))),
+		("home/init.json", With("home/init.json", d => d["banners"] = JsonNode.Parse("[{\"id\":901,\"kind\":10,\"page_name\":\"web_others\",\"link_url\":\"campaigns/index\",\"image_url\":\"/images/banner/901.png\",\"weight\":1}]")))) { }
+
+	static string With(string path, System.Action<JsonNode> change)
+	{
+		JsonNode d = JsonNode.Parse(File.ReadAllText(Path.Combine(GameServer.StandInServer.DefaultDataDir, path)));
+		change(d);
+		return d.ToJsonString();
+	}
+
+	[Fact]
+	public void J26_NewsLetterOpensItsPageAndHomeBannerItsWebPage()
+	{
+		LogIn();
+		Run("tap NewsButtonCtrl OnClickNewsButton");
+		Assert.Contains("プレゼントが届いています", GamePlayer.Show());
+		Run("tap NewsListItemCtrl OnClickLetter");
+		Assert.NotNull(Object.FindObjectOfType<PresentPage>());
+		Assert.True(Requested("my/presents"));
+		Assert.DoesNotContain(User.Me.MyLetters(), l => l.Id == 901);
+		Run("tap CommonFooterCtrl OnClickHomeQuest");
+		// the page's own banner (its blank homeBannerCtrl field stands beside it)
+		Object.FindObjectOfType<HomeQuestPage>().GetComponent<HomeBannerCtrl>().OnClickHomeBanner();
+		GamePlayer.Settle();
+		Assert.True(Requested("campaigns/index"));
+		Assert.NotNull(Object.FindObjectOfType<WebViewPage>());
+	}
+
+	[Fact]
+	public void J25_PushTokenFromTheDeviceIsSentWithUpdatePushInfo()
+	{
+		LogIn();
+		Assert.Contains("android/local/notification/AndroidPushNotificationManager.RegisterInBackground", AndroidJavaObject.calls);
+		Run("tap NotificationManager onCallBack token-123");
+		Assert.Contains(Requests(), l => l.Contains(" /my/update_push_info") && l.Contains("registration_id=token-123") && l.Contains("device_type=2"));
 	}
 }

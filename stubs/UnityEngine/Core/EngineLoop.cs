@@ -71,7 +71,7 @@ namespace UnityEngine
 			foreach (GameObject g in GameObject.scene.ToArray()) if (g.transform.parent == null) Object.DestroyImmediate(g);
 			GameObject.scene.Clear();
 			coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); loads.Clear(); behaviours.Clear(); listed.Clear();
-			Time.Reset(); Resources.Reset(); PlayerPrefs.Reset(); Application.Reset(); GoogleIAB.Reset();
+			Time.Reset(); Resources.Reset(); PlayerPrefs.Reset(); Application.Reset(); GoogleIAB.Reset(); AndroidJavaObject.calls.Clear();
 		}
 	}
 

@@ -95,6 +95,9 @@ namespace UnityEngine
 			Component first = components.FirstOrDefault(c => !c.destroyed && c.GetType().Assembly != typeof(Object).Assembly);
 			for (Type b = type.BaseType; first != null && b != null && b.Assembly != typeof(Object).Assembly; b = b.BaseType)
 				if (b.IsInstanceOfType(first)) return null;
+			// 自分の部品のフィールドが指す部品 (空のプレハブでは子に作られたが、プレハブではこのオブジェクトに付いていた: PowerupPage のタブ)
+			Component held = blank && type.Assembly != typeof(Object).Assembly ? components.SelectMany(c => c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Select(f => f.GetValue(c))).OfType<Component>().FirstOrDefault(type.IsInstanceOfType) : null;
+			if (held != null) return held;
 			return blank && typeof(Component).IsAssignableFrom(type) && !(type = Resources.Concrete(type)).IsAbstract ? Resources.Blank(this, Resources.Featured(this, type)) : null;
 		}
 		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
@@ -155,6 +158,9 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			string[] p = name.TrimStart('/').Split(new[] { '/' }, 2);
+			// ページはプレハブのパスを名前に持つ ("Prefab/Page/PowerupPage"): その名前の物も見つかる
+			GameObject named = scene.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+			if (named != null) return named;
 			foreach (GameObject g in scene.ToArray())
 			{
 				if (g.name != p[0] || !g.activeInHierarchy || (name.StartsWith("/") && g.tr.parent != null)) continue;

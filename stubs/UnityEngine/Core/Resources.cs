@@ -98,12 +98,12 @@ namespace UnityEngine
 			go.transform.SetParent(parent.transform, false);
 			return go;
 		}
-		// インスペクタで並べられた部品・値 (float など) の配列: 長さは分からないので 9 つ (3×3 の盤にも足りる)
+		// インスペクタで並べられた部品・値 (float など) の配列: 長さは分からないので 12 (3×3 の盤にも 12 枠のダーツの盤にも足りる)
 		static Array BlankArray(GameObject go, string name, Type et)
 		{
 			Type ct = Concrete(et);
 			bool parts = et == typeof(GameObject) || et == typeof(Transform) || (typeof(Component).IsAssignableFrom(et) && !ct.IsAbstract);
-			Array a = Array.CreateInstance(et, parts || et.IsValueType ? 9 : 0);
+			Array a = Array.CreateInstance(et, parts || et.IsValueType ? 12 : 0);
 			for (int i = 0; parts && i < a.Length; i++)
 			{
 				GameObject child = BlankChild(go, name + i);

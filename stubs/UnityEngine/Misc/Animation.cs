@@ -70,7 +70,7 @@ namespace UnityEngine
 		public bool IsTag(string tag) { return fullPath != null && fullPath.Substring(fullPath.IndexOf('.') + 1) == tag; }
 	}
 
-	// コントローラーの遷移は無い: Play したステートが今のステートで、今のステートはすぐに終わった (normalizedTime 1) と報告する
+	// コントローラーの遷移は無い: Play したステートが (パラメーターが変わるまで) 今のステートで、今のステートはすぐに終わった (normalizedTime 1) と報告する
 	public class Animator : Behaviour
 	{
 		[NonSerialized] Dictionary<string, object> parameters;
@@ -90,11 +90,13 @@ namespace UnityEngine
 			return new AnimatorStateInfo { fullPath = state, normalizedTime = 1 };
 		}
 		T Get<T>(string name) { return Params.TryGetValue(name, out object v) ? (T)v : default(T); }
-		public void SetTrigger(string name) { Params[name] = true; }
-		public void ResetTrigger(string name) { Params[name] = false; }
-		public void SetBool(string name, bool value) { Params[name] = value; }
-		public void SetInteger(string name, int value) { Params[name] = value; }
+		// 遷移の代わり: パラメーターが変わると Play したステートを抜ける
+		void Set(string name, object value) { if (!Equals(Get<object>(name), value)) state = null; Params[name] = value; }
+		public void SetTrigger(string name) { Set(name, true); }
+		public void ResetTrigger(string name) { Set(name, false); }
+		public void SetBool(string name, bool value) { Set(name, value); }
+		public void SetInteger(string name, int value) { Set(name, value); }
 		public int GetInteger(string name) { return Get<int>(name); }
-		public void SetFloat(string name, float value) { Params[name] = value; }
+		public void SetFloat(string name, float value) { Set(name, value); }
 	}
 }

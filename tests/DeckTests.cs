@@ -1,0 +1,114 @@
+using System.Linq;
+using UnityEngine;
+
+// J14 deck editing, J15 status allocation, J16 skill dictionary: from home through the powerup top page.
+public class DeckTests : PlayerTest
+{
+	internal static void OpenDeck() { LogIn(); Run("tap CommonFooterCtrl OnClickPowerup", "tap PowerupTopPage OnClickDeck"); }
+
+	internal static void Pick(int id)
+	{
+		Object.FindObjectsOfType<GridUnitItemCtrl>().Last(c => c.gameObject.activeInHierarchy && c.UserUnit.Id == id).OnClickItem();
+		Run("tap GridSelectCtrl OnClickDecide");
+	}
+
+	// A deck row's footer button (change = decide, remove = cancel): the leader row "03_card…", others end with the deck entry id
+	internal static void Row(string name, bool beast = false, bool remove = false)
+	{
+		BaseCardItemCtrl row = Object.FindObjectsOfType<BaseCardItemCtrl>().Last(c => c.gameObject.activeInHierarchy && c.transform.parent.name == (beast ? "beastTable" : "cardTable") && (name[0] == '_' ? c.name.StartsWith("04_card") && c.name.EndsWith(name) : c.name.StartsWith(name)));
+		CardItemLayoutCtrl layout = row.GetComponentInChildren<CardItemLayoutCtrl>();
+		if (remove) layout.OnClickCancel(); else layout.OnClickDecide();
+		GamePlayer.Settle();
+	}
+
+	internal static Alert Shown() { return Object.FindObjectsOfType<Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy); }
+
+	// The dialog that asks (decide), else the shown alert's close button
+	internal static void Confirm()
+	{
+		Alert a = Object.FindObjectsOfType<Alert>().LastOrDefault(x => x.gameObject.activeInHierarchy && x.decideCancelRoot.activeSelf);
+		(a != null ? a.decideCancel_decideBtn : Shown().close_closeBtn).SendMessage("OnClick");
+		GamePlayer.Settle();
+	}
+
+	internal static int[] Deck(bool beast = false)
+	{
+		UserDeck d = User.Me.UserDecks.Find(x => x.No == 0);
+		return (beast ? d.UserDeckBeasts.Select(c => c.UserBeastId * (c.Leader ? -1 : 1)) : d.UserDeckCards.Select(c => c.UserCardId * (c.Leader ? -1 : 1))).OrderBy(i => i).ToArray();
+	}
+
+	[Fact]
+	public void J14_CardAddReplaceAndLeaderSendChosenIdsAndShowServerDeck()
+	{
+		OpenDeck();
+		Row("_02");
+		Pick(4);
+		Assert.True(Requested("decks/replace_card from_user_deck_card_id=2&to_user_card_id=4&"));
+		Assert.Equal(new[] { -1, 4 }, Deck());
+		Run("tap UserDeckCardCtrl OpenCardSelect");
+		Pick(2);
+		Assert.True(Requested("decks/add_card no=0&user_card_id=2&"));
+		Assert.Equal(new[] { -1, 2, 4 }, Deck());
+		Assert.Contains("elmCardLimitChildLabel \"3\"", GamePlayer.Show());
+		Row("03_card");
+		Pick(3);
+		Assert.True(Requested("decks/update_leader_card no=0&user_card_id=3&"));
+		Assert.Equal(new[] { -3, 2, 4 }, Deck());
+	}
+
+	[Fact]
+	public void J14_BeastAddRemoveLeaderAndHeartRemoveAuto()
+	{
+		OpenDeck();
+		Run("tap UserDeckCardCtrl OpenBeastSelect");
+		Pick(2);
+		Assert.True(Requested("decks/add_beast no=0&user_beast_id=2&"));
+		Assert.Equal(new[] { -1, 2 }, Deck(true));
+		Assert.Contains("elmBeastLimitChildLabel \"2\"", GamePlayer.Show());
+		Object.FindObjectOfType<UserDeckSkillCtrl>().RemoveHeart(Heart.Find(1));
+		GamePlayer.Settle();
+		Assert.True(Requested("deck_hearts/remove no=0&heart_id=1&"));
+		Assert.Empty(User.Me.UserDecks.Find(d => d.No == 0).UserDeckHearts);
+		Run("tap UserDeckSkillCtrl AutoEditHeart");
+		Confirm();
+		Assert.True(Requested("deck_hearts/auto no=0&"));
+		Assert.Equal(2, User.Me.UserDecks.Find(d => d.No == 0).UserDeckHearts.Count);
+		Row("_02", beast: true, remove: true);
+		Assert.True(Requested("decks/replace_beast from_user_deck_beast_id=2&"));
+		Assert.Equal(new[] { -1 }, Deck(true));
+		Row("03_card", beast: true);
+		Pick(2);
+		Assert.True(Requested("decks/update_leader_beast no=0&user_beast_id=2&"));
+		Assert.Equal(new[] { -2 }, Deck(true));
+	}
+
+	[Fact]
+	public void J14_SkillAddRemoveAutoAndDeckAutoAndUse()
+	{
+		OpenDeck();
+		Run("tap UserDeckSkillCtrl AddSkill");
+		Object.FindObjectOfType<SelectSkillPage>().SelectSkill(Skill.Find(2));
+		GamePlayer.Settle();
+		Assert.True(Requested("deck_skills/add no=0&skill_id=2&line=1&"));
+		Assert.Equal(3, User.Me.UserDecks.Find(d => d.No == 0).UserDeckSkills.Count);
+		Object.FindObjectOfType<UserDeckSkillCtrl>().RemoveSkill(Skill.Find(1));
+		GamePlayer.Settle();
+		Assert.True(Requested("deck_skills/remove no=0&skill_id=1&line=1&"));
+		Assert.Single(User.Me.UserDecks.Find(d => d.No == 0).UserDeckSkills);
+		Run("tap UserDeckSkillCtrl AutoEdit");
+		Confirm();
+		Assert.True(Requested("deck_skills/auto no=0&line=1&"));
+		Run("tap UserDeckSkillCtrl RemoveAllSkillConfirm");
+		Confirm();
+		Assert.True(Requested("deck_skills/remove_all no=0&line=1&"));
+		Run("tap UserDeckCardCtrl AutoEdit");
+		Confirm();
+		Assert.True(Requested("decks/auto no=0&"));
+		Assert.Equal(new[] { -1, 2, 4 }, Deck());
+		Assert.Equal(new[] { -1, 2 }, Deck(true));
+		Run("tap DeckPage ChangeTabDeck2", "tap UserDeckCardCtrl Use");
+		Assert.True(Requested("decks/use no=1&"));
+		Assert.True(User.Me.UserDecks.Find(d => d.No == 1).Used);
+	}
+}
+
