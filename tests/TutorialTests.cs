@@ -52,7 +52,7 @@ public class TutorialTests : PlayerTest
 		+ "\"guild_search\":{\"id\":7,\"rookie\":true,\"needed_level_id\":1,\"first_mood_id\":1,\"second_mood_id\":2,\"guild_id\":7}}],\"total_pages\":1,\"total_count\":1,\"current_page\":1}}";
 
 	[Fact]
-	public void J01_NewUserPlaysOpeningRegistersAndReachesHomeQuest()
+	public void J01_NewUserPlaysTheWholeTutorialToHome()
 	{
 		RunLines("tap TitlePage NormalStart\nwait 600\ntap WakeUp Wake\ntap TutorialStartEffectTrigger OnTutorialStartEffectEnd\n" + Story(17));
 		Assert.Equal("GachaEffect", Application.loadedLevelName);
@@ -73,6 +73,32 @@ public class TutorialTests : PlayerTest
 		// part 2: the tutorial's slime is touched; the hero's hit (an animation event) kills it and the tutorial goes on
 		RunLines(Story(6) + "wait 30\ntouch " + System.Linq.Enumerable.First(Object.FindObjectsOfType<HomeMonsterCtrl>(), m => m.partitionId == 0).name + "\nwait 60\ntap AnimMeEvent OnHit\nwait 100");
 		Assert.Contains("うまくやっつけたね", Object.FindObjectOfType<StoryViewer>().TextLabelL.text);
+
+		// part 2 goes on: a left turn, the fifteen slimes there locked on one by one, each felled by a hit of the hero
+		RunLines(Story(3) + "tap HomeQuestCtrl TurnBGLeft\nwait 100\n" + Story(5) + "wait 60");
+		var slimes = Object.FindObjectsOfType<HomeMonsterCtrl>().Where(m => m.partitionId != 0).ToList();
+		Assert.Equal(15, slimes.Count);
+		RunLines(string.Concat(slimes.Select(m => "touch " + m.name + "\n")) + string.Concat(Enumerable.Repeat("tap AnimMeEvent OnHit\nwait 30\n", 15)) + "wait 100");
+		Assert.Contains("やったね", Object.FindObjectOfType<StoryViewer>().TextLabelL.text);
+
+		// the tutorial's dragon: two scripted turns (effect hits and the dragon's impacts are animation events), then the egg at home
+		RunLines(Story(6) + "wait 30\ntouch\nwait 100\n" + Story(1) + "wait 300");
+		Assert.Equal("HomeBoss", Application.loadedLevelName);
+		RunLines(Story(3) + "wait 60\ntap HomeBossPage OnTap\nwait 200\ntap HomeBossPage OnAttackEffectHit 0\nwait 60\ntap HomeBossPage OnAttackEffectHit 4\nwait 300\n"
+			+ "tap HomeBattleCtrl OnImpact\nwait 60\ntap HomeBattleCtrl OnImpact\nwait 60\ntap HomeBattleCtrl OnImpact\nwait 600\n" + Story(4) + "wait 30\ntap StoryViewer Tap\nwait 60\n"
+			+ "tap HomeBossPage OnTap\nwait 200\ntap HomeBossPage OnAttackEffectHit 0\nwait 60\ntap HomeBossPage OnAttackEffectHit 4\nwait 600\ntap HomeBeastCtrl OnDefeatEnd\nwait 300\n" + Story(2) + "wait 300");
+		Assert.Equal("HomeQuest", Application.loadedLevelName);
+		Assert.Contains("本当にドラゴンが仲間に", Object.FindObjectOfType<StoryViewer>().TextLabelL.text);
+
+		// back to the colosseum, the staged guild battle, the result, a new guild, home
+		RunLines(Story(2) + "wait 300\n" + string.Concat(Enumerable.Repeat("tap StoryViewer Tap\nwait 20\n", 40)) + "wait 100");
+		Assert.Equal(TutorialData.TutorialProgress.BattleEnd, Setting.User.TutorialProgress);
+		Assert.NotNull(Object.FindObjectOfType<TutorialResultPage>());
+		RunLines(Story(8) + "tap TutorialResultPage OnUserRegister\nwait 300\ntap TutorialGuildPage OnClickMakeGuild\n" + Story(4) + "tap TutorialMakeGuildEndPage OnUserRegister\nwait 300");
+		Assert.True(Requested("init/finish_tutorial2"));
+		Assert.True(Requested("init/setting_for_tutorial_finish"));
+		Assert.False(TutorialManager.Instance.NowTutorial);
+		Assert.Equal("HomeQuest", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -167,14 +167,23 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
-		public static float deltaTime { get { return step * timeScale; } }
-		public static float unscaledDeltaTime { get { return step; } }
+		public static float deltaTime { get { return dt * timeScale; } }
+		public static float unscaledDeltaTime { get { return dt; } }
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeSinceLevelLoad { get { return time - levelStart; } }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		internal static float levelStart;
-		internal static void Advance() { frameCount++; time += deltaTime; unscaledTime += step; }
+		static float dt = step;
+		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		static double last;
+		// While a request is out, time runs no faster than the wall clock: the game times requests out on Time.
+		internal static void Advance()
+		{
+			double now = clock.Elapsed.TotalSeconds;
+			dt = WWW.pending > 0 ? (float)Math.Min(step, now - last) : step;
+			last = now; frameCount++; time += deltaTime; unscaledTime += dt;
+		}
 		internal static void Reset() { frameCount = 0; time = unscaledTime = levelStart = 0f; timeScale = 1f; }
 	}
 }
