@@ -35,6 +35,7 @@ public static class GamePlayer
 
 	public static void Stop()
 	{
+		System.Threading.SpinWait.SpinUntil(() => WWW.pending == 0, 5000); // requests still out reach this server, not the next one
 		EngineLoop.Reset();
 		Server?.Stop();
 	}

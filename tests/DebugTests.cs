@@ -72,8 +72,10 @@ public class DebugTests : PlayerTest, IDisposable
 		Setting.User.UserKey = SampleUserKey;
 		Setting.User.TutorialProgress = TutorialData.TutorialProgress.HomeQuest;
 		SwitchOn("CanForceStartTutorial");
-		Run("tap TitlePage ForceTutorialStart", "tap TitlePage NormalStart");
+		Run("tap TitlePage ForceTutorialStart");
 		Assert.False(Setting.User.ExistsTutorialProgress);
+		Assert.False(Setting.User.ExistsUserKey);
+		Run("tap TitlePage NormalStart");
 		Assert.True(Requested("init/tutorial_start"));
 		Assert.False(Requested("init/reload"));
 	}

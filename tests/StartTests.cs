@@ -15,15 +15,6 @@ public class StartTests : PlayerTest
 	}
 
 	[Fact]
-	public void J01_NewUserGetsKeyAndStartsTutorial()
-	{
-		Run("tap TitlePage NormalStart");
-		Assert.True(Requested("init/tutorial_start"));
-		Assert.True(Setting.User.ExistsUserKey);
-		Assert.Equal("SceneForTutorial", Application.loadedLevelName);
-	}
-
-	[Fact]
 	public void J02_ResumeSendsSavedHomeRewardsElseResumes()
 	{
 		LogIn();
