@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using GameServer;
 using UnityEngine;
 
@@ -93,5 +94,31 @@ public class RuleTests : PlayerTest
 		PlayerPrefs.SetInt("apSlimeCount", 99);
 		cache.SetValue(null, null);
 		Assert.Equal(0, SlimePrefs.ApSlimeCount);
+	}
+}
+
+public class NoPowderTests : PlayerTest
+{
+	// No powder in stock, and today's free powder already used.
+	static string HomeInit()
+	{
+		var d = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "home/init.json")));
+		var users = d["_reloads"]["users"].AsArray();
+		users[1][users[0].AsArray().Select(n => (string)n).ToList().IndexOf("free_powder_used_at")] = "{now}";
+		foreach (var row in d["_reloads"]["user_items"].AsArray().Skip(1))
+			if ((int)row[3] == (int)Item.Types.Potion) row[1] = 0;
+		return d.ToJsonString();
+	}
+
+	public NoPowderTests() : base(("home/init.json", HomeInit())) { }
+
+	[Fact]
+	public void J04_PowderWithNoneInStockOffersOnlyTheShop()
+	{
+		LogIn();
+		Run("tap HomeQuestPage OnClickPowder");
+		string shown = GamePlayer.Show();
+		Assert.Contains("buyButton", shown);
+		Assert.DoesNotContain("useButton", shown);
 	}
 }
