@@ -78,6 +78,10 @@ public static class GamePlayer
 		// The boss battle's stage: the receiver of the battle animations' events (tap it)
 		if (scene == "HomeBoss")
 			Object.Instantiate(Resources.Load<GameObject>("HomeBattleCtrl")).name = "HomeBattleCtrl";
+		// The king event's stage: the dragon and its barrier (KingDragonInfoCtrl finds them by name)
+		if (scene == "GuildBattleEventKing")
+			foreach (string name in new[] { "KingDragon01", "barrier" })
+				Object.Instantiate(Resources.Load<GameObject>(name)).name = name;
 	}
 
 	// What the prefabs held that the code looks up: the home pages' tag, the home page's second page component.

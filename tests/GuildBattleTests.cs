@@ -80,3 +80,113 @@ public class GuildBattleNoApTests : PlayerTest
 		Assert.True(Requested("guild_battles/recover_ap_daily"));
 	}
 }
+
+// The prepare page's history lists the server's battles; its detail popup opens the battle's log page.
+public class GuildBattleHistoryTests : PlayerTest
+{
+	[Fact]
+	public void J22_HistoryAndLogPagesListWhatTheServerSent()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle", "tap GuildBattlePreparePage OnClickBattleHistory");
+		Assert.Contains("BattleEnemyName \"対戦相手：ライバルギルド\"", GamePlayer.Show());
+		Run("tap BattleResultItemCtrl OnClickDetail", "tap BattleResultDetailPopup OnClickShowBattleLog");
+		Assert.Contains(Requests(), l => l.Contains("/guild_battles/logs guild_battle_id=1&page=1&rows=10&"));
+		Assert.Null(Object.FindObjectOfType<BattleResultDetailPopup>());
+		var show = GamePlayer.Show();
+		Assert.Contains("log_001 [BattleLogItemCtrl]", show);
+		Assert.Contains("ShortTextLabel \"ファイアボール\"", show);
+	}
+}
+
+// A battle with no logs: the detail popup stays and says so.
+public class GuildBattleNoLogsTests : PlayerTest
+{
+	public GuildBattleNoLogsTests() : base(("guild_battles/logs.json", "{\"logs\":{\"list\":[],\"total_pages\":1,\"total_count\":0,\"current_page\":1}}")) { }
+
+	[Fact]
+	public void J22_NoLogsKeepsTheDetailPopupWithAnAlert()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle", "tap GuildBattlePreparePage OnClickBattleHistory",
+			"tap BattleResultItemCtrl OnClickDetail", "tap BattleResultDetailPopup OnClickShowBattleLog");
+		Assert.NotNull(Object.FindObjectOfType<BattleResultDetailPopup>());
+		Assert.Null(Object.FindObjectOfType<GuildBattleLogPage>());
+		Assert.Contains("戦況履歴がありません。", GamePlayer.Show());
+	}
+}
+
+// The king event is in term and the user's match is on: the header's guild battle button opens the king page (J23).
+public class GuildBattleEventKingTests : PlayerTest
+{
+	public GuildBattleEventKingTests() : base(("init/reload.json", Doc("init/reload.json", true)), ("home/init.json", Doc("home/init.json", false)), ("guild_battles/init.json", Init())) { }
+
+	// "{now+N}" must stay unescaped for the stand-in server to substitute it
+	static readonly System.Text.Json.JsonSerializerOptions Raw = new() { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+	static JsonNode Rows(params object[][] rows) => JsonNode.Parse(System.Text.Json.JsonSerializer.Serialize(rows));
+
+	internal static string Doc(string path, bool master)
+	{
+		var doc = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, path)));
+		var r = doc["_reloads"];
+		var users = r["users"].AsArray();
+		var cols = users[0].AsArray().Select(c => (string)c).ToList();
+		users[1][cols.IndexOf("battle_start_at")] = "{now-600}";
+		users[1][cols.IndexOf("battle_end_at")] = "{now+3600}";
+		if (master)
+		{
+			r["guild_battle_event_kings"] = Rows(new object[] { "id", "open_at", "start_at", "end_at", "close_at", "guild_ranking_battle_id", "label", "description", "kind" }, new object[] { 1, "{now-7200}", "{now-3600}", "{now+3600}", "{now+7200}", 0, "竜撃戦", "", 1 });
+			r["kings"] = Rows(new object[] { "id", "name", "label", "flavor_text", "region_count", "publish_at", "beast_id" }, new object[] { 1, "king", "キングドラゴン", "", 1, "2020-01-01 00:00:00", 1 });
+			r["specials"] = Rows(new object[] { "id", "name", "label", "text", "flavor_text", "minimum_damage", "atk_dfn_sum_factor", "card_id", "skill_id" }, new object[] { 1, "hero", "英雄召喚", "英雄が現れる", "", 100, 1.0, 2, 1 });
+		}
+		return doc.ToJsonString(Raw);
+	}
+
+	internal static string Init()
+	{
+		var doc = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "guild_battles/init.json")));
+		var gb = doc["guild_battle"].AsObject();
+		gb.Remove("enemy_match");
+		gb["special_id"] = 1;
+		gb["enemy_king"] = JsonNode.Parse("{\"created_at\":\"{now-600}\",\"id\":1,\"guild_battle_match_id\":1,\"king_id\":1,\"hp\":8000,\"max_hp\":10000,\"level\":3,\"ai_pattern\":1,\"status\":1,\"power_factor\":100,\"damage_factor\":100,\"max_barrier_hp\":0,\"barrier_hp\":0,\"last_dragon_damage\":0,\"ap_recover_interval\":60,\"ap_recover_amount\":5,\"special_enabled_at\":\"{now-60}\"}");
+		return doc.ToJsonString(Raw);
+	}
+
+	[Fact]
+	public void J23_KingPageSendsSkillHeartAndSpecialAsActionKing()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle", "wait 30");
+		Assert.NotNull(Object.FindObjectOfType<GuildBattleEventKingPage>());
+		Assert.Equal(8000, GuildDataManager.Instance.GuildBattleKing.Hp);
+		var show = GamePlayer.Show();
+		Assert.Contains("kingNameLabel \"キングドラゴン\"", show);
+		Assert.Contains("TextLabel \"SampleUserのファイアボール！Rivalに300のダメージ\"", show);
+
+		Run("tap PopupCtrlForGuildBattleEventKing ShowAssaultPopup", "click SkillItemPrefab(Clone)", "wait 100");
+		Assert.Contains(Requests(), l => l.Contains("/guild_battles/action_king kind=Assault&skill_id=1&"));
+		Assert.Equal(40, GuildDataManager.Instance.ActionPoint);
+
+		Run("tap PopupCtrlForGuildBattleEventKing ShowHeartPopup", "click InvokeDragonSkill", "wait 200");
+		Assert.Contains(Requests(), l => l.Contains("/guild_battles/action_king kind=heart&heart_id=1&"));
+
+		Run("tap PopupCtrlForGuildBattleEventKing ShowHeroPopup", "tap PopupCtrlForGuildBattleEventKing InvokeSpecialSelf", "wait 200");
+		Assert.Contains(Requests(), l => l.Contains("/guild_battles/action_king kind=special&"));
+	}
+}
+
+// The king battle's end time has passed: the king page goes back to the prepare page.
+public class GuildBattleEventKingEndTests : PlayerTest
+{
+	public GuildBattleEventKingEndTests() : base(("init/reload.json", GuildBattleEventKingTests.Doc("init/reload.json", true)), ("home/init.json", GuildBattleEventKingTests.Doc("home/init.json", false)),
+		("guild_battles/init.json", GuildBattleEventKingTests.Init().Replace("\"end_at\":\"{now+3600}\"", "\"end_at\":\"{now-1}\""))) { }
+
+	[Fact]
+	public void J23_KingBattleEndGoesBackToThePreparePage()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle", "wait 30");
+		Assert.Null(Object.FindObjectOfType<GuildBattleEventKingPage>());
+		Assert.NotNull(Object.FindObjectOfType<GuildBattlePreparePage>());
+	}
+}

@@ -135,3 +135,131 @@ public class HomeChaseTests : PlayerTest
 		Assert.NotNull(Object.FindObjectOfType<HomeBossPage>());
 	}
 }
+
+// The event panels DetectEventTerm picks, each from its own master rows in init/reload.
+public abstract class HomeEventPanelTest : PlayerTest
+{
+	public static string Reload(params (string table, string rows)[] tables)
+	{
+		var d = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "init/reload.json")));
+		foreach (var t in tables) d["_reloads"][t.table] = JsonNode.Parse(t.rows);
+		return d.ToJsonString().Replace("\\u002B", "+");
+	}
+	public const string Term = "[[\"id\",\"open_at\",\"start_at\",\"end_at\",\"close_at\",\"label\"],[1,\"{now-7200}\",\"{now-3600}\",\"{now+86400}\",\"{now+90000}\",\"Event\"]]";
+
+	protected HomeEventPanelTest(params (string table, string rows)[] tables) : base(("init/reload.json", Reload(tables))) { }
+
+	// The panel is on home with its info button shown; the button opens the web page of the given path.
+	protected static void PanelOpens<T>(string button, string method, string path) where T : HomeQuestComponentBase
+	{
+		LogIn();
+		Assert.NotNull(Object.FindObjectOfType<T>());
+		Assert.Contains(button, GamePlayer.Show());
+		Run("tap " + typeof(T).Name + " " + method, "wait 30");
+		Assert.NotNull(Object.FindObjectOfType<WebViewPage>());
+		Assert.EndsWith(path, Object.FindObjectsOfType<UniWebView>().Last().url);
+	}
+}
+
+public class HomeRankingPanelTests : HomeEventPanelTest
+{
+	public HomeRankingPanelTests() : base(("guild_ranking_battles", Term)) { }
+
+	[Fact]
+	public void J29_RankingBattlePanelOpensItsPage()
+	{
+		PanelOpens<GuildRankingBattleComponent>("_GuildRankingBattleInfoButton", "OnGuildRankingBattleInfoButton", "/guild_ranking_battle/index");
+		Assert.Null(Object.FindObjectOfType<GuildRankingBattleWithEventKingComponent>());
+	}
+}
+
+public class HomeSpecialRulePanelTests : HomeEventPanelTest
+{
+	public HomeSpecialRulePanelTests() : base(("guild_battle_events", Term), ("guild_ranking_battles", Term)) { }
+
+	[Fact]
+	public void J29_SpecialRulePanelBeatsRankingAndOpensItsPage()
+	{
+		PanelOpens<SpecialRuleBattleComponent>("_SpecialRuleBattleInfoButton", "OnSpecialRuleBattleInfoButton", "/guild_battle_event/index");
+		Assert.Null(Object.FindObjectOfType<GuildRankingBattleComponent>());
+	}
+}
+
+public class HomeRankingWithKingPanelTests : HomeEventPanelTest
+{
+	public HomeRankingWithKingPanelTests() : base(("guild_ranking_battles", Term), ("guild_battle_event_kings", Term)) { }
+
+	[Fact]
+	public void J29_RankingWithOpenKingShowsTheCombinedPanel()
+	{
+		// WebViewPage swaps the combined URL for the ranking index
+		PanelOpens<GuildRankingBattleWithEventKingComponent>("_GuildRankingBattleWithEventKingInfoButton", "OnGuildRankingBattleWithEventKingInfoButton", "/guild_ranking_battle/index");
+	}
+}
+
+public class HomeKingPanelTests : HomeEventPanelTest
+{
+	public HomeKingPanelTests() : base(("guild_battle_event_kings", Term)) { }
+
+	[Fact]
+	public void J29_KingPanelAndBattleButtonOpenTheKingPage()
+	{
+		PanelOpens<GuildBattleEventKingComponent>("_GuildBattleKingInfoButton", "OnGuildBattleKingInfoButton", "/guild_battle_event_king/index");
+		// Out of battle, home's battle button leads to the same page instead of the prepare page
+		Run("tap CommonFooterCtrl OnClickHomeQuest", "wait 100", "tap HomeQuestPage OnClickGuildBattle", "wait 30");
+		Assert.Null(Object.FindObjectOfType<GuildBattlePreparePage>());
+		Assert.EndsWith("/guild_battle_event_king/index", Object.FindObjectsOfType<UniWebView>().Last().url);
+	}
+}
+
+// A home banner sent by home/init: shown on home, its tap opens the page it names.
+public class HomeBannerTests : PlayerTest
+{
+	static string Init()
+	{
+		var d = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "home/init.json")));
+		d["banners"] = JsonNode.Parse("[{\"id\":7,\"kind\":10,\"page_name\":\"present\",\"image_url\":\"banner_present\",\"weight\":1,\"publish_from\":\"{now-3600}\",\"publish_to\":\"{now+3600}\"}]");
+		return d.ToJsonString().Replace("\\u002B", "+");
+	}
+
+	public HomeBannerTests() : base(("home/init.json", Init())) { }
+
+	[Fact]
+	public void J29_HomeBannerFromHomeInitOpensItsPage()
+	{
+		LogIn();
+		Assert.Equal(7, HomeBanner.SamplePublished().Id);
+		Assert.Contains(Requests(), l => l.Contains("banner_present"));
+		Run("tap HomeBannerCtrl OnClickHomeBanner", "wait 100");
+		Assert.NotNull(Object.FindObjectOfType<PresentPage>());
+	}
+}
+
+// The king event in term while the user's guild battle runs: the info button hides, the battle button goes to the event page.
+public class HomeKingInBattleTests : PlayerTest
+{
+	static string InBattle(string json)
+	{
+		var d = JsonNode.Parse(json);
+		var t = d["_reloads"]["users"].AsArray();
+		var cols = t[0].AsArray().Select(n => (string)n).ToList();
+		t[1][cols.IndexOf("battle_start_at")] = "{now-60}";
+		t[1][cols.IndexOf("battle_end_at")] = "{now+3600}";
+		t[1][cols.IndexOf("battle_loss_time")] = 0;
+		return d.ToJsonString().Replace("\\u002B", "+");
+	}
+
+	public HomeKingInBattleTests() : base(("init/reload.json", InBattle(HomeEventPanelTest.Reload(("guild_battle_event_kings", HomeEventPanelTest.Term)))),
+		("home/init.json", InBattle(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "home/init.json"))))) { }
+
+	[Fact]
+	public void J29_KingInBattleHidesTheInfoButtonAndOpensTheEventPage()
+	{
+		LogIn();
+		Assert.True(User.Me.InBattle);
+		Assert.NotNull(Object.FindObjectOfType<GuildBattleEventKingComponent>());
+		Assert.DoesNotContain("_GuildBattleKingInfoButton", GamePlayer.Show());
+		Run("tap HomeQuestPage OnClickGuildBattle", "wait 100");
+		Assert.NotNull(Object.FindObjectOfType<GuildBattleEventKingPage>());
+	}
+}
