@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 
 // J14 deck editing, J15 status allocation, J16 skill dictionary: from home through the powerup top page.
@@ -112,3 +113,40 @@ public class DeckTests : PlayerTest
 	}
 }
 
+// The removal reply holds the deck without the removed card; beast 2 carries heart 2, so it can join heart 1 in the deck.
+public class DeckRemoveAndHeartTests : PlayerTest
+{
+	public DeckRemoveAndHeartTests() : base(
+		("decks/replace_card.json", With("decks/replace_card.json", d => d["_reloads"]["user_deck_cards"].AsArray().RemoveAt(2))),
+		("deck_hearts/add.json", With("deck_hearts/add.json", d => d["_reloads"]["user_deck_hearts"][2][2] = 2)),
+		("init/reload.json", With("init/reload.json", d =>
+		{
+			JsonNode r = d["_reloads"];
+			r["user_beast_hearts"][2][4] = 2;
+			r["beast_hearts"][2][2] = 2;
+			JsonArray h = r["hearts"].AsArray();
+			h.Add(h[1].DeepClone());
+			h[2][2] = 2;
+			h[2][3] = "知恵の心";
+		}))) { }
+
+	[Fact]
+	public void J14_CardRemoveAndHeartAddSendChosenIdsAndShowServerDeck()
+	{
+		DeckTests.OpenDeck();
+		DeckTests.Row("_02", remove: true);
+		Assert.True(Requested("decks/replace_card from_user_deck_card_id=2&"));
+		Assert.DoesNotContain(Requests(), l => l.Contains("to_user_card_id"));
+		Assert.Equal(new[] { -1 }, DeckTests.Deck());
+		Assert.Contains("elmCardLimitChildLabel \"1\"", GamePlayer.Show());
+		Run("tap UserDeckCardCtrl OpenBeastSelect");
+		DeckTests.Pick(2);
+		Run("tap UserDeckSkillCtrl OnClickHeart", "tap UserDeckSkillCtrl AddHeart");
+		Assert.Equal("05_heart_002", Assert.Single(Object.FindObjectOfType<SelectHeartPage>().GetComponentsInChildren<ListItemHeartCtrl>()).name);
+		Assert.Contains("heartNameLabel \"知恵の心\"", GamePlayer.Show());
+		Run("tap ListItemHeartCtrl OnClickSelect");
+		Assert.True(Requested("deck_hearts/add no=0&user_beast_id=2&"));
+		Assert.Equal(new[] { 1, 2 }, User.Me.UserDecks.Find(d => d.No == 0).UserDeckHearts.Select(h => (int)h.HeartId).OrderBy(i => i));
+		Assert.Equal(new[] { "05_heart_001", "05_heart_002" }, GameObject.Find("UserDeckSkill_0").GetComponentsInChildren<ListItemHeartCtrl>().Select(c => c.name).OrderBy(n => n));
+	}
+}

@@ -57,16 +57,7 @@ public class GuildBattleEndTests : PlayerTest
 // The user has no AP: a skill is refused, the recover popup offers the daily recovery.
 public class GuildBattleNoApTests : PlayerTest
 {
-	public GuildBattleNoApTests() : base(("home/init.json", NoAp())) { }
-
-	static string NoAp()
-	{
-		var doc = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "home/init.json")));
-		var users = doc["_reloads"]["users"].AsArray();
-		int ap = users[0].AsArray().Select(c => (string)c).ToList().IndexOf("ap");
-		users[1][ap] = 0;
-		return doc.ToJsonString();
-	}
+	public GuildBattleNoApTests() : base(("home/init.json", With("home/init.json", d => Set(d, "users", "ap", 0)))) { }
 
 	[Fact]
 	public void J22_SkillWithoutApIsRefusedAndRecoverPopupRecovers()
@@ -119,37 +110,29 @@ public class GuildBattleNoLogsTests : PlayerTest
 // The king event is in term and the user's match is on: the header's guild battle button opens the king page (J23).
 public class GuildBattleEventKingTests : PlayerTest
 {
-	public GuildBattleEventKingTests() : base(("init/reload.json", Doc("init/reload.json", true)), ("home/init.json", Doc("home/init.json", false)), ("guild_battles/init.json", Init())) { }
+	public GuildBattleEventKingTests() : base(("init/reload.json", With("init/reload.json", d => Doc(d, true))), ("home/init.json", With("home/init.json", d => Doc(d, false))), ("guild_battles/init.json", With("guild_battles/init.json", Init))) { }
 
-	// "{now+N}" must stay unescaped for the stand-in server to substitute it
-	static readonly System.Text.Json.JsonSerializerOptions Raw = new() { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 	static JsonNode Rows(params object[][] rows) => JsonNode.Parse(System.Text.Json.JsonSerializer.Serialize(rows));
 
-	internal static string Doc(string path, bool master)
+	internal static void Doc(JsonNode doc, bool master)
 	{
-		var doc = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, path)));
 		var r = doc["_reloads"];
-		var users = r["users"].AsArray();
-		var cols = users[0].AsArray().Select(c => (string)c).ToList();
-		users[1][cols.IndexOf("battle_start_at")] = "{now-600}";
-		users[1][cols.IndexOf("battle_end_at")] = "{now+3600}";
+		Set(doc, "users", "battle_start_at", "{now-600}");
+		Set(doc, "users", "battle_end_at", "{now+3600}");
 		if (master)
 		{
 			r["guild_battle_event_kings"] = Rows(new object[] { "id", "open_at", "start_at", "end_at", "close_at", "guild_ranking_battle_id", "label", "description", "kind" }, new object[] { 1, "{now-7200}", "{now-3600}", "{now+3600}", "{now+7200}", 0, "竜撃戦", "", 1 });
 			r["kings"] = Rows(new object[] { "id", "name", "label", "flavor_text", "region_count", "publish_at", "beast_id" }, new object[] { 1, "king", "キングドラゴン", "", 1, "2020-01-01 00:00:00", 1 });
 			r["specials"] = Rows(new object[] { "id", "name", "label", "text", "flavor_text", "minimum_damage", "atk_dfn_sum_factor", "card_id", "skill_id" }, new object[] { 1, "hero", "英雄召喚", "英雄が現れる", "", 100, 1.0, 2, 1 });
 		}
-		return doc.ToJsonString(Raw);
 	}
 
-	internal static string Init()
+	internal static void Init(JsonNode doc)
 	{
-		var doc = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "guild_battles/init.json")));
 		var gb = doc["guild_battle"].AsObject();
 		gb.Remove("enemy_match");
 		gb["special_id"] = 1;
 		gb["enemy_king"] = JsonNode.Parse("{\"created_at\":\"{now-600}\",\"id\":1,\"guild_battle_match_id\":1,\"king_id\":1,\"hp\":8000,\"max_hp\":10000,\"level\":3,\"ai_pattern\":1,\"status\":1,\"power_factor\":100,\"damage_factor\":100,\"max_barrier_hp\":0,\"barrier_hp\":0,\"last_dragon_damage\":0,\"ap_recover_interval\":60,\"ap_recover_amount\":5,\"special_enabled_at\":\"{now-60}\"}");
-		return doc.ToJsonString(Raw);
 	}
 
 	[Fact]
@@ -178,8 +161,8 @@ public class GuildBattleEventKingTests : PlayerTest
 // The king battle's end time has passed: the king page goes back to the prepare page.
 public class GuildBattleEventKingEndTests : PlayerTest
 {
-	public GuildBattleEventKingEndTests() : base(("init/reload.json", GuildBattleEventKingTests.Doc("init/reload.json", true)), ("home/init.json", GuildBattleEventKingTests.Doc("home/init.json", false)),
-		("guild_battles/init.json", GuildBattleEventKingTests.Init().Replace("\"end_at\":\"{now+3600}\"", "\"end_at\":\"{now-1}\""))) { }
+	public GuildBattleEventKingEndTests() : base(("init/reload.json", With("init/reload.json", d => GuildBattleEventKingTests.Doc(d, true))), ("home/init.json", With("home/init.json", d => GuildBattleEventKingTests.Doc(d, false))),
+		("guild_battles/init.json", With("guild_battles/init.json", GuildBattleEventKingTests.Init).Replace("\"end_at\":\"{now+3600}\"", "\"end_at\":\"{now-1}\""))) { }
 
 	[Fact]
 	public void J23_KingBattleEndGoesBackToThePreparePage()

@@ -107,6 +107,18 @@ public class GuildTests : PlayerTest
 	}
 
 	[Fact]
+	public void J21_BattleChatShowsPubSubMessagesAndSendsAStamp()
+	{
+		GuildBattleTests.EnterBattle();
+		Assert.Contains("Comment \"こんにちは\"", GamePlayer.Show());
+		Run("tap ChatLogCtrl OnClickShowStamps");
+		Object.FindObjectsOfType<StampItemCtrl>().First(c => c.name == "00001").OnClickStamp();
+		Run("tap StampPopup OnClickDecideStamp");
+		Assert.Contains(Requests(), l => l.Contains("/my_guilds/message text=&stamp_id=2&"));
+		Assert.Null(Object.FindObjectOfType<StampPopup>());
+	}
+
+	[Fact]
 	public void J21_MasterOfAGuildWithMembersCannotJoinAnother()
 	{
 		LogIn();
@@ -149,18 +161,14 @@ public class GuildTests : PlayerTest
 // The sample user as a plain member; Friend holds the member rank, a second member rank is free and Rookie has none.
 public class GuildMemberTests : PlayerTest
 {
-	public GuildMemberTests() : base(("init/reload.json", Reload())) { }
-
-	static string Reload()
+	public GuildMemberTests() : base(("init/reload.json", With("init/reload.json", d =>
 	{
-		var d = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(GameServer.StandInServer.DefaultDataDir, "init/reload.json")));
 		var r = d["_reloads"];
 		r["guild_users"][1][7] = 0;
 		r["guild_users"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("[\"Rookie\",20,\"2020-01-03 00:00:00\",2,1000,\"2020-01-04 00:00:00\",3,0,30,3,1,null,null,0,false,false,false,true,true]"));
 		r["guild_positions"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("[\"2020-01-01 00:00:00\",2,1,2,2]"));
 		r["guild_positions"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("[\"2020-01-01 00:00:00\",3,1,2,null]"));
-		return d.ToJsonString();
-	}
+	}))) { }
 	static Alert Dialog() { return GameObject.Find("UIDialog2DCamera").transform.Find("30_DialogPanel").GetComponent<Alert>(); }
 
 	[Fact]

@@ -8,33 +8,19 @@ using GameServer;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-public class HomeTests : PlayerTest
+public class HomeLoginBonusTests : PlayerTest
 {
 	// The sample data with a capture event in term and today's login reward in home/init.
-	static void StartWithEventAndLoginBonus()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-tests", "home-" + Guid.NewGuid().ToString("N"));
-		foreach (string f in Directory.GetFiles(StandInServer.DefaultDataDir, "*", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(dir, Path.GetRelativePath(StandInServer.DefaultDataDir, f));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(f, to);
-		}
-		string init = Path.Combine(dir, "home", "init.json");
-		var doc = JsonNode.Parse(File.ReadAllText(init));
+	public HomeLoginBonusTests() : base(("home/init.json", With("home/init.json", doc => {
 		doc["_reloads"]["capture_events"] = JsonNode.Parse("[[\"id\",\"term_from\",\"term_to\",\"label\"],[1,\"2020-01-01 00:00:00\",\"2099-12-31 23:59:59\",\"Capture\"]]");
 		doc["_reloads"]["capture_rewards"] = JsonNode.Parse("[[\"id\",\"kind\",\"point\",\"item_id\",\"amount\",\"capture_event_id\"],[1,1,100,41,1000,1],[2,3,500,11,100,1]]");
 		doc["_reloads"]["user_captures"] = JsonNode.Parse("[[\"id\",\"user_id\",\"point\"],[1,1,40]]");
 		doc["user_login_rewards"] = JsonNode.Parse("[{\"id\":1,\"user_id\":1,\"login_reward_id\":1,\"counter\":2,\"total_counter\":2}]");
-		File.WriteAllText(init, doc.ToJsonString());
-		GamePlayer.Stop();
-		GamePlayer.Start(dir, Path.Combine(dir, "persistent"), 0);
-	}
+	}))) { }
 
 	[Fact]
 	public void J19_J29_LoginBonusAndCapturePanelShowOnHome()
 	{
-		StartWithEventAndLoginBonus();
 		LogIn();
 		Assert.NotNull(Object.FindObjectOfType<LoginBonusPopup>());
 		string shown = GamePlayer.Show();
@@ -44,7 +30,10 @@ public class HomeTests : PlayerTest
 		Run("tap LoginBonusAnimatorTrigger SetShowWaiting", "tap LoginBonusPopup OnClickClose", "tap LoginBonusAnimatorTrigger SetEndWaiting");
 		Assert.Null(Object.FindObjectOfType<LoginBonusPopup>());
 	}
+}
 
+public class HomeTests : PlayerTest
+{
 	[Fact]
 	public void J04_SlimePowerupAndDropRateShowTheServersRows()
 	{
@@ -110,16 +99,7 @@ public class HomeTests : PlayerTest
 // A marked boss with its chase time left (combat_min of many years).
 public class HomeChaseTests : PlayerTest
 {
-	static string With(string doc, string table, string column, object value)
-	{
-		var d = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, doc)));
-		var t = d["_reloads"][table].AsArray();
-		int c = t[0].AsArray().Select(n => (string)n).ToList().IndexOf(column);
-		t[1][c] = JsonValue.Create(value);
-		return d.ToJsonString();
-	}
-
-	public HomeChaseTests() : base(("home/init.json", With("home/init.json", "user_bosses", "marked", true)), ("init/reload.json", With("init/reload.json", "bosses", "combat_min", 60000000))) { }
+	public HomeChaseTests() : base(("home/init.json", With("home/init.json", d => Set(d, "user_bosses", "marked", true))), ("init/reload.json", With("init/reload.json", d => Set(d, "bosses", "combat_min", 60000000)))) { }
 
 	[Fact]
 	public void J05_ChaseGiveUpAndNoOrbPopup()
@@ -141,9 +121,7 @@ public abstract class HomeEventPanelTest : PlayerTest
 {
 	public static string Reload(params (string table, string rows)[] tables)
 	{
-		var d = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "init/reload.json")));
-		foreach (var t in tables) d["_reloads"][t.table] = JsonNode.Parse(t.rows);
-		return d.ToJsonString().Replace("\\u002B", "+");
+		return With("init/reload.json", d => { foreach (var t in tables) d["_reloads"][t.table] = JsonNode.Parse(t.rows); });
 	}
 	public const string Term = "[[\"id\",\"open_at\",\"start_at\",\"end_at\",\"close_at\",\"label\"],[1,\"{now-7200}\",\"{now-3600}\",\"{now+86400}\",\"{now+90000}\",\"Event\"]]";
 
@@ -215,14 +193,7 @@ public class HomeKingPanelTests : HomeEventPanelTest
 // A home banner sent by home/init: shown on home, its tap opens the page it names.
 public class HomeBannerTests : PlayerTest
 {
-	static string Init()
-	{
-		var d = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "home/init.json")));
-		d["banners"] = JsonNode.Parse("[{\"id\":7,\"kind\":10,\"page_name\":\"present\",\"image_url\":\"banner_present\",\"weight\":1,\"publish_from\":\"{now-3600}\",\"publish_to\":\"{now+3600}\"}]");
-		return d.ToJsonString().Replace("\\u002B", "+");
-	}
-
-	public HomeBannerTests() : base(("home/init.json", Init())) { }
+	public HomeBannerTests() : base(("home/init.json", With("home/init.json", d => d["banners"] = JsonNode.Parse("[{\"id\":7,\"kind\":10,\"page_name\":\"present\",\"image_url\":\"banner_present\",\"weight\":1,\"publish_from\":\"{now-3600}\",\"publish_to\":\"{now+3600}\"}]")))) { }
 
 	[Fact]
 	public void J29_HomeBannerFromHomeInitOpensItsPage()
@@ -238,19 +209,15 @@ public class HomeBannerTests : PlayerTest
 // The king event in term while the user's guild battle runs: the info button hides, the battle button goes to the event page.
 public class HomeKingInBattleTests : PlayerTest
 {
-	static string InBattle(string json)
+	static void InBattle(JsonNode d)
 	{
-		var d = JsonNode.Parse(json);
-		var t = d["_reloads"]["users"].AsArray();
-		var cols = t[0].AsArray().Select(n => (string)n).ToList();
-		t[1][cols.IndexOf("battle_start_at")] = "{now-60}";
-		t[1][cols.IndexOf("battle_end_at")] = "{now+3600}";
-		t[1][cols.IndexOf("battle_loss_time")] = 0;
-		return d.ToJsonString().Replace("\\u002B", "+");
+		Set(d, "users", "battle_start_at", "{now-60}");
+		Set(d, "users", "battle_end_at", "{now+3600}");
+		Set(d, "users", "battle_loss_time", 0);
 	}
 
-	public HomeKingInBattleTests() : base(("init/reload.json", InBattle(HomeEventPanelTest.Reload(("guild_battle_event_kings", HomeEventPanelTest.Term)))),
-		("home/init.json", InBattle(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "home/init.json"))))) { }
+	public HomeKingInBattleTests() : base(("init/reload.json", With("init/reload.json", d => { d["_reloads"]["guild_battle_event_kings"] = JsonNode.Parse(HomeEventPanelTest.Term); InBattle(d); })),
+		("home/init.json", With("home/init.json", InBattle))) { }
 
 	[Fact]
 	public void J29_KingInBattleHidesTheInfoButtonAndOpensTheEventPage()

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using GameServer;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -32,7 +33,7 @@ public abstract class PlayerTest : IDisposable
 
 	PlayerTest(string dataDir) { GamePlayer.Start(dataDir, Path.Combine(TempDir, Guid.NewGuid().ToString("N")), Port); }
 
-	static string DataWith((string path, string json)[] documents)
+	protected static string DataWith((string path, string json)[] documents)
 	{
 		string dir = Path.Combine(TempDir, Guid.NewGuid().ToString("N"));
 		foreach (string file in Directory.GetFiles(StandInServer.DefaultDataDir, "*", SearchOption.AllDirectories))
@@ -43,6 +44,21 @@ public abstract class PlayerTest : IDisposable
 		}
 		foreach (var d in documents) File.WriteAllText(Path.Combine(dir, d.path), d.json);
 		return dir;
+	}
+
+	// A sample document with a change, for a data variant: With("home/init.json", d => d["banners"] = ...).
+	protected static string With(string path, Action<JsonNode> change)
+	{
+		JsonNode d = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, path)));
+		change(d);
+		return d.ToJsonString(new System.Text.Json.JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
+	}
+
+	// Sets a cell of the first row of a model table in a document's _reloads.
+	protected static void Set(JsonNode d, string table, string column, JsonNode value)
+	{
+		JsonArray t = d["_reloads"][table].AsArray();
+		t[1][t[0].AsArray().Select(c => (string)c).ToList().IndexOf(column)] = value;
 	}
 
 	public void Dispose() { GamePlayer.Stop(); }

@@ -134,13 +134,6 @@ public class NewsLinkTests : PlayerTest
 	public NewsLinkTests() : base(("init/reload.json", With("init/reload.json", d => d["_reloads"]["user_letters"].AsArray().Add(JsonNode.Parse("[\"present\",null,\"プレゼントが届いています\",\"2019-12-31 00:00:00\",901,1,1]")))),
 		("home/init.json", With("home/init.json", d => d["banners"] = JsonNode.Parse("[{\"id\":901,\"kind\":10,\"page_name\":\"web_others\",\"link_url\":\"campaigns/index\",\"image_url\":\"/images/banner/901.png\",\"weight\":1}]")))) { }
 
-	static string With(string path, System.Action<JsonNode> change)
-	{
-		JsonNode d = JsonNode.Parse(File.ReadAllText(Path.Combine(GameServer.StandInServer.DefaultDataDir, path)));
-		change(d);
-		return d.ToJsonString();
-	}
-
 	[Fact]
 	public void J26_NewsLetterOpensItsPageAndHomeBannerItsWebPage()
 	{

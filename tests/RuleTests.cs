@@ -100,17 +100,12 @@ public class RuleTests : PlayerTest
 public class NoPowderTests : PlayerTest
 {
 	// No powder in stock, and today's free powder already used.
-	static string HomeInit()
+	public NoPowderTests() : base(("home/init.json", With("home/init.json", d =>
 	{
-		var d = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "home/init.json")));
-		var users = d["_reloads"]["users"].AsArray();
-		users[1][users[0].AsArray().Select(n => (string)n).ToList().IndexOf("free_powder_used_at")] = "{now}";
+		Set(d, "users", "free_powder_used_at", "{now}");
 		foreach (var row in d["_reloads"]["user_items"].AsArray().Skip(1))
 			if ((int)row[3] == (int)Item.Types.Potion) row[1] = 0;
-		return d.ToJsonString();
-	}
-
-	public NoPowderTests() : base(("home/init.json", HomeInit())) { }
+	}))) { }
 
 	[Fact]
 	public void J04_PowderWithNoneInStockOffersOnlyTheShop()

@@ -19,22 +19,13 @@ public class TutorialTests : PlayerTest
 	// A restart with the sample user part-way through the tutorial: reload answers the user unfinished and in no guild.
 	static string RestartMidway(TutorialData.TutorialProgress progress, params (string path, string json)[] documents)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
-		foreach (string f in Directory.GetFiles(StandInServer.DefaultDataDir, "*", SearchOption.AllDirectories))
+		string dir = DataWith(documents.Prepend(("init/reload.json", With("init/reload.json", doc =>
 		{
-			string to = Path.Combine(dir, Path.GetRelativePath(StandInServer.DefaultDataDir, f));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(f, to);
-		}
-		string reload = Path.Combine(dir, "init", "reload.json");
-		var doc = JsonNode.Parse(File.ReadAllText(reload));
-		var tables = doc["_reloads"].AsObject();
-		var users = tables["users"].AsArray();
-		users[1][users[0].AsArray().Select(c => (string)c).ToList().IndexOf("tutorial_finished_at")] = null;
-		foreach (var t in tables.Where(t => t.Key.StartsWith("guild") || t.Key == "daily_want_backs").ToList())
-			tables[t.Key] = new JsonArray(t.Value[0].DeepClone());
-		File.WriteAllText(reload, doc.ToJsonString());
-		foreach (var d in documents) File.WriteAllText(Path.Combine(dir, d.path), d.json);
+			Set(doc, "users", "tutorial_finished_at", null);
+			var tables = doc["_reloads"].AsObject();
+			foreach (var t in tables.Where(t => t.Key.StartsWith("guild") || t.Key == "daily_want_backs").ToList())
+				tables[t.Key] = new JsonArray(t.Value[0].DeepClone());
+		}))).ToArray());
 		Restart(dir, () => { Setting.User.UserKey = SampleUserKey; Setting.User.TutorialProgress = progress; });
 		return dir;
 	}
