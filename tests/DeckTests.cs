@@ -22,8 +22,6 @@ public class DeckTests : PlayerTest
 		GamePlayer.Settle();
 	}
 
-	internal static Alert Shown() { return Object.FindObjectsOfType<Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy); }
-
 	// The dialog that asks (decide), else the shown alert's close button
 	internal static void Confirm()
 	{

@@ -182,7 +182,7 @@ public class GachaErrorTests : PlayerTest
 	{
 		LogIn();
 		Run("tap CommonFooterCtrl OnClickGacha", "web gacha?gacha_id=1", "wait 100");
-		Assert.Equal("ジェムが足りません", GameObject.Find("UIDialog2DCamera").transform.Find("60_AlertPanel").GetComponent<Alert>().contentLabel.text);
+		Assert.Equal("ジェムが足りません", Panel("60_AlertPanel").contentLabel.text);
 		Assert.Null(Object.FindObjectOfType<GachaEffectPage>());
 		Assert.NotNull(Object.FindObjectOfType<GachaPage>());
 	}

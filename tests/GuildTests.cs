@@ -3,7 +3,6 @@ using UnityEngine;
 
 public class GuildTests : PlayerTest
 {
-	static Alert Dialog() { return GameObject.Find("UIDialog2DCamera").transform.Find("30_DialogPanel").GetComponent<Alert>(); }
 	static void Press(UIButton b) { EventDelegate.Execute(b.onClick); GamePlayer.Settle(); }
 	static string MemberRows()
 	{
@@ -28,9 +27,9 @@ public class GuildTests : PlayerTest
 		Object.FindObjectOfType<GuildPage>().removeButtonPushed(GuildUser.Find(2));
 		GamePlayer.Settle();
 		Assert.False(Requested("my_guilds/expel", from));
-		Press(Dialog().decideCancel_decideBtn);
+		Press(Panel("30_DialogPanel").decideCancel_decideBtn);
 		Assert.Contains(Requests(from), l => l.Contains("/my_guilds/expel target_user_id=2"));
-		Assert.Equal("除名しました。", Dialog().contentLabel.text);
+		Assert.Equal("除名しました。", Panel("30_DialogPanel").contentLabel.text);
 	}
 
 	[Fact]
@@ -43,15 +42,14 @@ public class GuildTests : PlayerTest
 		Object.FindObjectOfType<MakeGuildDialogPopup>().NewGuildNameLabel.text = "  ";
 		Run("tap MakeGuildDialogPopup OnClickMakeGuild");
 		Assert.False(Requested("my_guilds/standup"));
-		Assert.Equal("文字が入力されていません。", Dialog().contentLabel.text);
-		Press(Dialog().close_closeBtn);
+		Assert.Equal("文字が入力されていません。", Panel("30_DialogPanel").contentLabel.text);
+		Press(Panel("30_DialogPanel").close_closeBtn);
 
 		Object.FindObjectOfType<MakeGuildDialogPopup>().NewGuildNameLabel.text = "新ギルド";
 		Run("tap MakeGuildDialogPopup OnClickMakeGuild");
 		Assert.Contains("POST /my_guilds/standup label=新ギルド", string.Join("\n", Requests()));
 	}
 
-	static Alert AlertPanel() { return GameObject.Find("UIDialog2DCamera").transform.Find("60_AlertPanel").GetComponent<Alert>(); }
 	static T Find<T>(System.Func<T, bool> f) where T : Object { return Object.FindObjectsOfType<T>().Last(f); }
 
 	[Fact]
@@ -65,7 +63,7 @@ public class GuildTests : PlayerTest
 		Find<ListItemMemberCtrl>(c => c.GetComponentInParent<ChangeGuildMasterPopup>() != null).OnClickChangeGuildMasterButton();
 		GamePlayer.Settle();
 		Assert.Contains(Requests(), l => l.Contains("/my_guilds/pass_leader user_id=2&"));
-		Assert.Equal("Friendにマスターを引き継ぎました。", Dialog().contentLabel.text);
+		Assert.Equal("Friendにマスターを引き継ぎました。", Panel("30_DialogPanel").contentLabel.text);
 	}
 
 	[Fact]
@@ -74,13 +72,13 @@ public class GuildTests : PlayerTest
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickGuildSearchButton", "tap GuildSearchTopPage OnClickRequesteds", "tap ListItemMemberCtrl OnClickRequestDenyButton");
 		Assert.False(Requested("guilds/refuse_request"));
-		Press(Dialog().close_closeBtn);
+		Press(Panel("30_DialogPanel").close_closeBtn);
 		Assert.Contains(Requests(), l => l.Contains("/guilds/refuse_request guild_id=1&target_user_id=7&"));
-		Assert.Equal("拒否しました。", Dialog().contentLabel.text);
+		Assert.Equal("拒否しました。", Panel("30_DialogPanel").contentLabel.text);
 
 		Run("tap GuildSearchTopPage OnClickRecruit", "tap RecruitPopup OnClickRecruitExecute");
 		Assert.Contains(Requests(), l => l.Contains("/my_guilds/register_guild rookie=1&appeal=メンバー募集中&grade_id=1&"));
-		Assert.Equal("メンバー募集条件を登録しました。", AlertPanel().contentLabel.text);
+		Assert.Equal("メンバー募集条件を登録しました。", Panel("60_AlertPanel").contentLabel.text);
 
 		Run("tap GuildSearchTopPage OnClickUserSearch");
 		Assert.True(Requested("guilds/search_users"));
@@ -93,7 +91,7 @@ public class GuildTests : PlayerTest
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickTrophy", "tap ListItemDecorationCtrl OnClickSelectButton");
 		Assert.Contains(Requests(), l => l.Contains("/my_guilds/update_guild_trophy guild_trophy_id=1&"));
-		Assert.Equal("ギルド勲章を変更しました。", Dialog().contentLabel.text);
+		Assert.Equal("ギルド勲章を変更しました。", Panel("30_DialogPanel").contentLabel.text);
 	}
 
 	[Fact]
@@ -125,7 +123,7 @@ public class GuildTests : PlayerTest
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickGuildSearchButton", "tap GuildSearchTopPage OnClickGuildSearch");
 		Assert.Contains("GuildName \"よそのギルド\"", GamePlayer.Show());
 		Run("tap GuildSearchItem PushApplyButton");
-		Assert.Equal("マスターを引き継がないと他のギルドに加入できません。", AlertPanel().contentLabel.text);
+		Assert.Equal("マスターを引き継がないと他のギルドに加入できません。", Panel("60_AlertPanel").contentLabel.text);
 		Assert.False(Requested("guilds/join"));
 	}
 
@@ -169,7 +167,6 @@ public class GuildMemberTests : PlayerTest
 		r["guild_positions"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("[\"2020-01-01 00:00:00\",2,1,2,2]"));
 		r["guild_positions"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("[\"2020-01-01 00:00:00\",3,1,2,null]"));
 	}))) { }
-	static Alert Dialog() { return GameObject.Find("UIDialog2DCamera").transform.Find("30_DialogPanel").GetComponent<Alert>(); }
 
 	[Fact]
 	public void J21_APositionIsGivenAndTaken()
@@ -178,11 +175,11 @@ public class GuildMemberTests : PlayerTest
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickPositionButton", "tap PositionPage ChangeTabNoAppointment",
 			"tap ListItemPositionCtrl OnClickListAppointment", "tap ListItemUserCtrl OnClickListAppointment", "tap AppointmentConfirmPopup OnClickDecide");
 		Assert.Contains(Requests(), l => l.Contains("/my_guilds/attach_position user_id=3&guild_position_id=3&"));
-		Assert.Equal("任命しました。", Dialog().contentLabel.text);
+		Assert.Equal("任命しました。", Panel("30_DialogPanel").contentLabel.text);
 
 		Run("tap GuildPage OnClickPositionButton", "tap PositionPage ChangeTabAppointment", "tap ListItemPositionUserCtrl OnClickRemoveButton", "tap RemoveConfirmPopup OnClickDecide");
 		Assert.Contains(Requests(), l => l.Contains("/my_guilds/detach_position user_id=2&guild_position_id=2&"));
-		Assert.Equal("解任しました。", Dialog().contentLabel.text);
+		Assert.Equal("解任しました。", Panel("30_DialogPanel").contentLabel.text);
 	}
 
 	[Fact]
@@ -190,10 +187,10 @@ public class GuildMemberTests : PlayerTest
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickGuildSearchButton", "tap GuildSearchTopPage OnClickGuildSearch", "tap GuildSearchItem PushApplyButton");
-		Assert.Equal("よそのギルドに加入しますか？", Dialog().contentLabel.text);
-		EventDelegate.Execute(Dialog().decideCancel_decideBtn.onClick);
+		Assert.Equal("よそのギルドに加入しますか？", Panel("30_DialogPanel").contentLabel.text);
+		EventDelegate.Execute(Panel("30_DialogPanel").decideCancel_decideBtn.onClick);
 		GamePlayer.Settle();
 		Assert.Contains(Requests(), l => l.Contains("/guilds/join guild_id=5&"));
-		Assert.StartsWith("加入申請しました。", Dialog().contentLabel.text);
+		Assert.StartsWith("加入申請しました。", Panel("30_DialogPanel").contentLabel.text);
 	}
 }

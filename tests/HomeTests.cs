@@ -1,10 +1,8 @@
 // J04, J05, J19, J29: home field, boss battle, login bonus, event panels.
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
-using GameServer;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

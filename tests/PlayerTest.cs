@@ -61,6 +61,10 @@ public abstract class PlayerTest : IDisposable
 		t[1][t[0].AsArray().Select(c => (string)c).ToList().IndexOf(column)] = value;
 	}
 
+	// The alert shown last, and a dialog panel by name (30_DialogPanel, 60_AlertPanel).
+	protected static Alert Shown() { return UnityEngine.Object.FindObjectsOfType<Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy); }
+	protected static Alert Panel(string name) { return UnityEngine.GameObject.Find("UIDialog2DCamera").transform.Find(name).GetComponent<Alert>(); }
+
 	public void Dispose() { GamePlayer.Stop(); }
 
 	protected static string Run(params string[] lines)

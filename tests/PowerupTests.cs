@@ -10,8 +10,6 @@ public class PowerupTests : PlayerTest
 		GamePlayer.Settle();
 	}
 
-	static Alert Shown() { return Object.FindObjectsOfType<Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy); }
-
 	// The dialog's button: decide when it asks, else its single close button that runs the action
 	static void Confirm() { Alert a = Shown(); (a.decideCancelRoot.activeSelf ? a.decideCancel_decideBtn : a.close_closeBtn).SendMessage("OnClick"); GamePlayer.Settle(); }
 

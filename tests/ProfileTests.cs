@@ -1,12 +1,10 @@
 using System.Linq;
-using System.IO;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
 public class ProfileTests : PlayerTest
 {
-	static Alert ShownAlert() { return Object.FindObjectsOfType<Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy); }
 	static T Live<T>() where T : MonoBehaviour { return Object.FindObjectsOfType<T>().Last(c => c.gameObject.activeInHierarchy); }
 
 	// From home, the header's menu → profile (users/show answers another user, "Friend", id 2)
@@ -54,7 +52,7 @@ public class ProfileTests : PlayerTest
 		Live<HelloPopup>().newCommentLabel.text = "";
 		int from = Requests().Count;
 		Run("tap HelloPopup OnSendComment");
-		Assert.Equal("コメントが入力されていません。", ShownAlert().contentLabel.text);
+		Assert.Equal("コメントが入力されていません。", Shown().contentLabel.text);
 		Assert.False(Requested("my/update_caption") || Requested("users/post_message_all", from));
 	}
 
@@ -96,7 +94,7 @@ public class ProfileTests : PlayerTest
 		Assert.True(Requested("users/get_pin_code_url"));
 		Run("type PinCodeInput 123456", "tap TwitterPinCodePopup OnClickSendPinCode");
 		Assert.Contains(Requests(), l => l.Contains(" /users/register_pin_code_for_twitter") && l.Contains("123456"));
-		Assert.Equal("認証が完了しました。", ShownAlert().contentLabel.text);
+		Assert.Equal("認証が完了しました。", Shown().contentLabel.text);
 	}
 
 	[Fact]
@@ -122,7 +120,7 @@ public class ProfileTests : PlayerTest
 		Assert.Contains(Requests(), l => l.Contains(" /init/transfer code=ABC123"));
 		Assert.True(Requested("init/transferred"));
 		Assert.Equal(SampleUserKey, Setting.User.UserKey);
-		ShownAlert().close_closeBtn.SendMessage("OnClick");
+		Shown().close_closeBtn.SendMessage("OnClick");
 		GamePlayer.Settle();
 		Assert.Equal("Title", Application.loadedLevelName);
 	}

@@ -3,8 +3,6 @@ using UnityEngine;
 
 public class ShopTests : PlayerTest
 {
-	static Alert Panel(string name) { return GameObject.Find("UIDialog2DCamera").transform.Find(name).GetComponent<Alert>(); }
-
 	// From home: menu → shop → gem link → age check → first gem → the confirm dialog's decide button
 	static void ChooseGem()
 	{

@@ -1,7 +1,4 @@
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
-using GameServer;
 using UnityEngine;
 
 // J15 status allocation, J16 skill dictionary. The sample user has no points: this variant gives 3 (deck cost 15).
@@ -9,12 +6,7 @@ public class StatusTests : PlayerTest
 {
 	internal static string Users(string path)
 	{
-		var d = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, path)));
-		var u = d["_reloads"]["users"].AsArray();
-		var h = u[0].AsArray().Select(n => (string)n).ToList();
-		u[1][h.IndexOf("up_cost")] = 3;
-		u[1][h.IndexOf("max_deck_cost")] = 15;
-		return d.ToJsonString();
+		return With(path, d => { Set(d, "users", "up_cost", 3); Set(d, "users", "max_deck_cost", 15); });
 	}
 
 	public StatusTests() : base(("init/reload.json", Users("init/reload.json")), ("home/init.json", Users("home/init.json"))) { }

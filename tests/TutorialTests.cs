@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
-using GameServer;
 using UnityEngine;
 
 public class TutorialTests : PlayerTest
