@@ -20,16 +20,7 @@ public abstract class PlayerTest : IDisposable
 	protected PlayerTest(params (string path, string json)[] documents) : this(DataWith(documents)) { }
 
 	// One port for the whole run, as one game process keeps its server (WhConst builds its web page URLs once).
-	static readonly int Port = FreePort();
-
-	static int FreePort()
-	{
-		var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		return port;
-	}
+	static readonly int Port = StandInServer.FreePort();
 
 	PlayerTest(string dataDir) { GamePlayer.Start(dataDir, Path.Combine(TempDir, Guid.NewGuid().ToString("N")), Port); }
 

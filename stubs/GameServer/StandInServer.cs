@@ -30,10 +30,11 @@ namespace GameServer
         public StandInServer(string dataDir, int port = 18080)
         {
             this.dataDir = dataDir ?? DefaultDataDir;
-            if (port == 0) { var l = new TcpListener(IPAddress.Loopback, 0); l.Start(); port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop(); }
-            Port = port;
+            Port = port == 0 ? FreePort() : port;
             listener.Prefixes.Add(BaseUrl);
         }
+
+        public static int FreePort() { var l = new TcpListener(IPAddress.Loopback, 0); l.Start(); int port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop(); return port; }
 
         public void Start()
         {
