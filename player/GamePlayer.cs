@@ -102,6 +102,7 @@ public static class GamePlayer
 		if (path == "CaptureEvent/CaptureEventInfoFrame") Resources.AddBlankComponent(prefab, typeof(CaptureEventComponent));
 		if (path == "Prefab/HomeBingoMission/HomeBingoRoot") Resources.AddBlankComponent(prefab, typeof(HomeBingoMissionPopup));
 		if (path == "Prefab/Page/EventScoutPage") Resources.AddBlankComponent(prefab, typeof(ScoutPage));
+		if (path == "ScoutPopupFailed") Resources.AddBlankComponent(prefab, typeof(ScoutPopupFaild)); // and the scout's failed popup (a bundle prefab)
 		if (path == "Prefab/Page/GridSelectSellPage") Resources.AddBlankComponent(prefab, typeof(GridSellPage));
 		// The label styles set in the inspector: one per setting type
 		if (path == "CustomLabelManager")

@@ -739,6 +739,12 @@ public class HomeQuestPage : BasePage
 			{
 				this.HomeQuestCtrl.PlayHeroWalkAround();
 			}
+			// スカウト失敗から遷移
+			if (param.ContainsKey(ScoutEventComponent.PARAM_HOME_SCOUT_FAILED_KEY))
+			{
+				WhSingletonMonoBehaviour<PopupManager>.Instance.CreatePopup(this.ScoutEventComponent.GetPopupFailedGameObject(), param);
+				param.Remove(ScoutEventComponent.PARAM_HOME_SCOUT_FAILED_KEY);
+			}
 
 			this.HomeQuestCtrl.StartQuest();
 		}

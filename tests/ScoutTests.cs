@@ -5,7 +5,7 @@ using Object = UnityEngine.Object;
 public class ScoutTests : PlayerTest
 {
 	// From home during the sample event: the gate → the scout page, which explores and meets a card (scout/encounter).
-	static void EnterEvent()
+	internal static void EnterEvent()
 	{
 		LogIn();
 		Run("tap ScoutEventComponent OnToGateButton", "wait 100");
@@ -30,6 +30,7 @@ public class ScoutTests : PlayerTest
 			"tap HomeMeCtrl ClearWaitForAttackTresure", "wait 200");
 		Assert.Equal("HomeQuest", Application.loadedLevelName);
 		Assert.Contains("Label \"ペニー 500P\"", GamePlayer.Show());
+		Assert.Null(Object.FindObjectOfType<ScoutPopupFaild>());
 		Assert.False(Setting.ScoutEvent.BetweenEncountAndScout);
 	}
 
@@ -58,5 +59,28 @@ public class ScoutTests : PlayerTest
 		Assert.True(Requested("scout/give_up"));
 		Assert.False(Setting.ScoutEvent.BetweenEncountAndScout);
 		Assert.Equal("HomeQuest", Application.loadedLevelName);
+	}
+}
+
+// A scout that loses (no strike, HP left): home shows the failed popup, whose info purchase goes through scout/buy_info.
+public class ScoutLostTests : PlayerTest
+{
+	public ScoutLostTests() : base(("scout/scout.json", With("scout/scout.json", d => { d["result"]["strike"] = false; d["result"]["user_scout_card"]["level"] = 7; }))) { }
+
+	[Fact]
+	public void J06_LostScoutShowsFailedPopupAtHomeThatBuysInfo()
+	{
+		ScoutTests.EnterEvent();
+		Run("tap ScoutPrepareFooter OnTouchScoutBtn", "wait 60", "tap ScoutScoutingFooter OnTouchUpLeftBtn", "wait 30",
+			"tap ScoutAttackUICtrl Event_DamageUIActive", "tap ScoutGionNormal Event_AnimationCallback", "wait 30",
+			"tap ScoutEnemyCtrl Event_ResultUIActive", "tap ScoutResultUICtrl Event_BackJudgeResultSelif", "wait 120");
+		Assert.Equal("HomeQuest", Application.loadedLevelName);
+		string shown = GamePlayer.Show();
+		Assert.Contains("ScoutPopupFailed [ScoutPopupFaild", shown);
+		Assert.Contains("m_LevelLabel \"7\"", shown);
+		Assert.Contains("m_NegotiationCountLabel \"300/500\"", shown);
+		Run("tap ScoutPopupFaild OnTouchUpBuy", "tap ScoutPopupInfoBuy OnTouchUpBuyBtn", "wait 30");
+		Assert.True(Requested("scout/buy_info"));
+		Assert.Contains("ScoutPopupBuyDone(Clone) [ScoutPopupBuyDone]\n      m_HasGuillLabel \"15000\"\n      m_WillGuillLabel \"14900\"\n      m_OrbNameLabel \"アクア\"", GamePlayer.Show());
 	}
 }
