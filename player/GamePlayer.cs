@@ -96,7 +96,9 @@ public static class GamePlayer
 			eye.localPosition = new Vector3(0, 10, -2);
 			eye.localRotation = Quaternion.Euler(90, 0, 0);
 		}
-		if (path.StartsWith("Prefab/Hello/Hello")) Resources.AddBlankComponent(prefab, typeof(HelloPopup));
+		// The typed fields: each input writes the label that its page reads (the greeting's message, the own caption)
+		if (path.StartsWith("Prefab/Hello/Hello")) Typed(((HelloPopup)Resources.AddBlankComponent(prefab, typeof(HelloPopup))).newCommentLabel);
+		if (path == "Prefab/Page/ProfilePage") { var profile = prefab.GetComponent<ProfilePage>(); Typed(profile.UserCommentEditLabel, profile.UserCommentEditInput); }
 		// Prefabs named otherwise than their component: the login bonus popup (and its animations' event receiver: tap it), the capture event panel, the bingo board, the scout page
 		if (path == "Prefab/HomeQuest/LoginBonus/LoginBonus") { Resources.AddBlankComponent(prefab, typeof(LoginBonusPopup)); Resources.AddBlankComponent(prefab, typeof(LoginBonusAnimatorTrigger)); }
 		if (path == "CaptureEvent/CaptureEventInfoFrame") Resources.AddBlankComponent(prefab, typeof(CaptureEventComponent));
@@ -150,6 +152,9 @@ public static class GamePlayer
 			if (m.GetType().GetField("galleryView", F)?.GetValue(m) is GalleryView g && m.GetType().GetField("grid", F)?.GetValue(m) is UIGrid grid)
 				typeof(GalleryView).GetField("scrollObject", F).SetValue(g, grid.gameObject);
 	}
+
+	// A typed field: the given input, or one on the label's own object, writes the label
+	static void Typed(UILabel label, UIInput input = null) { (input ?? (UIInput)Resources.AddBlankComponent(label.gameObject, typeof(UIInput))).label = label; }
 
 	static string ObjectPath(Transform t) { return t == null ? "" : ObjectPath(t.parent) + "/" + t.name; }
 

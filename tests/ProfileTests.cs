@@ -16,7 +16,7 @@ public class ProfileTests : PlayerTest
 	}
 
 	[Fact]
-	public void J24_OtherUsersProfileFavBlockHelloMessageAndCaption()
+	public void J24_OtherUsersProfileFavBlockHelloAndMessage()
 	{
 		ProfilePage page = OpenProfile();
 		Assert.True(Requested("users/show"));
@@ -33,27 +33,20 @@ public class ProfileTests : PlayerTest
 		Assert.Contains(Requests(), l => l.Contains(" /users/unblock_user target_user_id=2"));
 		Run("tap ProfilePage OnHelloButton");
 		Assert.Contains(Requests(), l => l.Contains(" /users/hello user_id=2"));
-		Live<HelloPopup>().newCommentLabel.text = "はじめまして";
-		Run("tap HelloPopup OnSendComment");
-		Assert.Contains(Requests(), l => l.Contains(" /users/post_message_all") && l.Contains("はじめまして"));
-		page.UserCommentEditLabel.text = "新しい紹介文";
-		Run("tap ProfilePage OnUserTextEdit");
-		Assert.Contains(Requests(), l => l.Contains(" /my/update_caption caption=新しい紹介文"));
+		Run("type newCommentLabel はじめまして", "tap HelloPopup OnSendComment");
+		Assert.Contains(Requests(), l => l.Contains(" /users/post_message_all to_user_ids[]=2&text=はじめまして"));
+		// the list comes again with a message from a user this device has not loaded (its sender is in the reply)
+		Assert.True(Requested("users/user_messages"));
+		Assert.Contains("NameLabel \"Traveler\"", GamePlayer.Show());
 	}
 
 	[Fact]
-	public void J24_EmptyCaptionAndCommentAreRefusedWithoutRequest()
+	public void J24_EmptyMessageIsRefusedWithoutRequest()
 	{
-		ProfilePage page = OpenProfile();
-		page.UserCommentEditLabel.text = " \n ";
-		Run("tap ProfilePage OnUserTextEdit");
-		Assert.Equal("コメントが入力されていません。", Live<Alert>().contentLabel.text);
-		Run("click close_closeBtn", "tap ProfilePage OnHelloButton");
-		Live<HelloPopup>().newCommentLabel.text = "";
-		int from = Requests().Count;
-		Run("tap HelloPopup OnSendComment");
+		OpenProfile();
+		Run("tap ProfilePage OnHelloButton", "type newCommentLabel", "tap HelloPopup OnSendComment");
 		Assert.Equal("コメントが入力されていません。", Shown().contentLabel.text);
-		Assert.False(Requested("my/update_caption") || Requested("users/post_message_all", from));
+		Assert.False(Requested("users/post_message_all"));
 	}
 
 	[Fact]
@@ -123,6 +116,27 @@ public class ProfileTests : PlayerTest
 		Shown().close_closeBtn.SendMessage("OnClick");
 		GamePlayer.Settle();
 		Assert.Equal("Title", Application.loadedLevelName);
+	}
+}
+
+// users/show answers the user's own profile
+public class OwnProfileTests : PlayerTest
+{
+	public OwnProfileTests() : base(("users/show.json", With("users/show.json", d => { d["user"]["id"] = 1; d["user"]["label"] = "SampleUser"; }))) { }
+
+	[Fact]
+	public void J24_TypedCaptionIsSentAndShownAndAnEmptyOneRefused()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickProfile");
+		ProfilePage page = Object.FindObjectOfType<ProfilePage>();
+		Assert.Equal("よろしくお願いします", page.UserCommentEditLabel.text);
+		Run("type UserCommentEditInput", "tap ProfilePage OnUserTextEdit");
+		Assert.Equal("コメントが入力されていません。", Shown().contentLabel.text);
+		Assert.False(Requested("my/update_caption"));
+		Run("click close_closeBtn", "type UserCommentEditInput 新しい紹介文", "tap ProfilePage OnUserTextEdit");
+		Assert.Contains(Requests(), l => l.Contains(" /my/update_caption caption=新しい紹介文"));
+		Assert.Equal("新しい紹介文", page.UserCommentEditLabel.text);
 	}
 }
 
