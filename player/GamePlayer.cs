@@ -149,6 +149,31 @@ public static class GamePlayer
 		foreach (MonoBehaviour m in prefab.GetComponents<MonoBehaviour>())
 			if (m.GetType().GetField("galleryView", F)?.GetValue(m) is GalleryView g && m.GetType().GetField("grid", F)?.GetValue(m) is UIGrid grid)
 				typeof(GalleryView).GetField("scrollObject", F).SetValue(g, grid.gameObject);
+		// The present tabs' badges (PresentPage finds them by tab name)
+		if (path == "Prefab/Page/PresentPage")
+			foreach (string name in new[] { "All", "Sphere", "Etc" })
+				Resources.AddBlankComponent(Child(prefab.GetComponents<PresentPage>()[0].NormalPresentBadgeView, name), typeof(BadgeCtrl));
+		// The sort popup's controls, one button per value each list takes (the check boxes: the keys of their sort type's defaults), under the layout that shows it: click <layout>/<value>
+		if (path == "Prefab/Card/SortPopup")
+			foreach (var (list, layout, values) in new (string, string, Array)[] {
+				("sortCardKindCtrls", "cardKindLayout", Enum.GetValues(typeof(Card.KIND))), ("sortSkillKindCtrls", "skillKindLayout", Enum.GetValues(typeof(Skill.DISPLAY_KIND))),
+				("sortBurstCardCtrls", "burstItemLayout", Enum.GetValues(typeof(Card.RARITY))), ("sortCardRarityCtrls", "cardRarityLayout", Enum.GetValues(typeof(Card.RARITY))),
+				("sortBeastRarityCtrls", "beastRarityLayout", Enum.GetValues(typeof(Beast.RARITY))), ("sortRuleCtrls", "sortLayout", Enum.GetValues(typeof(SortPopup.SORT_RULE))), ("sortOrderCtrls", "sortLayout", Enum.GetValues(typeof(SortPopup.SORT_ORDER))),
+				("checkBoxPowerupBeastCtrls", "checkBoxPowerupBaseLayout", SortPopup.CreateSortOptionInstance(SortPopup.SORT_TYPE.PowerupCardBase).sortCheckBoxes.Keys.ToArray()),
+				("checkBoxPowerupFeedCtrls", "checkBoxPowerupFeedLayout", SortPopup.CreateSortOptionInstance(SortPopup.SORT_TYPE.PowerupCardFeed).sortCheckBoxes.Keys.ToArray()),
+				("checkBoxPowerupBeastFeedCtrls", "checkBoxPowerupBeastFeedLayout", SortPopup.CreateSortOptionInstance(SortPopup.SORT_TYPE.PowerupBeastFeed).sortCheckBoxes.Keys.ToArray()) })
+			{
+				SortPopup popup = prefab.GetComponents<SortPopup>()[0];
+				var ctrls = (System.Collections.IList)typeof(SortPopup).GetField(list, F).GetValue(popup);
+				foreach (object value in values)
+				{
+					GameObject button = Child((GameObject)typeof(SortPopup).GetField(layout, F).GetValue(popup), value.ToString());
+					button.AddComponent<UIButton>();
+					Component ctrl = Resources.AddBlankComponent(button, ctrls.GetType().GetGenericArguments()[0]);
+					ctrl.GetType().GetFields().First(f => f.FieldType == value.GetType()).SetValue(ctrl, value);
+					ctrls.Add(ctrl);
+				}
+			}
 	}
 
 	static string ObjectPath(Transform t) { return t == null ? "" : ObjectPath(t.parent) + "/" + t.name; }
@@ -215,10 +240,11 @@ public static class GamePlayer
 	}
 	static System.Collections.Generic.IEnumerable<Transform> Chain(Transform t) { for (; t != null; t = t.parent) yield return t; }
 
-	// Calls a public handler on the live component, as its button's EventDelegate would.
+	// Calls a public handler on the live component (the last, or the one named by Component@<end of object path>), as its button's EventDelegate would.
 	public static void Tap(string component, string method, params string[] args)
 	{
-		MonoBehaviour target = Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(m => m.GetType().Name == component && m.gameObject.activeInHierarchy)
+		string[] named = component.Split('@', 2); // <Component>@<end of object path>: the one on that object or under it
+		MonoBehaviour target = Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(m => m.GetType().Name == named[0] && m.gameObject.activeInHierarchy && (named.Length == 1 || (ObjectPath(m.transform) + "/").Contains("/" + named[1] + "/")))
 			?? throw new Exception("no live " + component);
 		MethodInfo info = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 			.First(m => m.Name == method && m.GetParameters().Length == args.Length);
