@@ -56,6 +56,16 @@ public class DeckTests : PlayerTest
 	}
 
 	[Fact]
+	public void J14_SortDecidedInPopupReordersGridRows()
+	{
+		OpenDeck();
+		Row("03_card");
+		// by level, lowest first: card 4 (Lv1), 5 (Lv2), 3 (Lv5), where the default (newest first) leads with 5
+		Run("tap GridSelectCtrl OnClickSort", "click sortLayout/Lv", "click sortLayout/Asc", "tap SortPopup OnClickDecide", "tap GridUnitItemCtrl@000_Unit OnClickItem", "tap GridSelectCtrl OnClickDecide");
+		Assert.True(Requested("decks/update_leader_card no=0&user_card_id=4&"));
+	}
+
+	[Fact]
 	public void J14_BeastAddRemoveLeaderAndHeartRemoveAuto()
 	{
 		OpenDeck();

@@ -160,6 +160,10 @@ public class PowerupTests : PlayerTest
 		string shown = GamePlayer.Show();
 		Assert.Contains("currentCountLabel \"4\"", shown);
 		Assert.True(Object.FindObjectsOfType<DictionaryUnitItemCtrl>().Length > 4);
+		// a sort decided in the popup lists the met orbs that pass it: rarity N (orb 1) off leaves orbs 2..4
+		Run("tap DictionaryCardPage OnClickSort", "click cardRarityLayout/N", "tap SortPopup OnClickDecide");
+		Assert.Null(Shown());
+		Assert.Equal(3, Object.FindObjectsOfType<DictionaryUnitItemCtrl>().Count(c => c.gameObject.activeInHierarchy));
 	}
 }
 

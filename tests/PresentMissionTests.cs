@@ -24,6 +24,7 @@ public class PresentMissionTests : PlayerTest
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickPresent");
 		Assert.True(Requested("my/presents"));
 		Assert.Contains("\"ログインボーナス\"", GamePlayer.Show());
+		Assert.Matches("Etc \\[BadgeCtrl\\]\n +NumLabel \"1\"", GamePlayer.Show()); // the reply's etc_num on its tab
 		int n = Requests().Count;
 		Run("tap PresentItemCtrl OnClickRecieve");
 		Assert.True(Requested("my/accept_present present_id=1&current_page=1", n));

@@ -70,10 +70,8 @@ public class ProfileTests : PlayerTest
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickSettings");
-		var page = Live<SettingsPage>();
-		page.transform.Find("seSlider").GetComponent<UISlider>().value = 0.25f;
 		bool wasOn = NotificationManager.Instance.GetNotificationEnabled(NotificationManager.LOCAL_NOTIFICATION_TYPE.GuildBattleStart);
-		Run("tap SettingsPage OnSeSliderChanged", "tap SettingsPage OnClickBattleStart");
+		Run("tap UISlider@seSlider set_value 0.25", "tap SettingsPage OnSeSliderChanged", "tap SettingsPage OnClickBattleStart");
 		string dir = Application.persistentDataPath;
 		GamePlayer.Stop();
 		GamePlayer.Start(GameServer.StandInServer.DefaultDataDir, dir, 0);
