@@ -103,6 +103,8 @@ public static class GamePlayer
 		if (path == "Prefab/HomeBingoMission/HomeBingoRoot") Resources.AddBlankComponent(prefab, typeof(HomeBingoMissionPopup));
 		if (path == "Prefab/Page/EventScoutPage") Resources.AddBlankComponent(prefab, typeof(ScoutPage));
 		if (path == "Prefab/Page/GridSelectSellPage") Resources.AddBlankComponent(prefab, typeof(GridSellPage));
+		// Text fields wired to the label the code reads (`type <label's object> <text>` writes it): the new guild's name
+		if (path == "Prefab/GuildTop/MakeGuildDialogPopup") Typed(prefab.GetComponent<MakeGuildDialogPopup>().NewGuildNameLabel);
 		// The label styles set in the inspector: one per setting type
 		if (path == "CustomLabelManager")
 		{
@@ -150,6 +152,8 @@ public static class GamePlayer
 			if (m.GetType().GetField("galleryView", F)?.GetValue(m) is GalleryView g && m.GetType().GetField("grid", F)?.GetValue(m) is UIGrid grid)
 				typeof(GalleryView).GetField("scrollObject", F).SetValue(g, grid.gameObject);
 	}
+
+	static void Typed(UILabel label) { ((UIInput)Resources.AddBlankComponent(label.gameObject, typeof(UIInput))).label = label; }
 
 	static string ObjectPath(Transform t) { return t == null ? "" : ObjectPath(t.parent) + "/" + t.name; }
 

@@ -32,24 +32,6 @@ public class GuildTests : PlayerTest
 		Assert.Equal("除名しました。", Panel("30_DialogPanel").contentLabel.text);
 	}
 
-	[Fact]
-	public void J21_MakeGuildRefusesAnEmptyNameAndSendsAGivenOne()
-	{
-		LogIn();
-		Run("tap CommonHeaderCtrl OnClickToGuild");
-		PopupManager.Instance.CreatePopup("Prefab/GuildTop/MakeGuildDialogPopup");
-		GamePlayer.Settle();
-		Object.FindObjectOfType<MakeGuildDialogPopup>().NewGuildNameLabel.text = "  ";
-		Run("tap MakeGuildDialogPopup OnClickMakeGuild");
-		Assert.False(Requested("my_guilds/standup"));
-		Assert.Equal("文字が入力されていません。", Panel("30_DialogPanel").contentLabel.text);
-		Press(Panel("30_DialogPanel").close_closeBtn);
-
-		Object.FindObjectOfType<MakeGuildDialogPopup>().NewGuildNameLabel.text = "新ギルド";
-		Run("tap MakeGuildDialogPopup OnClickMakeGuild");
-		Assert.Contains("POST /my_guilds/standup label=新ギルド", string.Join("\n", Requests()));
-	}
-
 	static T Find<T>(System.Func<T, bool> f) where T : Object { return Object.FindObjectsOfType<T>().Last(f); }
 
 	[Fact]
@@ -192,5 +174,38 @@ public class GuildMemberTests : PlayerTest
 		GamePlayer.Settle();
 		Assert.Contains(Requests(), l => l.Contains("/guilds/join guild_id=5&"));
 		Assert.StartsWith("加入申請しました。", Panel("30_DialogPanel").contentLabel.text);
+	}
+
+	[Fact]
+	public void J21_MakeGuildRefusesAnEmptyNameAndSendsATypedOne()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickStandUpButton", "click GuildMakeButton(Clone)", "tap MakeGuildDialogPopup OnClickMakeGuild");
+		Assert.False(Requested("my_guilds/standup"));
+		Assert.Equal("文字が入力されていません。", Panel("30_DialogPanel").contentLabel.text);
+
+		Run("click close_closeBtn", "type NewGuildNameLabel 新ギルド", "tap MakeGuildDialogPopup OnClickMakeGuild");
+		Assert.Contains("POST /my_guilds/standup label=新ギルド", string.Join("\n", Requests()));
+		Assert.Equal("新しいギルドを設立しました。 ", Panel("30_DialogPanel").contentLabel.text);
+	}
+}
+
+// The sample user alone in the guild they lead, as every user is after the tutorial; よそのギルド takes them in at once.
+public class GuildSoloTests : PlayerTest
+{
+	public GuildSoloTests() : base(("init/reload.json", With("init/reload.json", d => { d["_reloads"]["guild_users"].AsArray().RemoveAt(2); Set(d, "guilds", "users_count", 1); })),
+		("guilds/join.json", With("guilds/join_for_tutorial.json", d => { Set(d, "guild_users", "guild_id", 5); Set(d, "guilds", "id", 5); Set(d, "guilds", "label", "よそのギルド"); d["_messages"] = new System.Text.Json.Nodes.JsonArray("よそのギルドに加入しました。"); })),
+		("guilds/show.json", With("guilds/show.json", d => { d["guild"]["id"] = 5; d["guild"]["label"] = "よそのギルド"; }))) { }
+
+	[Fact]
+	public void J21_ALoneLeaderSearchesFromHomeAndJoinsAGuild()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickGuildSearch", "tap GuildSearchTopPage OnClickGuildSearch", "tap GuildSearchItem PushApplyButton", "click decideCancel_decideBtn");
+		Assert.Contains(Requests(), l => l.Contains("/guilds/join guild_id=5&"));
+		Run("click close_closeBtn");
+		Assert.NotNull(Object.FindObjectOfType<GuildPage>());
+		Assert.Contains("guildNameLabel [UIButton] \"よそのギルド\"", GamePlayer.Show());
+		Assert.Equal(5, User.Me.GuildUser.GuildId);
 	}
 }
