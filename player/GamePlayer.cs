@@ -96,9 +96,10 @@ public static class GamePlayer
 			eye.localPosition = new Vector3(0, 10, -2);
 			eye.localRotation = Quaternion.Euler(90, 0, 0);
 		}
-		// The typed fields: each input writes the label that its page reads (the greeting's message, the own caption)
+		// The typed fields: each input writes the label that its page reads (the greeting's message, the own caption, the new guild's name)
 		if (path.StartsWith("Prefab/Hello/Hello")) Typed(((HelloPopup)Resources.AddBlankComponent(prefab, typeof(HelloPopup))).newCommentLabel);
 		if (path == "Prefab/Page/ProfilePage") { var profile = prefab.GetComponent<ProfilePage>(); Typed(profile.UserCommentEditLabel, profile.UserCommentEditInput); }
+		if (path == "Prefab/GuildTop/MakeGuildDialogPopup") Typed(prefab.GetComponent<MakeGuildDialogPopup>().NewGuildNameLabel);
 		// Prefabs named otherwise than their component: the login bonus popup (and its animations' event receiver: tap it), the capture event panel, the bingo board, the scout page
 		if (path == "Prefab/HomeQuest/LoginBonus/LoginBonus") { Resources.AddBlankComponent(prefab, typeof(LoginBonusPopup)); Resources.AddBlankComponent(prefab, typeof(LoginBonusAnimatorTrigger)); }
 		if (path == "CaptureEvent/CaptureEventInfoFrame") Resources.AddBlankComponent(prefab, typeof(CaptureEventComponent));
