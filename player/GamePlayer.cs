@@ -67,6 +67,7 @@ public static class GamePlayer
 				GameObject bar = Object.Instantiate(Resources.Load<GameObject>(name));
 				bar.name = name == "CommonHeaderCtrl" ? "Header" : "Footer";
 				bar.transform.parent = uiRoot.transform;
+				if (name == "CommonFooterCtrl") bar.transform.Find("homeMenuButton").gameObject.SetActive(scene == "HomeQuest"); // held active only in the home scene
 			}
 		if (scene.StartsWith("GuildBattle")) new GameObject("GuildDataManager").AddComponent<GuildDataManager>();
 		foreach (string name in new[] { "TransitionEffect", "TouchBlock", "WhLoading" })
@@ -89,12 +90,31 @@ public static class GamePlayer
 	{
 		if (prefab.GetComponents<MonoBehaviour>().Any(m => m is HomeQuestPage || m is HomeBossPage)) prefab.tag = "Home";
 		if (prefab.GetComponents<HomeQuestPage>().Length > 0) Resources.AddBlankComponent(prefab, typeof(HomePage));
+		// The home page's area change: its left/right buttons call HomeFieldCtrl; the swipe area's press and release reach FieldChangeSwipeTrigger
+		if (prefab.GetComponents<HomeQuestPage>().FirstOrDefault() is HomeQuestPage home)
+		{
+			var field = (MonoBehaviour)Resources.AddBlankComponent(prefab, typeof(HomeFieldCtrl));
+			((UIButton)Resources.AddBlankComponent(home.ButtonLeft, typeof(UIButton))).onClick.Add(new EventDelegate(field, "OnClickLeftButton"));
+			((UIButton)Resources.AddBlankComponent(home.ButtonRight, typeof(UIButton))).onClick.Add(new EventDelegate(field, "OnClickRightButton"));
+			var swipe = (MonoBehaviour)Resources.AddBlankComponent(home.FieldChangeSwipeTrigger, typeof(FieldChangeSwipeTrigger));
+			var trigger = (UIEventTrigger)Resources.AddBlankComponent(home.FieldChangeSwipeTrigger, typeof(UIEventTrigger));
+			trigger.onPress.Add(new EventDelegate(swipe, "OnPress"));
+			trigger.onRelease.Add(new EventDelegate(swipe, "OnRelease"));
+		}
 		// The home field (HomeCtrl: HomeQuestCtrl); its camera looks down on the field from above the hero (at 0,0,-2; slimes at y 0)
 		if (path == "HomeQuest/HomeCtrl")
 		{
 			Transform eye = ((HomeQuestCtrl)Resources.AddBlankComponent(prefab, typeof(HomeQuestCtrl))).QuestCamera.transform;
+			Resources.AddBlankComponent(prefab, typeof(HomeTouchCtrl)); // turns the field on a swipe
 			eye.localPosition = new Vector3(0, 10, -2);
 			eye.localRotation = Quaternion.Euler(90, 0, 0);
+		}
+		// The dialog panels' buttons sit under their layout's root, so only the shown layout's buttons are live
+		if (path == "Alert")
+		{
+			Alert a = prefab.GetComponent<Alert>();
+			foreach (var (button, root) in new[] { (a.close_closeBtn.transform, a.closeRoot), (a.decideCancel_decideBtn.transform, a.decideCancelRoot), (a.decideCancel_cancelBtn.transform, a.decideCancelRoot), (a.custom_customBtn.transform, a.customRoot), (a.custom_cancelBtn.transform, a.customRoot) })
+				button.SetParent(root.transform, false);
 		}
 		if (path.StartsWith("Prefab/Hello/Hello")) Resources.AddBlankComponent(prefab, typeof(HelloPopup));
 		// Prefabs named otherwise than their component: the login bonus popup (and its animations' event receiver: tap it), the capture event panel, the bingo board, the scout page
@@ -198,15 +218,25 @@ public static class GamePlayer
 	}
 
 	// A finger's tap: `touch` (gesture only, at 0,0), `touch x y` or `touch <object path's end>` (at its screen point by the camera nearest it in the tree): a touch begins for a frame, then ends.
+	// `touch <object path's end> dx dy`: a swipe: the finger presses the object, drags by dx,dy and lifts.
 	static void TouchAt(string[] at)
 	{
 		Vector2 p = Vector2.zero;
 		if (at.Length == 2) p = new Vector2(float.Parse(at[0]), float.Parse(at[1]));
-		else if (at.Length == 1)
+		else if (at.Length > 0)
 		{
 			Transform t = Object.FindObjectsOfType<GameObject>().Last(g => ObjectPath(g.transform).EndsWith("/" + at[0])).transform;
 			Camera cam = Camera.allCameras.OrderByDescending(c => Chain(c.transform).Intersect(Chain(t)).Count()).First();
 			p = cam.WorldToScreenPoint(t.position);
+			if (at.Length == 3)
+			{
+				t.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				var swipe = new SwipeInfo(p, p + new Vector2(float.Parse(at[1]), float.Parse(at[2])));
+				Gesture.Swiping(swipe);
+				Gesture.SwipeEnd(swipe);
+				t.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				return;
+			}
 		}
 		if (at.Length > 0) { Input.touches = new[] { new Touch { position = p, phase = TouchPhase.Began } }; EngineLoop.Step(); }
 		Gesture.TouchDown(p);

@@ -97,6 +97,7 @@ public class DeckTests : PlayerTest
 		Run("tap UserDeckSkillCtrl AutoEdit");
 		Confirm();
 		Assert.True(Requested("deck_skills/auto no=0&line=1&"));
+		Assert.False(Shown().decideCancel_decideBtn.gameObject.activeInHierarchy); // the close-only dialog that follows offers no decide button
 		Run("tap UserDeckSkillCtrl RemoveAllSkillConfirm");
 		Confirm();
 		Assert.True(Requested("deck_skills/remove_all no=0&line=1&"));

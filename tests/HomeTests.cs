@@ -57,6 +57,19 @@ public class HomeTests : PlayerTest
 	}
 
 	[Fact]
+	public void J04_AreaTurnsRightByItsButtonAndBackBySwipe()
+	{
+		LogIn();
+		Run("click ButtonRight", "wait 300");
+		Assert.Equal(1, Setting.Home.CurrentPartitionId);
+		Assert.Contains("  slimeRoot1\n", GamePlayer.Show());
+		// A finger on the swipe area drags left (HomeTouchCtrl turns only while the area is pressed)
+		Run("touch FieldChangeSwipeTrigger -300 10", "wait 300");
+		Assert.Equal(0, Setting.Home.CurrentPartitionId);
+		Assert.Contains("  slimeRoot0\n", GamePlayer.Show());
+	}
+
+	[Fact]
 	public void J04_PowderSlimesAreHuntedAndGetItemsSendsTheSavedAmounts()
 	{
 		LogIn();

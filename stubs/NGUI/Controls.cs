@@ -1,4 +1,4 @@
-// Stand-in for NGUI's controls (UIButtonColor, UIButton, UIEventTrigger, UIProgressBar, UISlider, UIInput, UICamera): handlers run their EventDelegates.
+// Stand-in for NGUI's controls (UIButtonColor, UIButton, UIEventTrigger (click, press, release), UIProgressBar, UISlider, UIInput, UICamera): handlers run their EventDelegates.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -62,12 +62,17 @@ public class UIEventTrigger : MonoBehaviour
 {
 	public static UIEventTrigger current;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
+	public List<EventDelegate> onPress = new List<EventDelegate>();
+	public List<EventDelegate> onRelease = new List<EventDelegate>();
 
-	void OnClick()
+	void OnClick() { Fire(onClick); }
+	void OnPress(bool pressed) { Fire(pressed ? onPress : onRelease); }
+
+	void Fire(List<EventDelegate> list)
 	{
 		if (current != null || !enabled) return;
 		current = this;
-		EventDelegate.Execute(onClick);
+		EventDelegate.Execute(list);
 		current = null;
 	}
 }
