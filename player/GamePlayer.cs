@@ -69,6 +69,8 @@ public static class GamePlayer
 				bar.transform.parent = uiRoot.transform;
 			}
 		if (scene.StartsWith("GuildBattle")) new GameObject("GuildDataManager").AddComponent<GuildDataManager>();
+		// the battle stage's camera (damage numbers are placed by it) and the mover of its effects
+		if (scene.StartsWith("GuildBattle")) { new GameObject("3DCamera").AddComponent<Camera>().tag = "3DCamera"; new GameObject("GuildEffectManager").AddComponent<GuildEffectManager>(); }
 		foreach (string name in new[] { "TransitionEffect", "TouchBlock", "WhLoading" })
 			Object.Instantiate(Resources.Load<GameObject>("Prefab/Common/" + name)).name = name;
 		// The tutorial's opening: the sleeping hero and the receivers of its animations' events (tap them)
@@ -136,6 +138,16 @@ public static class GamePlayer
 		if (path == "Prefab/Page/GuildBattlePage")
 			foreach (Type t in new[] { typeof(HeaderCtrl), typeof(FooterCtrl), typeof(PlayerInfoCtrl), typeof(ActionButtonsCtrl), typeof(PopupCtrl), typeof(HeartCtrl), typeof(PlayerEnemiesCtrl), typeof(BattleLogCtrl), typeof(ChatLogCtrl), typeof(AllFrontCtrl) })
 				Resources.AddBlankComponent(prefab, t);
+		// its skill and heart popups are panels (the tutorial puts the button it highlights back under one); the dragon skill's button sits in the heart popup with the tutorial's marker
+		if (prefab.GetComponents<PopupCtrl>().FirstOrDefault() is PopupCtrl popups)
+		{
+			Resources.AddBlankComponent(popups.SkillSelectPopup, typeof(UIPanel));
+			Resources.AddBlankComponent(popups.HeartPopup, typeof(UIPanel));
+			popups.InvokeDragonSkill.transform.parent = popups.HeartPopup.transform;
+			((TutorialSetting)Resources.AddBlankComponent(popups.InvokeDragonSkill.gameObject, typeof(TutorialSetting))).ActionType = TutorialData.TutorialActionType.InvokeDragonSkill;
+		}
+		// the tutorial's skill effect ends by its animation's event (tap SkillEffectSetting TurnSkillEffectWaiting)
+		if (path == "TutorialManager") Resources.AddBlankComponent(prefab.GetComponent<TutorialManager>().skillEffectPrefab, typeof(SkillEffectSetting));
 		if (path == "Prefab/Page/GuildBattleEventKingPage")
 			foreach (Type t in new[] { typeof(HeaderCtrlForGuildBattleEventKing), typeof(FooterCtrl), typeof(PlayerInfoCtrlForGuildBattleEventKing), typeof(KingDragonInfoCtrl), typeof(HeroCtrl), typeof(ActionButtonsCtrlForGuildBattleEventKing), typeof(PopupCtrlForGuildBattleEventKing), typeof(HeartCtrlForGuildBattleEventKing), typeof(BattleLogCtrlForGuildBattleEventKing), typeof(ChatLogCtrl) })
 				Resources.AddBlankComponent(prefab, t);

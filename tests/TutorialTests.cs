@@ -38,6 +38,23 @@ public class TutorialTests : PlayerTest
 		Run("tap TitlePage NormalStart", "wait 300");
 	}
 
+	// From the colosseum's first line: the staged guild battle. The attack popup and the heart popup are opened as their buttons
+	// would, the highlighted skill and dragon skill are tapped, the skill effect's end is its animation's event; then the result.
+	static void PlayGuildBattle()
+	{
+		const string attack = "tap PopupCtrl ShowAssaultPopup\ntap StoryViewer Tap\nclick SkillItemPrefab(Clone)\nwait 100\ntap SkillEffectSetting TurnSkillEffectWaiting\nwait 300";
+		RunLines(Story(15) + attack);
+		Assert.Contains("うわぁー", Object.FindObjectOfType<StoryViewer>().TextLabelL.text);
+		Assert.Equal("359,923", GameObject.Find("AsyncPlayerBP").GetComponent<SpriteLabel>().text);
+		RunLines(Story(5) + "tap PopupCtrl ShowHeartPopup\ntap StoryViewer Tap\nclick InvokeDragonSkill\nwait 300");
+		Assert.Equal("1:00", GameObject.Find("PlayerDragonTimeLabel").GetComponent<UILabel>().text);
+		RunLines(Story(3) + "wait 300\n" + attack);
+		Assert.Equal("659,923", GameObject.Find("AsyncPlayerBP").GetComponent<SpriteLabel>().text);
+		RunLines(Story(3) + "wait 300");
+		Assert.Equal(TutorialData.TutorialProgress.BattleEnd, Setting.User.TutorialProgress);
+		Assert.NotNull(Object.FindObjectOfType<TutorialResultPage>());
+	}
+
 	const string RookieGuild = "{\"guilds\":{\"list\":[{\"id\":7,\"label\":\"ルーキーギルド\",\"auto_approval\":true,\"capacity\":20,\"users_count\":5,\"grade_id\":1,\"leader_card_id\":2,"
 		+ "\"guild_search\":{\"id\":7,\"rookie\":true,\"needed_level_id\":1,\"first_mood_id\":1,\"second_mood_id\":2,\"guild_id\":7}}],\"total_pages\":1,\"total_count\":1,\"current_page\":1}}";
 
@@ -81,9 +98,8 @@ public class TutorialTests : PlayerTest
 		Assert.Contains("本当にドラゴンが仲間に", Object.FindObjectOfType<StoryViewer>().TextLabelL.text);
 
 		// back to the colosseum, the staged guild battle, the result, a new guild, home
-		RunLines(Story(2) + "wait 300\n" + string.Concat(Enumerable.Repeat("tap StoryViewer Tap\nwait 20\n", 40)) + "wait 100");
-		Assert.Equal(TutorialData.TutorialProgress.BattleEnd, Setting.User.TutorialProgress);
-		Assert.NotNull(Object.FindObjectOfType<TutorialResultPage>());
+		RunLines(Story(2) + "wait 300");
+		PlayGuildBattle();
 		RunLines(Story(8) + "tap TutorialResultPage OnUserRegister\nwait 300\ntap TutorialGuildPage OnClickMakeGuild\n" + Story(4) + "tap TutorialMakeGuildEndPage OnUserRegister\nwait 300");
 		Assert.True(Requested("init/finish_tutorial2"));
 		Assert.True(Requested("init/setting_for_tutorial_finish"));
@@ -92,11 +108,12 @@ public class TutorialTests : PlayerTest
 	}
 
 	[Fact]
-	public void J01_RestartAfterHomeQuestResumesAtColosseum()
+	public void J01_RestartAfterHomeQuestResumesAtColosseumAndPlaysTheBattle()
 	{
 		RestartMidway(TutorialData.TutorialProgress.HomeQuest);
 		Assert.Equal("SceneForTutorialColosseum", Application.loadedLevelName);
 		Assert.Contains("お待ちしておりました", Object.FindObjectOfType<StoryViewer>().TextLabelL.text);
+		PlayGuildBattle();
 	}
 
 	[Fact]
