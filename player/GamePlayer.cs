@@ -140,7 +140,8 @@ public static class GamePlayer
 			foreach (Type t in new[] { typeof(HeaderCtrlForGuildBattleEventKing), typeof(FooterCtrl), typeof(PlayerInfoCtrlForGuildBattleEventKing), typeof(KingDragonInfoCtrl), typeof(HeroCtrl), typeof(ActionButtonsCtrlForGuildBattleEventKing), typeof(PopupCtrlForGuildBattleEventKing), typeof(HeartCtrlForGuildBattleEventKing), typeof(BattleLogCtrlForGuildBattleEventKing), typeof(ChatLogCtrl) })
 				Resources.AddBlankComponent(prefab, t);
 		// the chat log's table is the one its rows are added to
-		if (prefab.GetComponents<ChatLogCtrl>().FirstOrDefault() is ChatLogCtrl chat) chat.Table = chat.ChatContentRoot.GetComponent<UITable>();
+		// and its text field writes into its label
+		if (prefab.GetComponents<ChatLogCtrl>().FirstOrDefault() is ChatLogCtrl chat) { chat.Table = chat.ChatContentRoot.GetComponent<UITable>(); chat._UIInput.label = chat._UIInput.transform.Find("Label").GetComponent<UILabel>(); }
 		// their popups' member list object carries the MemberListPopup and is the root it shows
 		foreach (MonoBehaviour m in prefab.GetComponents<MonoBehaviour>())
 			if (m.GetType().GetField("MemberListPopupObj")?.GetValue(m) is GameObject list) ((MemberListPopup)Resources.AddBlankComponent(list, typeof(MemberListPopup))).MemberListPopupRoot = list;
@@ -149,6 +150,21 @@ public static class GamePlayer
 		foreach (MonoBehaviour m in prefab.GetComponents<MonoBehaviour>())
 			if (m.GetType().GetField("galleryView", F)?.GetValue(m) is GalleryView g && m.GetType().GetField("grid", F)?.GetValue(m) is UIGrid grid)
 				typeof(GalleryView).GetField("scrollObject", F).SetValue(g, grid.gameObject);
+		// The battle skill popup's gallery views page through their page table and show its page number (PopupCtrl, PopupCtrlForGuildBattleEventKing)
+		foreach (MonoBehaviour m in prefab.GetComponents<MonoBehaviour>())
+			if (m.GetType().GetField("SkillSelectPopup")?.GetValue(m) is GameObject popup)
+				foreach (string kind in new[] { "Assault", "Magic", "Heal", "Backup", "Shoot", "Yell" })
+				{
+					Transform root = popup.transform.Find("PopupFrame/PageRoot");
+					var parts = new (string, object)[] { ("scrollObject", root.Find(kind + "Pages/" + kind).gameObject), ("currentPageLabel", root.Find(kind + "PageLabel/Current").GetComponent<UILabel>()), ("maxPageLabel", root.Find(kind + "PageLabel/Max").GetComponent<UILabel>()) };
+					foreach (var (field, part) in parts) typeof(GalleryView).GetField(field, F).SetValue(root.Find(kind + "Pages").GetComponent<GalleryView>(), part);
+				}
+		// The king dragon's controller with its motions' clips, whose lengths KingDragonInfoCtrl waits (blank placeholders)
+		if (path == "KingDragon01")
+		{
+			Component dragon = Resources.AddBlankComponent(prefab, typeof(KingDragonCtrl));
+			foreach (FieldInfo f in typeof(KingDragonCtrl).GetFields()) f.SetValue(dragon, new AnimationClip { name = f.Name });
+		}
 	}
 
 	static string ObjectPath(Transform t) { return t == null ? "" : ObjectPath(t.parent) + "/" + t.name; }

@@ -38,6 +38,24 @@ public class GuildBattleTests : PlayerTest
 	}
 }
 
+// Two assault skills on the user's line: the assault page lists both and the chosen one is sent.
+public class GuildBattleTwoSkillsTests : PlayerTest
+{
+	public GuildBattleTwoSkillsTests() : base(("init/reload.json", With("init/reload.json", d => { Set(d, "user_deck_skills", "skill_id", 4); Set(d, "user_deck_skills", "line", 1); }))) { }
+
+	[Fact]
+	public void J22_AssaultPageListsTwoSkillsAndSendsTheChosenOne()
+	{
+		GuildBattleTests.EnterBattle();
+		Run("tap PopupCtrl ShowAssaultPopup");
+		var show = GamePlayer.Show();
+		Assert.Contains("LabelSkillName \"継承の心得\"", show);
+		Assert.Contains("LabelSkillName \"ファイアボール\"", show);
+		Run("click SkillItemPrefab(Clone)", "wait 100");
+		Assert.Contains(Requests(), l => l.Contains("/guild_battles/action kind=Assault&skill_id=1&"));
+	}
+}
+
 // The battle's end time has passed: the page goes back to the prepare page.
 public class GuildBattleEndTests : PlayerTest
 {
@@ -123,6 +141,8 @@ public class GuildBattleEventKingTests : PlayerTest
 		{
 			r["guild_battle_event_kings"] = Rows(new object[] { "id", "open_at", "start_at", "end_at", "close_at", "guild_ranking_battle_id", "label", "description", "kind" }, new object[] { 1, "{now-7200}", "{now-3600}", "{now+3600}", "{now+7200}", 0, "竜撃戦", "", 1 });
 			r["kings"] = Rows(new object[] { "id", "name", "label", "flavor_text", "region_count", "publish_at", "beast_id" }, new object[] { 1, "king", "キングドラゴン", "", 1, "2020-01-01 00:00:00", 1 });
+			// HP 80% is inside the attack-B band 90..70: the dragon announces attack B on entry
+			r["king_hp_actions"] = Rows(new object[] { "id", "king_id", "pattern_kind", "hp_rate_from", "hp_rate_to", "command_kind" }, new object[] { 1, 1, 1, 90, 70, 31 });
 			r["specials"] = Rows(new object[] { "id", "name", "label", "text", "flavor_text", "minimum_damage", "atk_dfn_sum_factor", "card_id", "skill_id" }, new object[] { 1, "hero", "英雄召喚", "英雄が現れる", "", 100, 1.0, 2, 1 });
 		}
 	}
@@ -142,6 +162,8 @@ public class GuildBattleEventKingTests : PlayerTest
 		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle", "wait 30");
 		Assert.NotNull(Object.FindObjectOfType<GuildBattleEventKingPage>());
 		Assert.Equal(8000, GuildDataManager.Instance.GuildBattleKing.Hp);
+		Assert.True(GameObject.Find("KingDragon01").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("HintAttackB_From_IdleNormal"));
+		Assert.True(GuildDataManager.Instance.EnableUIUpdate);
 		var show = GamePlayer.Show();
 		Assert.Contains("kingNameLabel \"キングドラゴン\"", show);
 		Assert.Contains("TextLabel \"SampleUserのファイアボール！Rivalに300のダメージ\"", show);
