@@ -24,6 +24,7 @@ public static class GamePlayer
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.BaseUrl);
 		Application.SceneLoadHook = BuildScene;
 		Resources.PrefabHook = TagPrefab;
+		WWW.requestStarted = url => { if (!url.Contains("/sub/")) started++; };
 		// The managers that live in the first scene from the start (the rest come when first used)
 		foreach (string name in new[] { "ApplicationManager", "PurchaseManager", "DataManager", "AudioManager", "WhLocalizeManager", "WhHardwareManager", "WhLogManager", "AndroidHardwareKeyManager", "NotificationManager" })
 			typeof(PageManager).Assembly.GetType(name).GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
@@ -160,14 +161,17 @@ public static class GamePlayer
 		return go;
 	}
 
-	// Steps frames until nothing is loading or waiting on the server for a while.
-	public static void Settle(int maxFrames = 5000)
+	// Steps frames until for 300 frames in a row no scene loaded and no request started or was out, PubSub's
+	// long poll aside (the guild pages keep one out). A request ends by the WWW's 60 s timeout at the latest,
+	// so the bound is only for a game that keeps asking: 3 minutes of wall clock.
+	static int started;
+	public static void Settle()
 	{
-		int quiet = 0;
-		for (int i = 0; i < maxFrames && quiet < 300; i++)
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int quiet = 0, seen = started; quiet < 300 && clock.Elapsed.TotalMinutes < 3; seen = started)
 		{
 			EngineLoop.Step();
-			bool busy = WWW.pending > 0 || Application.isLoadingLevel;
+			bool busy = started != seen || WWW.pendingUrls.Any(u => !u.Contains("/sub/")) || Application.isLoadingLevel;
 			quiet = busy ? 0 : quiet + 1;
 			if (!busy) System.Threading.Thread.Sleep(1); // some waits of the game run on the wall clock
 		}

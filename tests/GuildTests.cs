@@ -75,6 +75,7 @@ public class GuildTests : PlayerTest
 		Press(Panel("30_DialogPanel").close_closeBtn);
 		Assert.Contains(Requests(), l => l.Contains("/guilds/refuse_request guild_id=1&target_user_id=7&"));
 		Assert.Equal("拒否しました。", Panel("30_DialogPanel").contentLabel.text);
+		Assert.True(Panel("30_DialogPanel").gameObject.activeSelf); // the reply comes a frame later: the button that sent it does not close its alert
 
 		Run("tap GuildSearchTopPage OnClickRecruit", "tap RecruitPopup OnClickRecruitExecute");
 		Assert.Contains(Requests(), l => l.Contains("/my_guilds/register_guild rookie=1&appeal=メンバー募集中&grade_id=1&"));

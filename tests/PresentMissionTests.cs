@@ -81,3 +81,19 @@ public class PresentMissionTests : PlayerTest
 		Assert.NotNull(Object.FindObjectOfType<HomeQuestPage>());
 	}
 }
+
+public class PresentUnitTests : PlayerTest
+{
+	public PresentUnitTests() : base(("my/accept_present.json", "{\"accepted\":[{\"card_id\":1,\"amount\":1},{\"beast_id\":1,\"amount\":1}],\"presents\":{\"list\":[],\"total_pages\":1,\"total_count\":0,\"current_page\":1},\"sphere_num\":0,\"etc_num\":0}")) { }
+
+	// An accepted card and beast show the item master's card and beast rows, with a button to the unit page.
+	[Fact]
+	public void J17_AcceptedCardAndBeastShowTheirRows()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickPresent", "tap PresentItemCtrl OnClickRecieve");
+		string shown = GamePlayer.Show();
+		Assert.Contains("nameLabel \"オーブ\"\n          amountLabel \"1体\"", shown);
+		Assert.Contains("nameLabel \"ドラゴン\"\n          amountLabel \"1体\"", shown);
+	}
+}

@@ -50,9 +50,12 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(60), DefaultRequestHeaders = { ConnectionClose = true } };
-		static int m_pending;
-		public static int pending { get { return Volatile.Read(ref m_pending); } }
+		static readonly System.Collections.Concurrent.ConcurrentDictionary<WWW, string> outstanding = new System.Collections.Concurrent.ConcurrentDictionary<WWW, string>();
+		public static int pending { get { return outstanding.Count; } }
+		public static ICollection<string> pendingUrls { get { return outstanding.Values; } } // the requests still out, by URL
+		public static Action<string> requestStarted; // the player's hook: each request's URL as it starts
 		volatile bool done;
+		readonly int frame = Time.frameCount; // as in Unity, a request is never done in the frame that starts it
 		byte[] m_bytes;
 		string m_error;
 		Dictionary<string, string> m_headers = new Dictionary<string, string>();
@@ -65,7 +68,8 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
-			Interlocked.Increment(ref m_pending);
+			outstanding[this] = url;
+			requestStarted?.Invoke(url);
 			Task.Run(async () =>
 			{
 				try
@@ -93,24 +97,24 @@ namespace UnityEngine
 					}
 				}
 				catch (Exception e) { m_error = e is TaskCanceledException ? "Request timeout" : e.Message; }
-				finally { done = true; Interlocked.Decrement(ref m_pending); }
+				finally { done = true; outstanding.TryRemove(this, out _); }
 			});
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
-		public float uploadProgress { get { return done ? 1f : 0f; } }
-		public string error { get { return done ? m_error : null; } }
-		public byte[] bytes { get { return done && m_bytes != null ? m_bytes : new byte[0]; } }
+		public bool isDone { get { return done && Time.frameCount > frame; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public float uploadProgress { get { return isDone ? 1f : 0f; } }
+		public string error { get { return isDone ? m_error : null; } }
+		public byte[] bytes { get { return isDone && m_bytes != null ? m_bytes : new byte[0]; } }
 		public int bytesDownloaded { get { return bytes.Length; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-		public Dictionary<string, string> responseHeaders { get { return done ? m_headers : new Dictionary<string, string>(); } }
+		public Dictionary<string, string> responseHeaders { get { return isDone ? m_headers : new Dictionary<string, string>(); } }
 		public Texture2D texture { get { return new Texture2D(); } }
 		public AudioClip audioClip { get { return GetAudioClip(false); } }
 		public AudioClip GetAudioClip(bool threeD) { return new AudioClip(); }
 		public AudioClip GetAudioClip(bool threeD, bool stream) { return new AudioClip(); }
-		public AssetBundle assetBundle { get { return bundle ?? (bundle = done && m_error == null ? new AssetBundle { name = Path.GetFileNameWithoutExtension(url) } : null); } }
+		public AssetBundle assetBundle { get { return bundle ?? (bundle = isDone && m_error == null ? new AssetBundle { name = Path.GetFileNameWithoutExtension(url) } : null); } }
 		public void Dispose() { }
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
