@@ -12,10 +12,17 @@ public class GuildBattleTests : PlayerTest
 		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle", "tap GuildBattlePreparePage OnClickBattle", "wait 30");
 	}
 
+	// A command does not wait for PubSub's long poll: step until its first answer is in (the next poll has started).
+	internal static void PubSubAnswered()
+	{
+		for (int i = 0; i < 5000 && Requests().Count(l => l.Contains(" /sub/s3cr3t-guild-1")) < 2; i++) EngineLoop.Step();
+	}
+
 	[Fact]
 	public void J22_BattleSkillHeartAndCheerAreSentAndRepliesShown()
 	{
 		EnterBattle();
+		PubSubAnswered();
 		Assert.NotNull(Object.FindObjectOfType<GuildBattlePage>());
 		// PubSub: the log and the statuses it carries
 		Assert.Contains("TextLabel \"SampleUserのファイアボール！Rivalに300のダメージ\"", GamePlayer.Show());
@@ -25,11 +32,12 @@ public class GuildBattleTests : PlayerTest
 		Run("tap PopupCtrl ShowAssaultPopup", "click SkillItemPrefab(Clone)", "wait 100");
 		Assert.Contains(Requests(), l => l.Contains("/guild_battles/action kind=Assault&skill_id=1&"));
 		Assert.Equal(40, GuildDataManager.Instance.ActionPoint);
-		Assert.Contains("apLabel \"40\"", GamePlayer.Show());
+		Assert.True(EngineLoop.RunUntil(() => GamePlayer.Show().Contains("apLabel \"40\""), 5000)); // the header's AP counts down for 0.5 s
 
-		Run("tap PopupCtrl ShowHeartPopup", "click InvokeDragonSkill", "wait 200");
+		Run("tap PopupCtrl ShowHeartPopup", "click InvokeDragonSkill");
 		Assert.Contains(Requests(), l => l.Contains("/guild_battles/action kind=heart&heart_id=1&"));
-		Assert.True(GuildDataManager.Instance.EnableUIUpdate);
+		// The dragon's prepare scene holds 4.5 s, and game time runs on the wall clock while PubSub's poll is out
+		Assert.True(EngineLoop.RunUntil(() => GuildDataManager.Instance.EnableUIUpdate, 20000));
 
 		Run("tap PopupCtrl ShowAllyMemberListPopup", "click Yell/YellButton");
 		Assert.True(Requested("guild_battles/users"));

@@ -109,6 +109,7 @@ public class GuildTests : PlayerTest
 	public void J21_BattleChatShowsPubSubMessagesAndSendsAStamp()
 	{
 		GuildBattleTests.EnterBattle();
+		GuildBattleTests.PubSubAnswered();
 		Assert.Contains("Comment \"こんにちは\"", GamePlayer.Show());
 		Run("tap ChatLogCtrl OnClickShowStamps");
 		Object.FindObjectsOfType<StampItemCtrl>().First(c => c.name == "00001").OnClickStamp();
@@ -136,7 +137,7 @@ public class GuildTests : PlayerTest
 		GamePlayer.Settle();
 		Assert.Equal(new[] { 1 }, talk.Messages.Select(m => m.Id));
 		talk.enableSubscribe = true;
-		for (int i = 0; i < 5000 && Requests().Count(l => l.Contains(" /sub/s3cr3t-guild-1")) < 2; i++) EngineLoop.Step();
+		GuildBattleTests.PubSubAnswered();
 		talk.enableSubscribe = false;
 		GamePlayer.Settle();
 		Assert.Equal(new[] { 2, 1 }, talk.Messages.Select(m => m.Id));
