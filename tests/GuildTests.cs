@@ -57,6 +57,7 @@ public class GuildTests : PlayerTest
 		Press(Panel("30_DialogPanel").close_closeBtn);
 		Assert.Contains(Requests(), l => l.Contains("/guilds/refuse_request guild_id=1&target_user_id=7&"));
 		Assert.Equal("拒否しました。", Panel("30_DialogPanel").contentLabel.text);
+		Assert.True(Panel("30_DialogPanel").gameObject.activeSelf); // the reply comes a frame later: the button that sent it does not close its alert
 
 		Run("tap GuildSearchTopPage OnClickRecruit", "tap RecruitPopup OnClickRecruitExecute");
 		Assert.Contains(Requests(), l => l.Contains("/my_guilds/register_guild rookie=1&appeal=メンバー募集中&grade_id=1&"));
@@ -90,6 +91,7 @@ public class GuildTests : PlayerTest
 	public void J21_BattleChatShowsPubSubMessagesAndSendsAStamp()
 	{
 		GuildBattleTests.EnterBattle();
+		GuildBattleTests.PubSubAnswered();
 		Assert.Contains("Comment \"こんにちは\"", GamePlayer.Show());
 		Run("tap ChatLogCtrl OnClickShowStamps");
 		Object.FindObjectsOfType<StampItemCtrl>().First(c => c.name == "00001").OnClickStamp();
@@ -117,7 +119,7 @@ public class GuildTests : PlayerTest
 		GamePlayer.Settle();
 		Assert.Equal(new[] { 1 }, talk.Messages.Select(m => m.Id));
 		talk.enableSubscribe = true;
-		for (int i = 0; i < 5000 && Requests().Count(l => l.Contains(" /sub/s3cr3t-guild-1")) < 2; i++) EngineLoop.Step();
+		GuildBattleTests.PubSubAnswered();
 		talk.enableSubscribe = false;
 		GamePlayer.Settle();
 		Assert.Equal(new[] { 2, 1 }, talk.Messages.Select(m => m.Id));
