@@ -70,9 +70,8 @@ public static class GamePlayer
 				bar.transform.parent = uiRoot.transform;
 				if (name == "CommonFooterCtrl") bar.transform.Find("homeMenuButton").gameObject.SetActive(scene == "HomeQuest"); // held active only in the home scene
 			}
-		if (scene.StartsWith("GuildBattle")) new GameObject("GuildDataManager").AddComponent<GuildDataManager>();
-		// the battle stage's camera (damage numbers are placed by it) and the mover of its effects
-		if (scene.StartsWith("GuildBattle")) { new GameObject("3DCamera").AddComponent<Camera>().tag = "3DCamera"; new GameObject("GuildEffectManager").AddComponent<GuildEffectManager>(); }
+		// the battle's data manager, its stage's camera (damage numbers are placed by it) and the mover of its effects
+		if (scene.StartsWith("GuildBattle")) { new GameObject("GuildDataManager").AddComponent<GuildDataManager>(); new GameObject("3DCamera").AddComponent<Camera>().tag = "3DCamera"; new GameObject("GuildEffectManager").AddComponent<GuildEffectManager>(); }
 		foreach (string name in new[] { "TransitionEffect", "TouchBlock", "WhLoading" })
 			Object.Instantiate(Resources.Load<GameObject>("Prefab/Common/" + name)).name = name;
 		// The tutorial's opening: the sleeping hero and the receivers of its animations' events (tap them)
@@ -177,7 +176,7 @@ public static class GamePlayer
 			foreach (Type t in new[] { typeof(HeaderCtrlForGuildBattleEventKing), typeof(FooterCtrl), typeof(PlayerInfoCtrlForGuildBattleEventKing), typeof(KingDragonInfoCtrl), typeof(HeroCtrl), typeof(ActionButtonsCtrlForGuildBattleEventKing), typeof(PopupCtrlForGuildBattleEventKing), typeof(HeartCtrlForGuildBattleEventKing), typeof(BattleLogCtrlForGuildBattleEventKing), typeof(ChatLogCtrl) })
 				Resources.AddBlankComponent(prefab, t);
 		// the chat log's table is the one its rows are added to; its text field writes its Label child
-		if (prefab.GetComponents<ChatLogCtrl>().FirstOrDefault() is ChatLogCtrl chat) { chat.Table = chat.ChatContentRoot.GetComponent<UITable>(); chat._UIInput.label = chat._UIInput.transform.Find("Label").GetComponent<UILabel>(); }
+		if (prefab.GetComponents<ChatLogCtrl>().FirstOrDefault() is ChatLogCtrl chat) { chat.Table = chat.ChatContentRoot.GetComponent<UITable>(); Typed(chat._UIInput.transform.Find("Label").GetComponent<UILabel>(), chat._UIInput); }
 		// their popups' member list object carries the MemberListPopup and is the root it shows
 		foreach (MonoBehaviour m in prefab.GetComponents<MonoBehaviour>())
 			if (m.GetType().GetField("MemberListPopupObj")?.GetValue(m) is GameObject list) ((MemberListPopup)Resources.AddBlankComponent(list, typeof(MemberListPopup))).MemberListPopupRoot = list;

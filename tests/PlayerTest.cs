@@ -58,6 +58,14 @@ public abstract class PlayerTest : IDisposable
 
 	public void Dispose() { GamePlayer.Stop(); }
 
+	// The app started again on the run's port, on the given data, with the stored state of the given folder (by default the same).
+	protected static void Restart(string dataDir, string persistentDir = null)
+	{
+		persistentDir = persistentDir ?? UnityEngine.Application.persistentDataPath;
+		GamePlayer.Stop();
+		GamePlayer.Start(dataDir, persistentDir, Port);
+	}
+
 	protected static string Run(params string[] lines)
 	{
 		string output = string.Concat(lines.Select(GamePlayer.Run));

@@ -65,9 +65,7 @@ public class ProfileTests : PlayerTest
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickSettings");
 		bool wasOn = NotificationManager.Instance.GetNotificationEnabled(NotificationManager.LOCAL_NOTIFICATION_TYPE.GuildBattleStart);
 		Run("tap UISlider@seSlider set_value 0.25", "tap SettingsPage OnSeSliderChanged", "tap SettingsPage OnClickBattleStart");
-		string dir = Application.persistentDataPath;
-		GamePlayer.Stop();
-		GamePlayer.Start(GameServer.StandInServer.DefaultDataDir, dir, 0);
+		Restart(GameServer.StandInServer.DefaultDataDir);
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickSettings");
 		Assert.Equal(0.25f, Live<SettingsPage>().transform.Find("seSlider").GetComponent<UISlider>().value);

@@ -39,10 +39,7 @@ public class ShopTests : PlayerTest
 		Assert.Contains(Requests(), l => l.Contains(" /purchases/verify ") && l.Contains("transaction_id=sig1"));
 		Assert.StartsWith("購入処理に失敗しました。\n次回起動時にリトライ", Panel("60_AlertPanel").contentLabel.text);
 
-		string dir = Application.persistentDataPath;
-		int port = GamePlayer.Server.Port;
-		GamePlayer.Stop();
-		GamePlayer.Start(StandInServer.DefaultDataDir, dir, port);
+		Restart(StandInServer.DefaultDataDir);
 		LogIn();
 		Assert.Contains(Requests(), l => l.Contains(" /purchases/verify ") && l.Contains("transaction_id=sig1"));
 		Assert.StartsWith("購入処理のリトライに失敗しました。", Panel("60_AlertPanel").contentLabel.text);

@@ -25,15 +25,14 @@ public class TutorialTests : PlayerTest
 			foreach (var t in tables.Where(t => t.Key.StartsWith("guild") || t.Key == "daily_want_backs").ToList())
 				tables[t.Key] = new JsonArray(t.Value[0].DeepClone());
 		}))).ToArray());
-		Restart(dir, () => { Setting.User.UserKey = SampleUserKey; Setting.User.TutorialProgress = progress; });
+		RestartAtTitle(dir, () => { Setting.User.UserKey = SampleUserKey; Setting.User.TutorialProgress = progress; });
 		return dir;
 	}
 
-	// The app started again on the same data and the same stored state.
-	static void Restart(string dir, System.Action before = null)
+	// The app started again on the same data and the same stored state, then the title's start.
+	static void RestartAtTitle(string dir, System.Action before = null)
 	{
-		GamePlayer.Stop();
-		GamePlayer.Start(dir, Path.Combine(dir, "persistent"), 0);
+		Restart(dir, Path.Combine(dir, "persistent"));
 		before?.Invoke();
 		Run("tap TitlePage NormalStart", "wait 300");
 	}
@@ -129,7 +128,7 @@ public class TutorialTests : PlayerTest
 		Assert.Equal(TutorialData.TutorialProgress.Recommend, Setting.User.TutorialProgress);
 		Assert.NotNull(Object.FindObjectOfType<TutorialMakeGuildEndPage>());
 
-		Restart(dir);
+		RestartAtTitle(dir);
 		Assert.Equal("SceneForTutorialMakeGuildEnd", Application.loadedLevelName);
 		Assert.Contains("加入が", Object.FindObjectOfType<StoryViewer>().TextLabelL.text);
 		RunLines(Story(10) + "tap TutorialMakeGuildEndPage OnUserRegister\nwait 300");
