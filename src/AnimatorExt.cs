@@ -49,18 +49,11 @@ public static class AnimatorExt
 			animator.enabled = true;
 		}
 		animator.Play(animName);
+		// One frame is waited so that Play has taken effect before the state is read.
+		yield return null;
 
 		var currentState = animator.GetCurrentAnimatorStateInfo(0);
-		var beforeLength = currentState.length;
-		// The loop waits until the reported state length changes, and takes that as the sign that
-		// the new clip is now current. If the new clip has the same length as the old one, it
-		// never ends.
-		while(currentState.length == beforeLength) {
-			currentState = animator.GetCurrentAnimatorStateInfo(0);
-			yield return null;
-		}
-		// This waits for one full clip length after the switch is detected, then turns the
-		// animator off.
+		// This waits for one full clip length of the new state, then turns the animator off.
 		yield return new WaitForSeconds(currentState.length);
 		animator.enabled = false;
 	}
