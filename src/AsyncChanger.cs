@@ -38,6 +38,8 @@ public class AsyncChanger : MonoBehaviour
       // Velocity is units per second, from the remaining gap over duration. For example, current
       // 100, goal 150 and duration 0.5 give 100 per second. Duration must be nonzero.
       this.velocityInt = (int) ((double) (this.goalInt - this.currentInt) / (double) this.duration);
+      if (this.velocityInt == 0)
+        this.velocityInt = Math.Sign(this.goalInt - this.currentInt);
     }
   }
 
@@ -54,6 +56,8 @@ public class AsyncChanger : MonoBehaviour
       this.isChanging = true;
       this.goalLong = value;
       this.velocityLong = (long) ((double) (this.goalLong - this.currentLong) / (double) this.duration);
+      if (this.velocityLong == 0L)
+        this.velocityLong = (long) Math.Sign(this.goalLong - this.currentLong);
     }
   }
 
