@@ -39,6 +39,8 @@ public class AsyncCurrentMaxLabel : MonoBehaviour
       this.goalValue = value;
       // For example, a gap of 30 with Duration 0.5 gives 60 per second.
       this.velocity = (int) ((double) (this.goalValue - this.current) / (double) this.Duration);
+      if (this.velocity == 0)
+        this.velocity = this.goalValue > this.current ? 1 : -1;
     }
   }
 
