@@ -34,8 +34,8 @@ public class AudioClipCacheComponent : System.IDisposable
 				m_LoopAudioSource = m_ownerInstance.gameObject.AddComponent<AudioSource>();
 			}
 			
-			// This flag is read by the coroutine after the load finishes, so two looped calls made
-			// before either clip loads both play through the same source.
+			// This flag is read by the coroutine as it starts, before the load, and two looped calls
+			// still play through the same source.
 			m_IsLoop = loop;
 		}
 		
@@ -44,6 +44,10 @@ public class AudioClipCacheComponent : System.IDisposable
 	
 	private IEnumerator ShotSEImpl(string key, float volume, float pitch)
 	{
+		// StartCoroutine runs this part at once, so each call takes its own loop flag here.
+		bool isLoop = m_IsLoop;
+		m_IsLoop = false;
+		
 		// A failed load caches nothing, so the next call for the same key tries the file again.
 		AudioClip clip = m_cachedClips.GetValueOrDefault(key);
 		
@@ -71,11 +75,8 @@ public class AudioClipCacheComponent : System.IDisposable
 		
 		if(clip!=null)
 		{
-			if(m_IsLoop)
+			if(isLoop)
 			{
-				// Cleared before playing so the next non-looped call goes to the shared SE player,
-				// not the loop source.
-				m_IsLoop = false;
 				m_LoopAudioSource.clip = clip;
 				m_LoopAudioSource.loop = true;
 				// Only the loop path applies the global SE volume here; pitch is ignored for
