@@ -324,7 +324,8 @@ public class AudioManager : WhSingletonMonoBehaviour<AudioManager> {
 	}
 
 	public Coroutine Fade(System.Action callback = null) {
-		return this.StartCoroutine(fadeImpl(callback));
+		fadeCoroutine = this.StartCoroutine(fadeImpl(callback));
+		return fadeCoroutine;
 	}
 
 	/// <summary>
@@ -733,7 +734,7 @@ public class AudioManager : WhSingletonMonoBehaviour<AudioManager> {
 		if (clip == null) {
 			var waitor = Instance.LoadSEAudioClip (key);
 			yield return this.StartCoroutine (waitor);
-			clip = (AudioClip)waitor.Current;
+			clip = waitor.Current as AudioClip;
 			// A failed load is cached too, so the next call for that key tries the load again.
 			this._cacheSes [key] = clip;
 		}
