@@ -57,7 +57,7 @@ public class CamerasForBossCtrl : MonoBehaviour {
 		int direction = (cameras[0].fieldOfView - fieldOfView) > 0 ? -1 : 1;
 		float diff = Mathf.Abs(cameras[0].fieldOfView - fieldOfView);
 		while ((direction < 0 && cameras[0].fieldOfView - fieldOfView > 0.1f)
-		       || (direction > 0 && cameras[0].fieldOfView - fieldOfView < 0.1f)) {
+		       || (direction > 0 && fieldOfView - cameras[0].fieldOfView > 0.1f)) {
 			foreach (Camera camera in cameras) {
 				// Linear speed so the change takes about duration seconds, e.g. 60 to 40 over 0.5s
 				// moves 40 per second.
