@@ -119,9 +119,9 @@ public class CardSelectSettingPopup : BasePopup
 		Picker picker = new Picker();
 		System.Action<long> callBack = delegate (long idx) {
 			Debug.Log ("callback " + idx);
-			// The picker returns a position in its list; mapping it straight to the enum is only
-			// correct when useCardOrders is null or lists the enum in its own order from NONE.
-			cardOrder = (CARD_ORDER)(int)idx;
+			// The picker returns a position in its list, which is mapped back through useCardOrders
+			// when one is given.
+			cardOrder = (useCardOrders != null) ? useCardOrders[(int)idx] : (CARD_ORDER)(int)idx;
 			UpdateCardOrderLabel();
 		};
 
@@ -131,9 +131,8 @@ public class CardSelectSettingPopup : BasePopup
 		{
 			displayTexts.Add(CardOrderDisplayName(ord));
 		}
-		// The initial selection is the enum value used as a list position, with the same ordering
-		// rule.
-		picker.show(displayTexts.ToArray(), (int)cardOrder, callBack, null);
+		// The initial selection is cardOrder's position in the list.
+		picker.show(displayTexts.ToArray(), (useCardOrders != null) ? useCardOrders.IndexOf(cardOrder) : (int)cardOrder, callBack, null);
 	}
 
 	private void UpdateCardOrderLabel() {
