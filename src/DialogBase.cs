@@ -64,8 +64,8 @@ public class DialogBase : MonoBehaviour
       this._TweenMask = this._ObjMask.GetComponents<UITweener>();
     if (this._TweenWindow == null)
       this._TweenWindow = this._ObjWindow.GetComponents<UITweener>();
-    if (this._TweenMask != null)
-      return this._TweenWindow != null;
+    if (this._TweenMask != null && this._TweenMask.Length > INVISIBLE)
+      return this._TweenWindow != null && this._TweenWindow.Length > INVISIBLE;
     return false;
   }
 
