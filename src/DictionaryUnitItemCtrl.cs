@@ -40,7 +40,7 @@ public class DictionaryUnitItemCtrl : GridUnitItemCtrl
             }
         }
         this.notGetSprite.gameObject.SetActive(!isInDictionary);
-        this.buttonDetail.SetActive(!isInDictionary);
+        this.buttonDetail.SetActive(isInDictionary);
         this.button.GetComponent<BoxCollider>().enabled = true;
     }
 
