@@ -202,9 +202,11 @@ public class DownloadProgressCtrl : MonoBehaviour
 				{
 					Debug.Log((object)"ScoutEvent AssetBundle Download error.");
 					// In this branch and in the darts and stamp branches below, the progress panel
-					// and the loading overlay stay visible, and the alert is not awaited before
+					// and the loading overlay are hidden, and the alert is awaited before
 					// false is yielded.
-					WhSingletonMonoBehaviour<WhDialogManager>.Instance.ShowAlertDialog(scoutAb.Error);
+					downloadProgressRoot.SetActive(false);
+					WhSingletonMonoBehaviour<WhLoadingManager>.Instance.Hide();
+					yield return WhSingletonMonoBehaviour<WhDialogManager>.Instance.ShowAlertDialog(scoutAb.Error);
 					yield return false;
 					yield break;
 				}
@@ -220,7 +222,9 @@ public class DownloadProgressCtrl : MonoBehaviour
 				if (dartsAb.Error != null)
 				{
 					Debug.Log((object)"DartsGacha AssetBundle Download error.");
-					WhSingletonMonoBehaviour<WhDialogManager>.Instance.ShowAlertDialog(dartsAb.Error);
+					downloadProgressRoot.SetActive(false);
+					WhSingletonMonoBehaviour<WhLoadingManager>.Instance.Hide();
+					yield return WhSingletonMonoBehaviour<WhDialogManager>.Instance.ShowAlertDialog(dartsAb.Error);
 					yield return false;
 					yield break;
 				}
@@ -236,7 +240,9 @@ public class DownloadProgressCtrl : MonoBehaviour
 				if (stampAb.Error != null)
 				{
 					Debug.Log((object)"StampGacha Asset Bundle Download Error");
-					WhSingletonMonoBehaviour<WhDialogManager>.Instance.ShowAlertDialog(stampAb.Error);
+					downloadProgressRoot.SetActive(false);
+					WhSingletonMonoBehaviour<WhLoadingManager>.Instance.Hide();
+					yield return WhSingletonMonoBehaviour<WhDialogManager>.Instance.ShowAlertDialog(stampAb.Error);
 					yield return false;
 					yield break;
 				}
