@@ -47,7 +47,7 @@ public class DragonDropRateCtrl : MonoBehaviour {
 		// Drops the thumbnail from an earlier Init before building a new one, so calling Init
 		// again does not stack icons.
 		if (thumbBeastCtrl != null)
-			Destroy (thumbBeastCtrl);
+			Destroy (thumbBeastCtrl.gameObject);
 		thumbBeastCtrl = WhCommon.AddChild (gameObject, thumbBeastCtrlPrefab).GetComponent<ThumbBeastCtrl> ();
 		thumbBeastCtrl.transform.localScale = new Vector3 (0.9f, 0.9f, 0.9f);
 		thumbBeastCtrl.transform.SetLocalY (-30f);
