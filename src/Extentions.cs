@@ -184,8 +184,8 @@ public static class Extentions
         // Example: "1234567" gives "1,234,567".
         foreach (var chr in me.ToArray().Reverse()) 
         {
-            // A minus sign counts as a character, so "-123" gives "-,123".
-            if ((count % 3 == 0) && (count != 0)) 
+            // A leading minus sign gets no comma before it, so "-123" stays "-123".
+            if ((count % 3 == 0) && (count != 0) && (chr != '-')) 
             {
                 str.Insert(0, ',');
             }
