@@ -454,7 +454,7 @@ public class GachaEffectPage : BasePage
 					List<SheetPoint> points = new List<SheetPoint>();
 					for( int i = 0; i < this.GetPoints.Count; i++ )
 					{
-						if( this.GetPointRanks.Count < i ) break;
+						if( this.GetPointRanks.Count <= i ) break;
 						points.Add( new SheetPoint() {
 							Rank = this.GetPointRanks[i],
 							Point = this.GetPoints[i],
