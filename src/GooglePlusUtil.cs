@@ -20,8 +20,8 @@ public class GooglePlusUtil
     private static void ShowGooglePlusOnePopup_Android()
     {
         AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com/unity3d/player/UnityPlayer");
-        // The application context is passed to the Java side instead of the activity.
-        AndroidJavaObject obj_Context = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getApplicationContext");
+        // The current activity is passed to the Java side as the context.
+        AndroidJavaObject obj_Context = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
         AndroidJavaClass cls_GooglePlusOneManager = new AndroidJavaClass("jp/co/jalbevo/bokudora_and/GooglePlusOneManager");
         string service_url = WhCommon.CreateUrl(WhSingletonMonoBehaviour<WhNetworkApiManager>.Instance.WebUrlBase() + "campaigns/review_for_native");
