@@ -764,10 +764,11 @@ public class GridSelectCtrl : MonoBehaviour
         var result = filtered.Take(100) //最大でも100件
                              .ToDictionary((x) => x, (x) => x.UserUnit);
 
-        // These assignments replace the list instances that were passed to the page containers, so
-        // the containers keep the lists cleared above while this control holds the new ones.
-        this.selectedItems = result.Keys.ToList();
-        this.selectedUserUnitList = result.Values.ToList();
+        // The picked units are added to the list instances shared with the page containers, so
+        // the containers and this control keep the same selection.
+        this.selectedItems.AddRange(result.Keys);
+        this.selectedUserUnitList.AddRange(result.Values);
+        this.currentSelectIndex = this.selectedItems.Count;
         int selectIndex = 1;
         foreach (var ctrl in this.unitItemCtrlList)
         {
