@@ -26,6 +26,9 @@ public class GuildBattleEventKingPage : BasePage {
             var param = new Hashtable();
             yield return WhSingletonMonoBehaviour<DataManager>.Instance.RequestReloadData();
             yield return StartCoroutine(BeforeInit(param));
+            if (!param.ContainsKey("ParamKeyBeforeInitValue")) {
+                yield break;
+            }
             yield return StartCoroutine(Init(param));
             // Not awaited, because AfterInit starts update loops that never finish.
             StartCoroutine(AfterInit(param));
