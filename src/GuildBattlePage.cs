@@ -31,8 +31,12 @@ public class GuildBattlePage : BasePage
 			yield return WhSingletonMonoBehaviour<DataManager>.Instance.RequestReloadData();
 
 			yield return StartCoroutine(this.BeforeInit(param));
+			if (!WhSingletonMonoBehaviour<TutorialManager>.Instance.NowTutorial && !param.ContainsKey("ParamKeyBeforeInitValue"))
+			{
+				yield break;
+			}
 			yield return StartCoroutine(this.Init(param));
-			AfterInit(param);
+			yield return StartCoroutine(this.AfterInit(param));
 		}
 
 		yield return null;
