@@ -128,7 +128,8 @@ public class GuildSearchItem : MonoBehaviour {
 		
 		// Sprite name built from the leader card, for example "guild_evol_2_r3" for evolution step
 		// 2 and rarity 3.
-		RarityImage.spriteName = string.Format("guild_evol_{0}_r{1}", Card.Find(leaderCardId).EvolStep.ToString(), Card.Find(leaderCardId).Rarity.ToString());
+		if (leaderCardId != null)
+			RarityImage.spriteName = string.Format("guild_evol_{0}_r{1}", Card.Find(leaderCardId).EvolStep.ToString(), Card.Find(leaderCardId).Rarity.ToString());
 	}
 
 	public void PushApplyButton()
