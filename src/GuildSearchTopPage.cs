@@ -311,7 +311,10 @@ public class GuildSearchTopPage : GuildBasePage
 
 	//自分のギルドの検索アイテムの表示
 	public void SearchMyGuild (bool _hasAuthority) {
-		// Unlike SearchMe, an earlier card is not destroyed first, so each call adds another row.
+		// Like SearchMe, the earlier card is destroyed first so repeated calls keep a single row.
+		if (infoGuildSearchItemCtrl != null) {
+			NGUITools.Destroy (infoGuildSearchItemCtrl.gameObject);
+		}
 		GameObject obj = NGUITools.AddChild(afterRecruitTable.gameObject, InfoGuildsearchItem);
 		infoGuildSearchItemCtrl = obj.GetComponent<InfoGuildSearchItem>();
 		infoGuildSearchItemCtrl.Init(User.Me.JoinedGuild (), executeMode, true, false);
