@@ -24,9 +24,9 @@ public class HeaderCtrlForGuildBattleEventKing : GuildBattleCtrlBase
 			TimeMinutes.gameObject.SetActive (true);
 			TimeSeconds.gameObject.SetActive (true);
 
-			// Only the Minutes component is shown, so hours are dropped; 1h05m12s left displays
-			// 05:12.
-			int Minutes = (KingResultEndAt - Now).GetValueOrDefault ().Minutes;
+			// Total minutes are shown, so hours fold into minutes; 1h05m12s left displays
+			// 65:12.
+			int Minutes = (int)(KingResultEndAt - Now).GetValueOrDefault ().TotalMinutes;
 			int Seconds = (KingResultEndAt - Now).GetValueOrDefault ().Seconds;
 
 			 // Abs keeps the digits positive if the clock passes the end time within this check.
