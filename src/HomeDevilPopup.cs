@@ -90,9 +90,15 @@ public class HomeDevilPopup : BasePopup {
 			yield return homeInitCoroutine.Wait;
 			Data data = homeInitCoroutine.Value;
 			if (ApiCommon.HasError(data))
+			{
 				Destroy(this.gameObject);
+				yield break;
+			}
 			else if (UserBoss.CurrentUserBosses().Count == 0)
+			{
 				Destroy(gameObject);
+				yield break;
+			}
 		}
 
 		if (Setting.User.IsShowedMiniTutorial(Setting.User.MiniTutorialType.Devil)) {
