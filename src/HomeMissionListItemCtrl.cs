@@ -66,7 +66,7 @@ public class HomeMissionListItemCtrl : MonoBehaviour {
         if(isCompleted) {
             showCompleteDate(userMission);
         } else {
-            showLimitDate(mr.Mission);
+            showLimitDate(userMission.Mission);
         }
     }
 
@@ -98,6 +98,7 @@ public class HomeMissionListItemCtrl : MonoBehaviour {
     }
 
     private void showMissionReward(MissionReward missionReward) {
+        if(missionReward == null) { return; }
         Item item = Item.Find(missionReward.ItemId);
         StartCoroutine(ImageDownloadManager.Instance.LoadTexture(item, ICON_PING_TYPE.Large, iconTexture, -1, -1)); // アイテムの画像は全部Largeで
         itemAmountLabel.text = "x" + missionReward.Amount;
