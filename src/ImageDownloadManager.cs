@@ -210,11 +210,12 @@ public class ImageDownloadManager : WhSingletonMonoBehaviour<ImageDownloadManage
         }
         isCreateAtlasStarted = true;
 
-        // A cached atlas for the group is handed back as is. onCreateAtlas is called without a
-        // null check here and below, so callers must pass a callback.
+        // A cached atlas for the group is handed back as is. onCreateAtlas is called here and
+        // below only when a callback was passed.
         if (stampAtlases.ContainsKey(stampGroup))
         {
-            onCreateAtlas(stampAtlases[stampGroup]);
+            if (onCreateAtlas != null)
+                onCreateAtlas(stampAtlases[stampGroup]);
             isCreateAtlasStarted = false;
             yield break;
         }       
@@ -250,7 +251,8 @@ public class ImageDownloadManager : WhSingletonMonoBehaviour<ImageDownloadManage
         atlas.spriteList = spriteList;
         stampAtlases[stampGroup] = atlas;
 
-        onCreateAtlas(atlas);
+        if (onCreateAtlas != null)
+            onCreateAtlas(atlas);
         isCreateAtlasStarted = false;
     }
 
