@@ -106,7 +106,10 @@ public class InfoGuildSearchItem : MonoBehaviour
         BottomButtons.transform.SetLocalY(BottomButtons.transform.localPosition.y - addHeight);
         commentLabelBGSprite.height += addHeight;
         bGSprite.height += addHeight + 10;
-        RarityImage.spriteName = string.Format("guild_evol_{0}_r{1}", Card.Find(cardID).EvolStep, Card.Find(cardID).Rarity);
+        if (cardID != null)
+        {
+            RarityImage.spriteName = string.Format("guild_evol_{0}_r{1}", Card.Find(cardID).EvolStep, Card.Find(cardID).Rarity);
+        }
 
     }
 
