@@ -189,8 +189,8 @@ public class InheritTabCtrl : CardBaseTabCtrl
 	public void OnClickInherit( UserCardSkill userCardSkill )
 	{
 		this.inheritUserCardSkill = userCardSkill;
-		// InheritUserItem is not null-checked here, unlike in OnClickSelectBase.
-		if(this.InheritUserItem.Amount <= 0)
+		// InheritUserItem is null-checked here, as in OnClickSelectBase.
+		if(this.InheritUserItem == null || this.InheritUserItem.Amount <= 0)
 		{	// 所持数チェック（継承の指輪）
 			WhSingletonMonoBehaviour<WhDialogManager>.Instance.ShowAlertDialog("継承の指輪がありません。");
 			return ;
