@@ -12,12 +12,13 @@ public class LongClickableButton : UIButton {
     private static float LONG_CLICK_SECONDS = 0.6f;
     private bool isLongClickStarted = false;
     private bool isMoved = false;
+    private bool isPressing = false;
     private long startTime = 0;
 
     private void Update() {
         // DateTime ticks are 100 ns each, so 0.6 s is 6,000,000 ticks. This check is true every
         // frame once the time passes, and OnLongClick ignores it unless a press is still pending.
-        if (DateTime.Now.Ticks - startTime > LONG_CLICK_SECONDS * 10000000) {
+        if (isPressing && DateTime.Now.Ticks - startTime > LONG_CLICK_SECONDS * 10000000) {
             OnLongClick();
         }
     }
@@ -29,6 +30,7 @@ public class LongClickableButton : UIButton {
 
     protected override void OnPress(bool isPressed) {
         base.OnPress(isPressed);
+        isPressing = isPressed;
 
         // A press that follows a drag is skipped once, so dragging across the button does not
         // start a long press.
@@ -37,7 +39,10 @@ public class LongClickableButton : UIButton {
             return;
         }
 
-        StartLongClick();
+        if (isPressed) {
+            CancelLongClick();
+            StartLongClick();
+        }
     }
 
     protected override void OnDragOver() {
