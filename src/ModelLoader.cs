@@ -118,12 +118,12 @@ public class ModelLoader {
     public static IEnumerator CreateSaveCoroutine(List<string> loaded, Dictionary<string, byte[]> rawData) {
         // models
         foreach (string item in loaded) {
-            // Reverse lookup from full table name to short key; rawData is keyed by the short key.
+            // Reverse lookup from full table name to short key; rawData is keyed by the full table name.
             var key = ModelNames.Where(a => a.Value == item).Select(a => a.Key).FirstOrDefault();
-            if (key == null || !rawData.ContainsKey(key)) {
+            if (key == null || !rawData.ContainsKey(item)) {
                 continue;
             }
-            var bytes = rawData[key];
+            var bytes = rawData[item];
             var filename = MODEL_FILE + item;
             // Saves the raw bytes as received; no descrambling or changes happen here.
             ES2.Save(bytes, filename);
