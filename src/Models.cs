@@ -20,6 +20,7 @@ public class Models<T> : IEnumerable<T> where T : IModel
 	public Models()
 	{
 		this.instances = new T[0];
+		this.index = new Hashtable ();
 		this.columns = new int[0];
 		this.records = new object[0, 0];
 	}
