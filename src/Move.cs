@@ -24,6 +24,7 @@ public class Move : MonoBehaviour {
 				elapsedDuration += Time.deltaTime;
 				yield return null;
 		}
+		transform.position = initPosition + diffDistance;
 
 	}
 
