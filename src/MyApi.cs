@@ -85,7 +85,9 @@ public class MyApi
 	public static Coroutine<Data> Requests(int page, WhCallBack.WhNetworkAPICallback cb = null)
 	{
 		return WhSingletonMonoBehaviour<WhNetworkApiManager>.Instance
-			.PostApiConnect("my/requests", cb);
+			.PostApiConnect("my/requests", ApiCommon.CreateParam(
+				"page", page
+			), cb);
 	}
 
 	public static Coroutine<Data> DestroyRequest(int guild_id, WhCallBack.WhNetworkAPICallback cb = null)
