@@ -24,7 +24,7 @@ public class ObjectWrapper : Data
 	} }
 	public override int Count
 	{
-		get { return IsObject() ? ( obj as Dictionary<string, object> ).Count : 0; }
+		get { return IsObject() ? ( obj as Dictionary<string, object> ).Count : IsArray() ? ( obj as IList ).Count : 0; }
 	}
 	
 	
