@@ -295,8 +295,8 @@ public class PageManager : WhSingletonMonoBehaviour<PageManager>
 	/// </summary>
 	private void afterGo(System.Collections.Hashtable param)
 	{
-		// Reached only on a completed transition; aborted transitions leave isLoading true and the
-		// back button disabled.
+		// Reached only on a completed transition; aborted transitions restore isLoading and the
+		// back button themselves.
 		CommonFooterCtrl.UpdateBackButtonActive();
 		// 次の画面に切り替え
 		if (_NextBasePage != null) {
@@ -341,9 +341,10 @@ public class PageManager : WhSingletonMonoBehaviour<PageManager>
 
 			if(!willChangePage) {
 				WhSingletonMonoBehaviour<BlockManager>.Instance.HideAll();
-				// Assumes a current page exists; the webview page is re-initialized because Go hid
-				// its web view before the veto.
-				if (_NowBasePage.IsWebViewPage) {
+				isLoading = false;
+				CommonFooterCtrl.UpdateBackButtonActive();
+				// The webview page is re-initialized because Go hid its web view before the veto.
+				if (_NowBasePage != null && _NowBasePage.IsWebViewPage) {
 					StartCoroutine(_NowBasePage.AfterInit(param));
 				}
 				yield break;	// BeforeInit で false を返却すると遷移を中止できる
@@ -469,6 +470,9 @@ public class PageManager : WhSingletonMonoBehaviour<PageManager>
 			if (!param.ContainsKey("ParamKeyIsRedirect")) {
 				yield return TransitionEffect.Hide();
 				WhSingletonMonoBehaviour<BlockManager>.Instance.HideAll();
+				isLoading = false;
+				CommonFooterCtrl.UpdateBackButtonActive();
+				WhSingletonMonoBehaviour<WebViewManager>.Instance.ShowCurrentPageWebView();
 			} else {
 				// リダイレクト時は、 BlockManagerだけ続けて使用する
 				WhSingletonMonoBehaviour<BlockManager>.Instance.Hide();
