@@ -1398,7 +1398,7 @@ public class PopupCtrl : GuildBattleCtrlBase
         }
         else if (skill.ActivateSwitchKindEnum == Skill.ACTIVATE_SWITCH_KIND.ForStunAlly)
         {
-            if (GuildDataManager.Instance.EnemyAllAlive())
+            if (GuildDataManager.Instance.AllyAllAlive())
             {
                 return result |= STATE_NOT_PROPERTY_CHECK_PASS;
             }
@@ -1484,7 +1484,7 @@ public class PopupCtrl : GuildBattleCtrlBase
         }
         else if (skill.ActivateSwitchKindEnum == Skill.ACTIVATE_SWITCH_KIND.ForStunAlly)
         {
-            if (GuildDataManager.Instance.EnemyAllAlive())
+            if (GuildDataManager.Instance.AllyAllAlive())
             {
                 return result |= STATE_NOT_PROPERTY_CHECK_PASS;
             }
