@@ -243,7 +243,7 @@ public class PopupCtrlForGuildBattleEventKing : GuildBattleCtrlBase
     private void initHeartPopup()
     {
         var firstDeck = User.Me.UserDecks.FirstOrDefault(a => a.Used);
-        if (firstDeck.SelectedUserBeastHearts().Count == 0)
+        if (firstDeck == null || firstDeck.SelectedUserBeastHearts().Count == 0)
         {
             return;
         }
@@ -566,7 +566,7 @@ public class PopupCtrlForGuildBattleEventKing : GuildBattleCtrlBase
         var usableNum = userDeckSkill.UsableNum;
         var availableNum = userDeckSkill.AvailableNum;
 
-        if (usableNum > skill.MaxAvailableNum)
+        if (availableNum > skill.MaxAvailableNum)
         {
             // When the held count is over the cap, the count is rebuilt from the cap minus what
             // has been used. For example, cap 3, AvailableNum 5 and UsableNum 4 give 3 - (5 - 4) =
