@@ -106,9 +106,10 @@ public class PopupManager : WhSingletonMonoBehaviour<PopupManager> {
     }
 
     public void DestroyAllPopup() {
-		// Each close callback runs before its popup is destroyed; the list is cleared only after
-		// the loop, so a callback that changes popups makes the loop throw.
-		foreach (var popup in popups) {
+		// Each close callback runs before its popup is destroyed; the loop walks a copy, so a
+		// callback that opens another popup leaves that new popup open and tracked.
+		var closing = new List<GameObject> (popups);
+		foreach (var popup in closing) {
 			execOnCloseIfExist (popup);
 			NGUITools.Destroy (popup);
 			
@@ -116,7 +117,7 @@ public class PopupManager : WhSingletonMonoBehaviour<PopupManager> {
 			var webViewManager = WhSingletonMonoBehaviour<WebViewManager>.Instance;
 			webViewManager.ShowCurrentPageWebView();
 		}
-		popups.Clear ();
+		popups.RemoveAll (closing.Contains);
 	}
 
 	public void DestroyFrontPopup() {
