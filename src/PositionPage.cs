@@ -123,7 +123,7 @@ public class PositionPage : GuildBasePage
     public override IEnumerator Init(Hashtable param = null)
     {
         _joinedGuild = User.Me.JoinedGuild();
-        // Adds the player's own rank row with the name "02_myPosition", which the clear loops
+        // Adds or reuses the player's own rank row with the name "02_myPosition", which the clear loops
         // never remove because they match only "21_position_".
         InitMySelf();
 
@@ -215,7 +215,8 @@ public class PositionPage : GuildBasePage
     /// </summary>
     private void InitMySelf()
     {
-        GameObject goitem = NGUITools.AddChild(this.table.gameObject, ListItemPositionPrefab);
+        Transform mine = this.table.transform.Find("02_myPosition");
+        GameObject goitem = mine != null ? mine.gameObject : NGUITools.AddChild(this.table.gameObject, ListItemPositionPrefab);
         goitem.name = "02_myPosition";
         goitem.GetComponent<ListItemPositionCtrl>().Init(User.Me.GuildUser.GuildPosition, false);
     }
