@@ -147,6 +147,11 @@ public class PositionSelectPage : GuildBasePage
     /// </summary>
     private void InitSelectedPosition()
     {
+        Transform oldItem = this.table.gameObject.transform.Find("02_myPosition");
+        if (oldItem != null)
+        {
+            NGUITools.Destroy(oldItem.gameObject);
+        }
         GameObject goitem = NGUITools.AddChild(this.table.gameObject, ListItemPositionPrefab);
         goitem.name = "02_myPosition";
         goitem.GetComponent<ListItemPositionCtrl>().Init(selectedPosition, false);
