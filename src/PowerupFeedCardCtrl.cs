@@ -58,13 +58,15 @@ public class PowerupFeedCardCtrl : MonoBehaviour
 		// child.
 		this.cardThumbRoot		.SetActive( blied ) ;															// カード用オブジェクトの表示非表示
 		this.beastThumbRoot		.SetActive( blied ) ;															// ビースト用オブジェクトの表示非表示
+		foreach( Transform child in this.cardThumbRoot.transform )	{ Destroy( child.gameObject ) ; }
+		foreach( Transform child in this.beastThumbRoot.transform )	{ Destroy( child.gameObject ) ; }
 		if( blied )																									// ビースト、またはカードが存在する場合
 		{ 
 			// With a unit set, the type comes from the unit's own IsBeast, not from the isBeast
 			// field.
 			if(userUnit.IsBeast)
 			{	// ビースト時の処理
-				// Each call adds a new thumbnail and leaves earlier children in place.
+				// Each call removes earlier children above and adds a new thumbnail.
 				var obj = NGUITools.AddChild(this.beastThumbRoot,  ResourceUtil.LoadPrefab("Prefab/Card/ThumbBeastCtrl"));
 				obj.GetComponent<ThumbBeastCtrl>().Init((Beast)userUnit.Unit, ThumbBeastCtrl.DECK_ICON.None);
 			}
