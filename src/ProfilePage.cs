@@ -231,7 +231,7 @@ public class ProfilePage : BasePage {
 	/// ギルドヘッダを表示する
 	/// </summary>
 	void DispGuildHeader() {
-		if (_isOwnView) {
+		if (_isOwnView || _showUser.GuildUser == null) {
 			GuildHeader.SetActive(false);
 			return;
 		}
@@ -278,8 +278,10 @@ public class ProfilePage : BasePage {
 		UserNameLabel.text   = _showUser.Label;
 		UserLevelLabel.text  = _showUser.Level.ToString();
 		UserStatusLabel.text = _showUser.AtkDfnSum.ToString();
-		// This line reads GuildUser without the null check used above.
-		BattlesRateLabel.text = string.Format("{0}%", _showUser.GuildUser.CurrentAttendRate);
+		// The attend rate is shown only when the user has a guild.
+		if (_showUser.GuildUser != null) {
+			BattlesRateLabel.text = string.Format("{0}%", _showUser.GuildUser.CurrentAttendRate);
+		}
 	}
 
 	/// <summary>
@@ -424,7 +426,7 @@ public class ProfilePage : BasePage {
 		// shown only when this is true.
 		bool canOpen = _showUser.IsFree
 			|| (_showUser.IsGuildOnly
-			    && _showUser.GuildUser.GuildId == User.Me.GuildUser.GuildId);
+			    && _showUser.GuildUser != null && _showUser.GuildUser.GuildId == User.Me.GuildUser.GuildId);
 		
 		OpenDeckShowPanel.SetActive( canOpen && !_isOwnView);
 	}
@@ -456,7 +458,7 @@ public class ProfilePage : BasePage {
 				FavButton.GetComponent<UISprite>().spriteName = "btn_friend";
 				FavButton.GetComponent<UIButton>().normalSprite="btn_friend";
 			}
-			var isSameGuild = _showUser.GuildUser.GuildId == User.Me.GuildUser.GuildId;
+			var isSameGuild = _showUser.GuildUser != null && _showUser.GuildUser.GuildId == User.Me.GuildUser.GuildId;
 			// Invites are allowed only to unscouted users from another guild, and only while the
 			// own guild still has free member slots.
 			if(!IsScoutedUser && !isSameGuild && User.Me.GuildUser.Guild.HasRemainMembers)
