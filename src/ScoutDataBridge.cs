@@ -198,7 +198,11 @@ public class ScoutDataBridge : MonoBehaviour
 		Setting.ScoutDataBridge.ExpectedDamage = m_expectedDamage;
 		Setting.ScoutDataBridge.DoBest = m_doBest;
 		Setting.ScoutDataBridge.EscapeAt = m_escapeAt;
-		m_userScoutCard.SaveToSetting ();
+		if (m_userScoutCard != null) {
+			m_userScoutCard.SaveToSetting ();
+		} else {
+			Setting.UserScoutCard.Reset ();
+		}
 	}
 
 	/// <summary>
