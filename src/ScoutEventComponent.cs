@@ -570,9 +570,9 @@ public class ScoutEventComponent : HomeQuestComponentBase
       var anim = m_InfoRootUI.m_ScoutRewardInfoCtrl.m_Animator;
       var ret  = false;
 
-      // Returns true while the current state has not yet reached its end, i.e. normalizedTime is
-      // below 1.
-      if(anim.GetCurrentAnimatorStateInfo(0).normalizedTime < 1.0f) {
+      // Returns true once the current state has reached its end, i.e. normalizedTime is at
+      // least 1.
+      if(anim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f) {
         ret = true;
       }
 
