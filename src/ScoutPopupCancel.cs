@@ -69,6 +69,7 @@ public class ScoutPopupCancel : BasePopup {
 		// Waits until layer 0 reaches the end of its current state before closing. If the exit
 		// state loops, normalizedTime still passes 1.
 		var loop = true;
+		yield return null;
 		while(loop) {
 			if (gameObject.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f) {
 				loop = false;	
