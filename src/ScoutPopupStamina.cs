@@ -153,6 +153,10 @@ public class ScoutPopupStamina : BasePopup
 
 			m_IsBtnActive = true; // ボタンの重複禁止を解除
 
+			// ボタンを有効化
+			m_RecoveryBtn.GetComponent<UIEventTrigger>().enabled = true;
+			m_CancelBtn.GetComponent<UIEventTrigger>().enabled = true;
+
 
 			// ビューを更新
 			if (sp_item_have > 0) {
