@@ -155,11 +155,12 @@ public class SelectFromSkillPage : BasePage, SearchHeartPopup.ISearchHeartPopup,
 			return;
 		}
 
-		ht.Add("selectableUserCards", selectableUserCards);
+		// The grid reads the units under one key: the beasts when a heart is chosen, else the cards.
+		ht.Add("selectableUserCards", null != selectedHeart2 ? (object)selectableUserBeasts : selectableUserCards);
 		ht.Add("remainCost", remainCost);
 
-		// A chosen skill leads to the beast grid, otherwise to the card grid.
-		string page = null != skill ? "Prefab/Page/GridDeckBeastPage" : "Prefab/Page/GridDeckCardPage";
+		// A chosen heart leads to the beast grid, otherwise to the card grid.
+		string page = null != selectedHeart2 ? "Prefab/Page/GridDeckBeastPage" : "Prefab/Page/GridDeckCardPage";
 		WhSingletonMonoBehaviour<PageManager>.Instance.Go(page, PageManager.ANIME.SlideLeft, ht, PageManager.REFRESH_TYPE.Force, false, true);
 	}
 
