@@ -241,10 +241,13 @@ public class SortPopup : BasePopup
         else
         {
             // When no option is passed in, lastOption comes from storage or from the controls'
-            // current state, but RepairSortButtons is not called, so the buttons keep whatever
-            // state they had in the prefab.
-            lastOption = LoadStoredInstance( sortType )
-                         ?? CreateOption();
+            // current state. A stored option is applied to the buttons; otherwise the buttons
+            // keep whatever state they had in the prefab.
+            lastOption = LoadStoredInstance( sortType );
+            if( lastOption != null )
+                RepairSortButtons();
+            else
+                lastOption = CreateOption();
         }
     }
 
