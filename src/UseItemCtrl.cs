@@ -63,6 +63,10 @@ public class UseItemCtrl : MonoBehaviour
 
 	public void OnClickUseNum()
 	{
+		if (userItem == null)
+		{
+			return;
+		}
 		// The cap is the smaller of the held amount and maxUseNum. Holding 7 with a cap of 20
 		// gives 7.
 		int amount = userItem.Amount >= maxUseNum ? maxUseNum : userItem.Amount;
