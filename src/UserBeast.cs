@@ -166,8 +166,8 @@ public class UserBeast : IModel, IUserUnit {
 		return User.UserItems.Where(a => {
 			if(a.Item.IsBeastup() && Level != MaxLevel) return true;
 			if(a.Item.IsSkillupBeast() || a.Item.IsSkillupAll()) {
-				// Throws when the creature has no heart and a skill item is checked.
-				if(UserBeastHeart.Level != UserBeastHeart.Heart.MaxLevel)
+				// A creature with no heart is not offered skill items.
+				if(UserBeastHeart != null && UserBeastHeart.Level != UserBeastHeart.Heart.MaxLevel)
 					return true;
 			}
 			if(a.Item.IsEvolup() && EvolStep != Beast.MaxEvolStep) return true;
