@@ -35,7 +35,7 @@ public partial class UserCard : IModel, IUserUnit {
   
   // 同じユーザーの、指定されたモンスター
   public static List<UserCard> FindUserCardsByUserId(int? userId, Card.KIND kind) {
-    return UserCard.Models.Where (a => a.Card.KindEnum == kind).ToList ();
+    return UserCard.Models.Where (a => a.UserId == userId && a.Card.KindEnum == kind).ToList ();
   }
 
   /// <summary>
