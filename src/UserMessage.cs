@@ -23,9 +23,8 @@ public class UserMessage : IModel
 		get
 		{
 			System.DateTime at = this.At;
-			// Only the day of the month is compared, so a message from the same date in an earlier
-			// month also counts as today.
-			return at.Day == Times.Now.Day;
+			// The whole calendar date is compared, so only a message from the current day counts as today.
+			return at.Date == Times.Now.Date;
 		}
 	}
 
