@@ -182,9 +182,9 @@ public class UserScout : IModel
       {
         DateTime begin = SpUpdatedAt.Value.AddSeconds(SpRecoverInterval * sp),
           end = SpUpdatedAt.Value.AddSeconds(SpRecoverInterval * (sp + 1));
-        // Both bounds are strict, so when Now falls exactly on an interval boundary no interval
-        // matches and the count runs on to the cap.
-        if (Times.Now > begin && Times.Now < end)
+        // The lower bound is inclusive and the upper strict, so a boundary instant belongs to the
+        // interval it starts.
+        if (Times.Now >= begin && Times.Now < end)
         {
           break;
         }
