@@ -299,7 +299,18 @@ public abstract class Data : IEnumerable,IEnumerable<Data>
         }
         else if (type.IsGenericType && typeof(Dictionary<,>).IsAssignableFrom(type.GetGenericTypeDefinition()))
         {
-            return ToObject();
+            if (type == typeof(Dictionary<string, object>))
+            {
+                return ToObject();
+            }
+            var typedDict = (IDictionary)Activator.CreateInstance(type);
+            var keyType = type.GetGenericArguments()[0];
+            var valueType = type.GetGenericArguments()[1];
+            foreach (var key in Keys)
+            {
+                typedDict.Add(System.Convert.ChangeType(key, keyType), this[key].Convert(valueType));
+            }
+            return typedDict;
         }
         else
         {
