@@ -106,6 +106,11 @@ public class WhAssetBundleManager2 : WhSingletonMonoBehaviour<WhAssetBundleManag
 		isLoading = true;
 		yield return www;
 
+		if (www.assetBundle == null) {
+			isLoading = false;
+			yield break;
+		}
+
 		if (texture != null) {
 			if (texture is UITexture) {
 				UITexture uiTexture = texture as UITexture;
@@ -240,6 +245,7 @@ public class WhAssetBundleManager2 : WhSingletonMonoBehaviour<WhAssetBundleManag
 			yield return new JsonData(new LazyJSONObject("{\"_errors\":\"ファイル保存エラーが発生しました\"}", false));
 			yield break;
 		}
+		yield return data;
 	}
 
 	bool tryAction(Action action) {
@@ -292,6 +298,13 @@ public class WhAssetBundleManager2 : WhSingletonMonoBehaviour<WhAssetBundleManag
 			yield break;
 		}
 		
+		Dictionary<string, int> parsedList = parseAssetBundleVersionListTxt(_AbVersionListTxtStr);
+		if(parsedList == null) {
+			_AbListResult = AbListResult.ErrorEncode;
+			yield break;
+		}
+		_AbVersionListDic = parsedList;
+
 		_AbListResult = AbListResult.Success;
 
 		// ループ抜け用
@@ -382,7 +395,7 @@ public class WhAssetBundleManager2 : WhSingletonMonoBehaviour<WhAssetBundleManag
 		AssetBundle ab = GetAssetBundleData(assetName);
 		if(ab != null) {
 			try {
-				T ret = ab.Load(assetName, typeof(T)) as T;
+				T ret = ab.Load(objAssetName, typeof(T)) as T;
 				return ret;
 			} catch(System.Exception ex) {
 				WhSingletonMonoBehaviour<WhLogManager>.Instance.LogError(TAG, ex.Message);
