@@ -33,9 +33,8 @@ public class WhCommon : MonoBehaviour
 			tr.parent = parent;
 		}
 		tr.localPosition = Vector3.zero;
-		// Euler(Vector3.one) is a 1-degree turn on each axis, unlike the identity rotation used by
-		// AddChild.
-		tr.localRotation = Quaternion.Euler(Vector3.one);
+		// Identity rotation, the same as used by AddChild.
+		tr.localRotation = Quaternion.identity;
 		tr.localScale = Vector3.one;
 
 		return res;
