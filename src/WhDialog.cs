@@ -65,30 +65,43 @@ public class WhDialog : MonoBehaviour
     /// <summary>OKダイアログ表示</summary>
     public void ShowOkDialog(string title, string message, string ok, WhCallBack.WhDialogCallBack callback)
     {
-        _ObjOkBtn.SetActive(true);
-        _ObjYesBtn.SetActive(false);
-        _ObjNoBtn.SetActive(false);
+        StartCoroutine(this.ShowAfter(() =>
+        {
+            _ObjOkBtn.SetActive(true);
+            _ObjYesBtn.SetActive(false);
+            _ObjNoBtn.SetActive(false);
 
-        _LblTitle.text = title;
-        _LblMessage.text = message;
-        _LblOkBtn.text = (!string.IsNullOrEmpty(ok)) ? ok : Localization.Localize("00003"); // ok
-
-        StartCoroutine(this.Show(callback));
+            _LblTitle.text = title;
+            _LblMessage.text = message;
+            _LblOkBtn.text = (!string.IsNullOrEmpty(ok)) ? ok : Localization.Localize("00003"); // ok
+        }, callback));
     }
 
     /// <summary>YesNoダイアログ表示</summary>
     public void ShowYesNoDialog(string title, string message, string yes, string no, WhCallBack.WhDialogCallBack callback)
     {
-        _ObjOkBtn.SetActive(false);
-        _ObjYesBtn.SetActive(true);
-        _ObjNoBtn.SetActive(true);
+        StartCoroutine(this.ShowAfter(() =>
+        {
+            _ObjOkBtn.SetActive(false);
+            _ObjYesBtn.SetActive(true);
+            _ObjNoBtn.SetActive(true);
 
-        _LblTitle.text = title;
-        _LblMessage.text = message;
-        _LblYesBtn.text = (!string.IsNullOrEmpty(yes)) ? yes : Localization.Localize("00004"); // yes
-        _LblNoBtn.text = (!string.IsNullOrEmpty(no)) ? no : Localization.Localize("00005"); // no
+            _LblTitle.text = title;
+            _LblMessage.text = message;
+            _LblYesBtn.text = (!string.IsNullOrEmpty(yes)) ? yes : Localization.Localize("00004"); // yes
+            _LblNoBtn.text = (!string.IsNullOrEmpty(no)) ? no : Localization.Localize("00005"); // no
+        }, callback));
+    }
 
-        StartCoroutine(this.Show(callback));
+    /** 表示中のダイアログが閉じてから内容を設定して表示 */
+    private IEnumerator ShowAfter(System.Action setup, WhCallBack.WhDialogCallBack callback)
+    {
+        while (this.Showing)
+        {
+            yield return 0;
+        }
+        setup();
+        yield return StartCoroutine(this.Show(callback));
     }
 
     /** Show */
