@@ -156,8 +156,8 @@ public class WhDialogManager : WhSingletonMonoBehaviour<WhDialogManager> {
     }
 
     /// <summary>
-    /// Shared by both panels and all instances; the custom-button setup never sets it, so the value
-    /// from the previous dialog stays.
+    /// Shared by both panels and all instances; the custom-button setup clears it, since its cancel
+    /// button runs no callback.
     /// </summary>
     static System.Action cancelAction = null;
     private void commonButtonSetting(GameObject panelObject, System.Action onClose) {
@@ -179,6 +179,8 @@ public class WhDialogManager : WhSingletonMonoBehaviour<WhDialogManager> {
     }
 
     private void commonButtonSetting(GameObject panelObject, UIButton customBtn, bool isExistCancelButton, System.Action action) {
+        cancelAction = null;
+
         Alert alert = panelObject.GetComponent<Alert>();
 
         alert.closeRoot.SetActive(false);
