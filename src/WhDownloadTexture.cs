@@ -17,6 +17,9 @@ public class WhDownloadTexture : MonoBehaviour
 
     private UITexture _UiTexture = null;
 
+    /** ダウンロードして設定したテクスチャ */
+    private Texture2D _DownloadedTexture = null;
+
     void Awake()
     {
         this._UiTexture = GetComponent<UITexture>();
@@ -61,6 +64,7 @@ public class WhDownloadTexture : MonoBehaviour
         // Compress(false) uses normal quality, not the slower high-quality compression.
         tex.Compress(false);
         this._UiTexture.mainTexture = tex;
+        this._DownloadedTexture = tex;
     }
 
     public void ClearTexture()
@@ -68,7 +72,15 @@ public class WhDownloadTexture : MonoBehaviour
         if (this._UiTexture.mainTexture != null)
         {
             // The old texture is unloaded before it is replaced.
-            Resources.UnloadAsset(this._UiTexture.mainTexture);
+            if (this._UiTexture.mainTexture == this._DownloadedTexture)
+            {
+                Destroy(this._DownloadedTexture);
+            }
+            else
+            {
+                Resources.UnloadAsset(this._UiTexture.mainTexture);
+            }
+            this._DownloadedTexture = null;
             this._UiTexture.mainTexture = null;
         }
     }
