@@ -157,9 +157,8 @@ public class WhDialog : MonoBehaviour
         {
             _TweenWindow = _ObjWindow.GetComponents<UITweener>();
         }
-        // GetComponents returns an array, so this is true once the lists are found, even empty
-        // ones.
-        return (_TweenMask != null && _TweenWindow != null);
+        // GetComponents returns an array, never null, so both lists need their show and hide tweens.
+        return (_TweenMask != null && _TweenMask.Length > INVISIBLE && _TweenWindow != null && _TweenWindow.Length > INVISIBLE);
     }
 
     /// <summary>OKボタンイベント処理</summary>
