@@ -190,6 +190,17 @@ public class GuildMemberTests : PlayerTest
 		Assert.Contains("POST /my_guilds/standup label=新ギルド", string.Join("\n", Requests()));
 		Assert.Equal("新しいギルドを設立しました。 ", Panel("30_DialogPanel").contentLabel.text);
 	}
+
+	[Fact]
+	public void J21_BackKeyClosesTheStandUpDialogWithoutTheEarlierDialogsCallback()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickStandUpButton", "click GuildMakeButton(Clone)", "type NewGuildNameLabel 新ギルド", "tap MakeGuildDialogPopup OnClickMakeGuild", "click close_closeBtn");
+		int from = GamePlayer.Server.Log.Count;
+		Run("tap GuildPage OnClickStandUpButton", "tap AndroidHardwareKeyManager OnBackPressed");
+		Assert.False(Panel("30_DialogPanel").gameObject.activeSelf);
+		Assert.False(Requested("guilds/show", from)); // the founding dialog's close reloaded the guild page
+	}
 }
 
 // The sample user alone in the guild they lead, as every user is after the tutorial; よそのギルド takes them in at once.
