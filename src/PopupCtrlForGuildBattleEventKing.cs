@@ -1095,7 +1095,7 @@ public class PopupCtrlForGuildBattleEventKing : GuildBattleCtrlBase
         }
         else if (skill.ActivateSwitchKindEnum == Skill.ACTIVATE_SWITCH_KIND.ForStunAlly)
         {
-            if (GuildDataManager.Instance.EnemyAllAlive())
+            if (GuildDataManager.Instance.AllyAllAlive())
             {
                 return failedReasonFlags | STATE_NOT_PROPERTY_CHECK_PASS;
             }
