@@ -798,7 +798,7 @@ public class PopupCtrl : GuildBattleCtrlBase
         // When the stored uses exceed the skill's cap, the uses already spent (availableNum -
         // usableNum) are taken from the cap instead. Example: cap 3, available 5, usable 4 gives 3
         // - (5 - 4) = 2.
-        if (usableNum > skill.MaxAvailableNum)
+        if (availableNum > skill.MaxAvailableNum)
         {
             return skill.MaxAvailableNum - (availableNum - usableNum);
         }
