@@ -242,8 +242,8 @@ public class HeaderCtrl : GuildBattleCtrlBase
 			TimeMinutes.gameObject.SetActive(true);
 			TimeSeconds.gameObject.SetActive(true);
 			TimeLossTime.SetActive(false);
-			// Only the Minutes and Seconds components are used, so any whole hours are not shown.
-			int minutes = (battle.EndAt - now).Minutes;
+			// Total minutes are shown, so hours fold into minutes; 1h05m12s left displays 65:12.
+			int minutes = (int)(battle.EndAt - now).TotalMinutes;
 			int seconds = (battle.EndAt - now).Seconds;
 			TimeMinutes.text = string.Format("{0:00}:", Mathf.Abs(minutes));
 			TimeSeconds.text = string.Format("{0:00}", Mathf.Abs(seconds));
