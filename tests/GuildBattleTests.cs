@@ -203,3 +203,18 @@ public class GuildBattleEventKingEndTests : PlayerTest
 		Assert.NotNull(Object.FindObjectOfType<GuildBattlePreparePage>());
 	}
 }
+
+// An ally is stunned: a skill for stunned allies (activate_switch_kind 12) is offered and sent.
+public class GuildBattleStunnedAllyTests : PlayerTest
+{
+	public GuildBattleStunnedAllyTests() : base(("init/reload.json", With("init/reload.json", d => Set(d, "skills", "activate_switch_kind", 12))),
+		("guild_battles/init.json", With("guild_battles/init.json", d => d["guild_battle"]["status"]["hp1"] = 0)), ("sub.json", With("sub.json", d => d["status"]["hp1"] = 0))) { }
+
+	[Fact]
+	public void J22_SkillForStunnedAlliesIsSentWhileAnAllyIsStunned()
+	{
+		GuildBattleTests.EnterBattle();
+		Run("tap PopupCtrl ShowAssaultPopup", "click SkillItemPrefab(Clone)", "wait 100");
+		Assert.Contains(Requests(), l => l.Contains("/guild_battles/action kind=Assault&skill_id=1&"));
+	}
+}
