@@ -218,3 +218,17 @@ public class GuildBattleStunnedAllyTests : PlayerTest
 		Assert.Contains(Requests(), l => l.Contains("/guild_battles/action kind=Assault&skill_id=1&"));
 	}
 }
+
+// Over an hour is left: the header counts the whole minutes down (90 minutes show as 89:59 at first).
+public class GuildBattleLongTests : PlayerTest
+{
+	public GuildBattleLongTests() : base(("guild_battles/init.json",
+		File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "guild_battles/init.json")).Replace("\"end_at\":\"{now+3600}\"", "\"end_at\":\"{now+5400}\""))) { }
+
+	[Fact]
+	public void J22_HeaderCountdownKeepsTheHours()
+	{
+		GuildBattleTests.EnterBattle();
+		Assert.Equal("89:", GameObject.Find("TimeMinutes").GetComponent<SpriteLabel>().text);
+	}
+}
