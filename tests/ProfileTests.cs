@@ -169,3 +169,19 @@ public class NewsLinkTests : PlayerTest
 		Assert.Contains(Requests(), l => l.Contains(" /my/update_push_info") && l.Contains("registration_id=token-123") && l.Contains("device_type=2"));
 	}
 }
+
+// users/show answers a user with no guild
+public class GuildlessProfileTests : PlayerTest
+{
+	public GuildlessProfileTests() : base(("users/show.json", With("users/show.json", d => { d["user"]["id"] = 7; d["user"].AsObject().Remove("guild_user"); }))) { }
+
+	[Fact]
+	public void J24_ProfileOfAUserWithoutAGuildIsShown()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickProfile");
+		ProfilePage page = Object.FindObjectOfType<ProfilePage>();
+		Assert.Equal("Friend", page.UserNameLabel.text);
+		Assert.False(page.GuildHeader.activeSelf);
+	}
+}
