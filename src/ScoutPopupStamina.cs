@@ -218,6 +218,7 @@ public class ScoutPopupStamina : BasePopup
 	private IEnumerator CheckCloseAnimation()
 	{
 		var loop = true;
+		yield return null;
 		while(loop) {
 			if (gameObject.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f) {
 				loop = false;	
