@@ -33,6 +33,7 @@ public class ScoutPopupTutorial : BasePopup {
 
 	private IEnumerator CheckCloseAnimation() {
 		var loop = true;
+		yield return null;
 		while(loop) {
 			if (gameObject.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f) {
 				loop = false;	
