@@ -198,18 +198,17 @@ public class GuildUser : IModel
 	
 	private DailyWantBack TodayWantBack()
     {
-        // Only the day of the month is compared, so an entry dated exactly one month earlier also
-        // counts as today. The first match wins.
-        return DailyWantBacks.Where(wb => wb.At.Day == Times.Now.Day)
+        // The whole calendar date is compared. The first match wins.
+        return DailyWantBacks.Where(wb => wb.At.Date == Times.Now.Date)
                           .FirstOrDefault();
     }
 
     private DailyWantBack TomorrowWantBack()
     {
-        // The day is taken after adding one day, so month ends roll over: on Jan 31 it matches
-        // entries dated on day 1.
-        var tomorrow = Times.Now.AddDays(1).Day;
-        return DailyWantBacks.Where(wb => wb.At.Day == tomorrow)
+        // The date is taken after adding one day, so month ends roll over: on Jan 31 it matches
+        // entries dated Feb 1.
+        var tomorrow = Times.Now.AddDays(1).Date;
+        return DailyWantBacks.Where(wb => wb.At.Date == tomorrow)
                           .FirstOrDefault();
     }
 
