@@ -84,3 +84,19 @@ public class ScoutLostTests : PlayerTest
 		Assert.Contains("ScoutPopupBuyDone(Clone) [ScoutPopupBuyDone]\n      m_HasGuillLabel \"15000\"\n      m_WillGuillLabel \"14900\"\n      m_OrbNameLabel \"アクア\"", GamePlayer.Show());
 	}
 }
+
+// A scout whose reply carries no card any more (the card is taken): the page still saves and goes home.
+public class ScoutTakenTests : PlayerTest
+{
+	public ScoutTakenTests() : base(("scout/scout.json", With("scout/scout.json", d => { d["result"]["user_scout_card"] = null; }))) { }
+
+	[Fact]
+	public void J06_ScoutReplyWithoutCardStillGoesHome()
+	{
+		ScoutTests.EnterEvent();
+		Run("tap ScoutPrepareFooter OnTouchScoutBtn", "wait 60", "tap ScoutScoutingFooter OnTouchUpLeftBtn", "wait 30",
+			"tap ScoutAttackUICtrl Event_DamageUIActive", "tap ScoutGionNormal Event_AnimationCallback", "wait 30",
+			"tap ScoutEnemyCtrl Event_ResultUIActive", "tap ScoutResultUICtrl Event_BackJudgeResultSelif", "wait 120");
+		Assert.Equal("HomeQuest", Application.loadedLevelName);
+	}
+}
