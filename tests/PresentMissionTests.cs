@@ -98,3 +98,19 @@ public class PresentUnitTests : PlayerTest
 		Assert.Contains("nameLabel \"ドラゴン\"\n          amountLabel \"1体\"", shown);
 	}
 }
+
+// A mission that gives no reward: its row is still drawn, and the list goes on to claim the other rewards.
+public class MissionWithoutRewardTests : PlayerTest
+{
+	public MissionWithoutRewardTests() : base(("init/reload.json", With("init/reload.json", d => { d["_reloads"]["mission_rewards"].AsArray().RemoveAt(3); }))) { }
+
+	[Fact]
+	public void J18_MissionWithoutRewardIsListed()
+	{
+		LogIn();
+		Run("tap HomeQuestPage OnClickHomeMission", "wait 200", "tap HomeBingoMissionPopup OpenNorlamMission");
+		for (int i = 0; i < 12 && !Requested("home/accept_all_mission_rewards"); i++) Run("tap StoryViewer Tap");
+		Assert.True(Requested("home/accept_all_mission_rewards"));
+		Assert.Contains("missionLabel \"ガチャを1回引こう\"", GamePlayer.Show());
+	}
+}
