@@ -91,6 +91,16 @@ public class DeckTests : PlayerTest
 		Assert.Equal(new[] { -2 }, Deck(true));
 	}
 
+	// a skill row leads to the orb grid of its holders (card 4), whose pick joins the deck
+	[Fact]
+	public void J14_CardPickedBySkillJoinsDeck()
+	{
+		OpenDeck();
+		Run("tap UserDeckCardCtrl OpenSelectFromSkill", "tap ListItemSkillCtrl OnClickDecide");
+		Pick(4);
+		Assert.True(Requested("decks/add_card no=0&user_card_id=4&"));
+	}
+
 	[Fact]
 	public void J14_SkillAddRemoveAutoAndDeckAutoAndUse()
 	{
