@@ -142,6 +142,17 @@ public class PowerupTests : PlayerTest
 		Assert.True(Object.FindObjectOfType<PowerupPage>().gameObject.activeInHierarchy);
 	}
 
+	// the auto-select picks orbs 5, 4, 3 (numbered 1..3); dropping 5 renumbers the rest from 1
+	[Fact]
+	public void J13_SellAutoSelectThenDeselectRenumbers()
+	{
+		OpenPowerup("OnClickSellCard");
+		Run("tap GridSelectCtrl OnShowAllSellectPopup", "tap AutoSellSelectSettingPopup OnClickR2", "tap AutoSellSelectSettingPopup OnClickEvoled", "tap AutoSellSelectSettingPopup OnClickHasSkill", "tap AutoSellSelectSettingPopup OnClickDecide");
+		Pick(5);
+		Assert.Contains("selectedNumLabel \"1\"", GamePlayer.Show().Split("001_Unit")[1]);
+		Assert.Contains("selectedNumLabel \"2\"", GamePlayer.Show().Split("002_Unit")[1]);
+	}
+
 	[Fact]
 	public void J13_BeastSellSendsChosenBeast()
 	{
