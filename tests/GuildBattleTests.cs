@@ -133,6 +133,39 @@ public class GuildBattleNoLogsTests : PlayerTest
 	}
 }
 
+// The server refuses the guild battle's first request: the page is not left, and Back works again.
+public class GuildBattleRefusedTests : PlayerTest
+{
+	public GuildBattleRefusedTests() : base(("my_guilds/histories.json", "{\"_errors\":[\"ただいま混み合っています\"]}")) { }
+
+	[Fact]
+	public void J22_RefusedEntryStaysHomeWithBackEnabled()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle");
+		Assert.Null(Object.FindObjectOfType<GuildBattlePreparePage>());
+		string show = GamePlayer.Show();
+		Assert.Contains("ただいま混み合っています", show);
+		Assert.DoesNotContain("backButtonDisable", show);
+	}
+}
+
+// A log with a reactive skill's damages (user ids to amounts): the log page still lists it.
+public class GuildBattleReactiveLogTests : PlayerTest
+{
+	public GuildBattleReactiveLogTests() : base(("guild_battles/logs.json", With("guild_battles/logs.json", d =>
+		d["logs"]["list"][0]["reactive_skills"] = JsonNode.Parse("[{\"guild_user_id\":1,\"level\":1,\"skill_id\":1,\"damages\":{\"1\":120}}]")))) { }
+
+	[Fact]
+	public void J22_LogWithReactiveSkillDamagesIsListed()
+	{
+		LogIn();
+		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle", "tap GuildBattlePreparePage OnClickBattleHistory",
+			"tap BattleResultItemCtrl OnClickDetail", "tap BattleResultDetailPopup OnClickShowBattleLog");
+		Assert.Contains("log_001 [BattleLogItemCtrl]", GamePlayer.Show());
+	}
+}
+
 // The king event is in term and the user's match is on: the header's guild battle button opens the king page (J23).
 public class GuildBattleEventKingTests : PlayerTest
 {
