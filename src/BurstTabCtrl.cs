@@ -64,7 +64,7 @@ public class BurstTabCtrl : CardBaseTabCtrl
 
 		// The lookup tests the rarity of Card.Find(EvolOrigin) but indexes by EvolOriginRarity;
 		// both are expected to give the same rarity.
-		if(baseUserUnit != null && BurstItems.ContainsKey(Card.Find((int)((UserCard)baseUserUnit).Card.EvolOrigin).Rarity)){
+		if(baseUserUnit != null && BurstItems.ContainsKey(Card.Find(((UserCard)baseUserUnit).Card.EvolOrigin).Rarity)){
 			burstUserItem = BurstItems[(int)((UserCard)baseUserUnit).Card.EvolOriginRarity];
 		}
 

@@ -162,7 +162,7 @@ public class GalleryView : MonoBehaviour {
 		// again later.
 		if (!gameObject.activeSelf)
 			return;
-		maxPage = (int)(scrollObject.transform.childCount);
+		maxPage = scrollObject.transform.childCount;
 
 		//0ページ目の際はUI更新もページめくりもしないように
 		if (maxPage == 0) {

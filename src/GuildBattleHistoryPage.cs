@@ -38,7 +38,7 @@ public class GuildBattleHistoryPage : GuildBasePage
 			yield return ( false );
 		} else {
 			// データベースを上書き
-			param[ "ParamKeyBeforeInitValue" ] = ( Data )returnData;
+			param[ "ParamKeyBeforeInitValue" ] = returnData;
 			// Hands the response to Init through the shared param table; Init reads this key and
 			// casts it back to Data.
 			yield return ( true );

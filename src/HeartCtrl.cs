@@ -353,7 +353,7 @@ public class HeartCtrl : GuildBattleCtrlBase
 		// 各フレームをアクティブに
         else if (beast != null)
         {
-            Beast.RARITY rarity = (Beast.RARITY)beast.RarityEnum;
+            Beast.RARITY rarity = beast.RarityEnum;
             PlayerDragonFrameR.SetActive(rarity == Beast.RARITY.R);
             PlayerDragonFrameSR.SetActive(rarity == Beast.RARITY.SR);
             // UR and LG share the same frame.
@@ -376,7 +376,7 @@ public class HeartCtrl : GuildBattleCtrlBase
 		// 各フレームをアクティブに
 		if (!activeTurnFlag && beast != null)
 		{
-            Beast.RARITY rarity = (Beast.RARITY)beast.RarityEnum;
+            Beast.RARITY rarity = beast.RarityEnum;
             EnemyDragonFrameR.SetActive(rarity == Beast.RARITY.R);
             EnemyDragonFrameSR.SetActive(rarity == Beast.RARITY.SR);
             EnemyDragonFrameUR.SetActive(rarity == Beast.RARITY.UR || rarity == Beast.RARITY.LG);

@@ -82,7 +82,7 @@ public class HelloPopup : BasePopup
 			helloUsers = (System.Collections.Generic.List<User>)param["helloUsers"];
 			// This list must not be null, since ForEach below calls on it; each entry's two point
 			// values must be non-null, because .Value is read.
-			_hellos = (System.Collections.Generic.List<UserHello>)(param["hellos"] as System.Collections.Generic.List<UserHello>);
+			_hellos = param["hellos"] as System.Collections.Generic.List<UserHello>;
 			_commentGachaP = (int)param["comment_gachap"];
 			_notYetComments = (int)param["not_yet_comments"];
 

@@ -697,7 +697,7 @@ public class PowerupTabCtrl : CardBaseTabCtrl
 					// then pushes it to the page, the cost labels and the eight slots in that
 					// order.
 					this.powerupFeedUserUnits = selectableUserCards;
-					this.powerupPage.UpdatePowerupFeedCards((List<UserCard>)this.powerupFeedUserUnits.ConvertAll(a => (UserCard)a));
+					this.powerupPage.UpdatePowerupFeedCards(this.powerupFeedUserUnits.ConvertAll(a => (UserCard)a));
 					this.UpdatePennyLabels();
 					this.UpdateFeeds();
 				}

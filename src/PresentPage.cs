@@ -196,7 +196,7 @@ public class PresentPage : BasePage {
     private void TabChangeCommon() {
         isDispAcceptedPresent = false;
         // Opens the page the slot had cached, or page 1 when the slot is empty.
-        pageNum = (int)CurrentPage();
+        pageNum = CurrentPage();
         PresentData();
     }
 

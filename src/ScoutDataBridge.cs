@@ -591,7 +591,7 @@ public class ScoutDataBridge : MonoBehaviour
 	public List<Story> GetGateStories ()
 	{
 		if (IsNeedGateStories ()) {
-			Setting.ScoutEvent.ShowedStoryEventId_Gate = (int)ScoutEvent.CurrentEvent ().Id;
+			Setting.ScoutEvent.ShowedStoryEventId_Gate = ScoutEvent.CurrentEvent ().Id;
 			return ScoutEvent.CurrentEvent ().GateStories.Select (a => new Story (a)).ToList ();
 		}
 		return null;

@@ -249,7 +249,7 @@ public class UserDeck : IModel
 		if (this.UserDeckHearts != null){
 			// Beasts without a heart are skipped. Hearts are matched by HeartId, so two beasts
 			// carrying the same heart kind are both returned.
-			return UserBeasts.Select(a => a.UserBeastHeart).Where(a => a==null ? false : this.UserDeckHearts.Select(udh => (Int32)udh.HeartId).Contains((Int32)a.HeartId)).ToList();
+			return UserBeasts.Select(a => a.UserBeastHeart).Where(a => a==null ? false : this.UserDeckHearts.Select(udh => udh.HeartId).Contains(a.HeartId)).ToList();
 		}
 		else {
 			return new List<UserBeastHeart>();
