@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 
-// J14 deck editing, J15 status allocation, J16 skill dictionary: from home through the powerup top page.
+// Deck editing, status allocation, skill dictionary: from home through the powerup top page.
 public class DeckTests : PlayerTest
 {
 	internal static void OpenDeck() { LogIn(); Run("tap CommonFooterCtrl OnClickPowerup", "tap PowerupTopPage OnClickDeck"); }

@@ -166,7 +166,7 @@ public class GuildBattleReactiveLogTests : PlayerTest
 	}
 }
 
-// The king event is in term and the user's match is on: the header's guild battle button opens the king page (J23).
+// The king event is in term and the user's match is on: the header's guild battle button opens the king page.
 public class GuildBattleEventKingTests : PlayerTest
 {
 	public GuildBattleEventKingTests() : base(("init/reload.json", With("init/reload.json", d => Doc(d, true))), ("home/init.json", With("home/init.json", d => Doc(d, false))), ("guild_battles/init.json", With("guild_battles/init.json", Init))) { }

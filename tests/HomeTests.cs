@@ -1,4 +1,4 @@
-// J04, J05, J19, J29: home field, boss battle, login bonus, event panels.
+// Home field, boss battle, login bonus, event panels.
 using System;
 using System.Collections;
 using System.Linq;

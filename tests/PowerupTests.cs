@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
 
-// J13 powerup/evolution/burst/inheritance/sell, J16 dictionary: from home through the footer.
+// Powerup/evolution/burst/inheritance/sell, dictionary: from home through the footer.
 public class PowerupTests : PlayerTest
 {
 	static void Pick(int id, bool beast = false)

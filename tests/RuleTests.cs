@@ -1,4 +1,4 @@
-// The rules the jobs rest on: the reply checks of the network layer, model loading, coroutines, history, the slime tamper check.
+// The rules the game rests on: the reply checks of the network layer, model loading, coroutines, history, the slime tamper check.
 using System;
 using System.Collections;
 using System.Collections.Generic;

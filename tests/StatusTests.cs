@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
 
-// J15 status allocation, J16 skill dictionary. The sample user has no points: this variant gives 3 (deck cost 15).
+// Status allocation, skill dictionary. The sample user has no points: this variant gives 3 (deck cost 15).
 public class StatusTests : PlayerTest
 {
 	internal static string Users(string path)
