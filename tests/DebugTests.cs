@@ -25,7 +25,7 @@ public class DebugTests : PlayerTest, IDisposable
 	}
 
 	[Fact]
-	public void J19_DebugButtonsShowOnlyWithTheirSwitches()
+	public void DebugButtonsShowOnlyWithTheirSwitches()
 	{
 		string[] buttons = { "ForceTutorialStartButton", "SelectUserIdButton", "SelectUrlButton" };
 		Assert.All(buttons, b => Assert.DoesNotContain(b, GamePlayer.Show()));
@@ -34,7 +34,7 @@ public class DebugTests : PlayerTest, IDisposable
 	}
 
 	[Fact]
-	public void J19_SelectUserIdLogsInAsTheChosenTestUser()
+	public void SelectUserIdLogsInAsTheChosenTestUser()
 	{
 		SwitchOn("CanSelectUserId");
 		Run("tap TitlePage SelectUserIdAndStart");
@@ -48,7 +48,7 @@ public class DebugTests : PlayerTest, IDisposable
 	}
 
 	[Fact]
-	public void J19_InputUrlSendsTheNextRequestToThatServer()
+	public void InputUrlSendsTheNextRequestToThatServer()
 	{
 		var other = new StandInServer(StandInServer.DefaultDataDir, 0);
 		other.Start();
@@ -67,7 +67,7 @@ public class DebugTests : PlayerTest, IDisposable
 	}
 
 	[Fact]
-	public void J19_ForceTutorialStartForgetsTheUser()
+	public void ForceTutorialStartForgetsTheUser()
 	{
 		Setting.User.UserKey = SampleUserKey;
 		Setting.User.TutorialProgress = TutorialData.TutorialProgress.HomeQuest;
@@ -81,7 +81,7 @@ public class DebugTests : PlayerTest, IDisposable
 	}
 
 	[Fact]
-	public void J30_MovieIsDownloadedEncryptedAndDecryptedOnHomeEntry()
+	public void MovieIsDownloadedEncryptedAndDecryptedOnHomeEntry()
 	{
 		LogIn();
 		Assert.True(Requested("asset_bundle/movie/movie_0001_01/movie_0001.mp4"));

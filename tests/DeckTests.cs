@@ -37,7 +37,7 @@ public class DeckTests : PlayerTest
 	}
 
 	[Fact]
-	public void J14_CardAddReplaceAndLeaderSendChosenIdsAndShowServerDeck()
+	public void CardAddReplaceAndLeaderSendChosenIdsAndShowServerDeck()
 	{
 		OpenDeck();
 		Row("_02");
@@ -56,7 +56,7 @@ public class DeckTests : PlayerTest
 	}
 
 	[Fact]
-	public void J14_SortDecidedInPopupReordersGridRows()
+	public void SortDecidedInPopupReordersGridRows()
 	{
 		OpenDeck();
 		Row("03_card");
@@ -66,7 +66,7 @@ public class DeckTests : PlayerTest
 	}
 
 	[Fact]
-	public void J14_BeastAddRemoveLeaderAndHeartRemoveAuto()
+	public void BeastAddRemoveLeaderAndHeartRemoveAuto()
 	{
 		OpenDeck();
 		Run("tap UserDeckCardCtrl OpenBeastSelect");
@@ -93,7 +93,7 @@ public class DeckTests : PlayerTest
 
 	// a skill row leads to the orb grid of its holders (card 4), whose pick joins the deck
 	[Fact]
-	public void J14_CardPickedBySkillJoinsDeck()
+	public void CardPickedBySkillJoinsDeck()
 	{
 		OpenDeck();
 		Run("tap UserDeckCardCtrl OpenSelectFromSkill", "tap ListItemSkillCtrl OnClickDecide");
@@ -102,7 +102,7 @@ public class DeckTests : PlayerTest
 	}
 
 	[Fact]
-	public void J14_SkillAddRemoveAutoAndDeckAutoAndUse()
+	public void SkillAddRemoveAutoAndDeckAutoAndUse()
 	{
 		OpenDeck();
 		Run("tap UserDeckSkillCtrl AddSkill");
@@ -150,7 +150,7 @@ public class DeckRemoveAndHeartTests : PlayerTest
 		}))) { }
 
 	[Fact]
-	public void J14_CardRemoveAndHeartAddSendChosenIdsAndShowServerDeck()
+	public void CardRemoveAndHeartAddSendChosenIdsAndShowServerDeck()
 	{
 		DeckTests.OpenDeck();
 		DeckTests.Row("_02", remove: true);

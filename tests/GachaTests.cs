@@ -6,7 +6,7 @@ public class GachaTests : PlayerTest
 	static string WebUrl() { return Object.FindObjectsOfType<UniWebView>().Last().url; }
 
 	[Fact]
-	public void J07_FooterGachaDrawRevealsUnitThenResultPage()
+	public void FooterGachaDrawRevealsUnitThenResultPage()
 	{
 		LogIn();
 		Run("tap CommonFooterCtrl OnClickGacha");
@@ -54,7 +54,7 @@ public class GachaDartTests : GachaVariantTest
 	public GachaDartTests() : base("dart_gacha", "{\"max_step\":4,\"hit_effect_id\":7,\"stock_effect_ids\":[5,6,8],\"board_effects\":[{\"rarity\":1,\"effect_id\":7,\"sort_order\":1}]}") { }
 
 	[Fact]
-	public void J08_DartLastStepShowsStepUiThenResultPage()
+	public void DartLastStepShowsStepUiThenResultPage()
 	{
 		DrawAndReveal();
 		Assert.NotNull(Object.FindObjectOfType<DartsGetStockCtrl>());
@@ -69,7 +69,7 @@ public class GachaDartStepTests : GachaVariantTest
 	public GachaDartStepTests() : base("dart_gacha", "{\"max_step\":4,\"hit_effect_id\":7,\"stock_effect_ids\":[5],\"board_effects\":[" + string.Join(",", Enumerable.Range(1, 12).Select(i => "{\"rarity\":" + (i % 3 + 1) + ",\"effect_id\":" + i + ",\"sort_order\":" + i + "}")) + "]}") { }
 
 	[Fact]
-	public void J08_DartBoardTouchHitsPrizeThenResultPage()
+	public void DartBoardTouchHitsPrizeThenResultPage()
 	{
 		DrawAndReveal();
 		Run("touch", "wait 400", "touch 0 0", "wait 100");
@@ -86,7 +86,7 @@ public class GachaScratchTests : GachaVariantTest
 	public GachaScratchTests() : base("scratch_gacha", "{\"has_point\":100,\"total_point\":320,\"next_fever_need_point\":500,\"sheet\":{\"rank\":2,\"get_points\":[50],\"get_point_ranks\":[2]}}") { }
 
 	[Fact]
-	public void J09_ScratchTouchOnMaskAddsPointsThenResultPage()
+	public void ScratchTouchOnMaskAddsPointsThenResultPage()
 	{
 		DrawAndReveal();
 		Run("touch", "wait 300", "touch 0 0", "wait 100");
@@ -129,7 +129,7 @@ public class GachaWonderTests : GachaVariantTest
 	public GachaWonderTests() : base("wonder_gacha", "{\"hit_items\":[{\"card_id\":4,\"rarity\":1}],\"box\":[{\"card_id\":4,\"rarity\":1,\"limit_count\":1,\"remain_count\":1},{\"item_id\":11,\"rarity\":4,\"limit_count\":50,\"remain_count\":30}]}") { }
 
 	[Fact]
-	public void J10_WonderDrumCountsDownHitsThenResultPage()
+	public void WonderDrumCountsDownHitsThenResultPage()
 	{
 		DrawAndReveal();
 		Run("touch", "wait 300", "tap WonderGachaLotteryMachine StartSEGaraGara", "tap WonderGachaLotteryMachine StopedRoll", "wait 300");
@@ -146,7 +146,7 @@ public class GachaStampTests : GachaVariantTest
 	public GachaStampTests() : base("stamp_gacha", "{\"current_step\":3,\"rewards\":[{\"rank\":1,\"step\":3,\"item_id\":11,\"amount\":1}]}") { }
 
 	[Fact]
-	public void J11_StampCardOpensBoxThenResultPage()
+	public void StampCardOpensBoxThenResultPage()
 	{
 		DrawAndReveal();
 		Run("touch", "wait 300");
@@ -163,7 +163,7 @@ public class GachaLotteryTests : GachaVariantTest
 	public GachaLotteryTests() : base("lottery_gacha", "{\"hit_items\":[{\"card_id\":4,\"rarity\":2}]}") { }
 
 	[Fact]
-	public void J12_LotterySlimeSlashOpensBoxThenResultPage()
+	public void LotterySlimeSlashOpensBoxThenResultPage()
 	{
 		DrawAndReveal();
 		Run("touch", "wait 300", "touch", "wait 300");

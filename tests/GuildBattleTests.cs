@@ -19,7 +19,7 @@ public class GuildBattleTests : PlayerTest
 	}
 
 	[Fact]
-	public void J22_BattleSkillHeartAndCheerAreSentAndRepliesShown()
+	public void BattleSkillHeartAndCheerAreSentAndRepliesShown()
 	{
 		EnterBattle();
 		PubSubAnswered();
@@ -52,7 +52,7 @@ public class GuildBattleTwoSkillsTests : PlayerTest
 	public GuildBattleTwoSkillsTests() : base(("init/reload.json", With("init/reload.json", d => { Set(d, "user_deck_skills", "skill_id", 4); Set(d, "user_deck_skills", "line", 1); }))) { }
 
 	[Fact]
-	public void J22_AssaultPageListsTwoSkillsAndSendsTheChosenOne()
+	public void AssaultPageListsTwoSkillsAndSendsTheChosenOne()
 	{
 		GuildBattleTests.EnterBattle();
 		Run("tap PopupCtrl ShowAssaultPopup");
@@ -71,7 +71,7 @@ public class GuildBattleEndTests : PlayerTest
 		File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "guild_battles/init.json")).Replace("\"end_at\":\"{now+3600}\"", "\"end_at\":\"{now-1}\""))) { }
 
 	[Fact]
-	public void J22_BattleEndGoesBackToThePreparePage()
+	public void BattleEndGoesBackToThePreparePage()
 	{
 		GuildBattleTests.EnterBattle();
 		Assert.Null(Object.FindObjectOfType<GuildBattlePage>());
@@ -86,7 +86,7 @@ public class GuildBattleNoApTests : PlayerTest
 	public GuildBattleNoApTests() : base(("home/init.json", With("home/init.json", d => Set(d, "users", "ap", 0)))) { }
 
 	[Fact]
-	public void J22_SkillWithoutApIsRefusedAndRecoverPopupRecovers()
+	public void SkillWithoutApIsRefusedAndRecoverPopupRecovers()
 	{
 		GuildBattleTests.EnterBattle();
 		Run("tap PopupCtrl ShowAssaultPopup", "click SkillItemPrefab(Clone)");
@@ -102,7 +102,7 @@ public class GuildBattleNoApTests : PlayerTest
 public class GuildBattleHistoryTests : PlayerTest
 {
 	[Fact]
-	public void J22_HistoryAndLogPagesListWhatTheServerSent()
+	public void HistoryAndLogPagesListWhatTheServerSent()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle", "tap GuildBattlePreparePage OnClickBattleHistory");
@@ -122,7 +122,7 @@ public class GuildBattleNoLogsTests : PlayerTest
 	public GuildBattleNoLogsTests() : base(("guild_battles/logs.json", "{\"logs\":{\"list\":[],\"total_pages\":1,\"total_count\":0,\"current_page\":1}}")) { }
 
 	[Fact]
-	public void J22_NoLogsKeepsTheDetailPopupWithAnAlert()
+	public void NoLogsKeepsTheDetailPopupWithAnAlert()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle", "tap GuildBattlePreparePage OnClickBattleHistory",
@@ -139,7 +139,7 @@ public class GuildBattleRefusedTests : PlayerTest
 	public GuildBattleRefusedTests() : base(("my_guilds/histories.json", "{\"_errors\":[\"ただいま混み合っています\"]}")) { }
 
 	[Fact]
-	public void J22_RefusedEntryStaysHomeWithBackEnabled()
+	public void RefusedEntryStaysHomeWithBackEnabled()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle");
@@ -157,7 +157,7 @@ public class GuildBattleReactiveLogTests : PlayerTest
 		d["logs"]["list"][0]["reactive_skills"] = JsonNode.Parse("[{\"guild_user_id\":1,\"level\":1,\"skill_id\":1,\"damages\":{\"1\":120}}]")))) { }
 
 	[Fact]
-	public void J22_LogWithReactiveSkillDamagesIsListed()
+	public void LogWithReactiveSkillDamagesIsListed()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle", "tap GuildBattlePreparePage OnClickBattleHistory",
@@ -197,7 +197,7 @@ public class GuildBattleEventKingTests : PlayerTest
 	}
 
 	[Fact]
-	public void J23_KingPageSendsSkillHeartAndSpecialAsActionKing()
+	public void KingPageSendsSkillHeartAndSpecialAsActionKing()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle", "wait 30");
@@ -228,7 +228,7 @@ public class GuildBattleEventKingEndTests : PlayerTest
 		("guild_battles/init.json", With("guild_battles/init.json", GuildBattleEventKingTests.Init).Replace("\"end_at\":\"{now+3600}\"", "\"end_at\":\"{now-1}\""))) { }
 
 	[Fact]
-	public void J23_KingBattleEndGoesBackToThePreparePage()
+	public void KingBattleEndGoesBackToThePreparePage()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle", "wait 30");
@@ -244,7 +244,7 @@ public class GuildBattleStunnedAllyTests : PlayerTest
 		("guild_battles/init.json", With("guild_battles/init.json", d => d["guild_battle"]["status"]["hp1"] = 0)), ("sub.json", With("sub.json", d => d["status"]["hp1"] = 0))) { }
 
 	[Fact]
-	public void J22_SkillForStunnedAlliesIsSentWhileAnAllyIsStunned()
+	public void SkillForStunnedAlliesIsSentWhileAnAllyIsStunned()
 	{
 		GuildBattleTests.EnterBattle();
 		Run("tap PopupCtrl ShowAssaultPopup", "click SkillItemPrefab(Clone)", "wait 100");
@@ -259,7 +259,7 @@ public class GuildBattleLongTests : PlayerTest
 		File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "guild_battles/init.json")).Replace("\"end_at\":\"{now+3600}\"", "\"end_at\":\"{now+5400}\""))) { }
 
 	[Fact]
-	public void J22_HeaderCountdownKeepsTheHours()
+	public void HeaderCountdownKeepsTheHours()
 	{
 		GuildBattleTests.EnterBattle();
 		Assert.Equal("89:", GameObject.Find("TimeMinutes").GetComponent<SpriteLabel>().text);

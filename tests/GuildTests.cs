@@ -10,7 +10,7 @@ public class GuildTests : PlayerTest
 	}
 
 	[Fact]
-	public void J21_GuildPageListsMembersInEachSortOrderAndExpels()
+	public void GuildPageListsMembersInEachSortOrderAndExpels()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage ChangeTabMember");
@@ -35,7 +35,7 @@ public class GuildTests : PlayerTest
 	static T Find<T>(System.Func<T, bool> f) where T : Object { return Object.FindObjectsOfType<T>().Last(f); }
 
 	[Fact]
-	public void J21_MasterIsPassedToTheChosenMember()
+	public void MasterIsPassedToTheChosenMember()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickGuildMasterChangeButton");
@@ -49,7 +49,7 @@ public class GuildTests : PlayerTest
 	}
 
 	[Fact]
-	public void J21_RequestsAreRefusedRecruitingAndUserSearchRun()
+	public void RequestsAreRefusedRecruitingAndUserSearchRun()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickGuildSearchButton", "tap GuildSearchTopPage OnClickRequesteds", "tap ListItemMemberCtrl OnClickRequestDenyButton");
@@ -69,7 +69,7 @@ public class GuildTests : PlayerTest
 	}
 
 	[Fact]
-	public void J21_GuildTrophyIsSetAsDecoration()
+	public void GuildTrophyIsSetAsDecoration()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickTrophy", "tap ListItemDecorationCtrl OnClickSelectButton");
@@ -78,7 +78,7 @@ public class GuildTests : PlayerTest
 	}
 
 	[Fact]
-	public void J21_GuildChatSendsTheTypedMessage()
+	public void GuildChatSendsTheTypedMessage()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage ChangeTabTalk");
@@ -88,7 +88,7 @@ public class GuildTests : PlayerTest
 	}
 
 	[Fact]
-	public void J21_BattleChatShowsPubSubMessagesAndSendsAStamp()
+	public void BattleChatShowsPubSubMessagesAndSendsAStamp()
 	{
 		GuildBattleTests.EnterBattle();
 		GuildBattleTests.PubSubAnswered();
@@ -101,7 +101,7 @@ public class GuildTests : PlayerTest
 	}
 
 	[Fact]
-	public void J21_MasterOfAGuildWithMembersCannotJoinAnother()
+	public void MasterOfAGuildWithMembersCannotJoinAnother()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickGuildSearchButton", "tap GuildSearchTopPage OnClickGuildSearch");
@@ -112,7 +112,7 @@ public class GuildTests : PlayerTest
 	}
 
 	[Fact]
-	public void J21_TalkPollAddsOnlyMessagesNewerThanTheNewestHeld()
+	public void TalkPollAddsOnlyMessagesNewerThanTheNewestHeld()
 	{
 		LogIn();
 		var talk = new GameObject("TalkDataManager").AddComponent<TalkDataManager>();
@@ -126,7 +126,7 @@ public class GuildTests : PlayerTest
 	}
 
 	[Fact]
-	public void J22_PreparePageShowsMatchScheduleAndHistory()
+	public void PreparePageShowsMatchScheduleAndHistory()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenuGuildBattle");
@@ -153,7 +153,7 @@ public class GuildMemberTests : PlayerTest
 	}))) { }
 
 	[Fact]
-	public void J21_APositionIsGivenAndTaken()
+	public void APositionIsGivenAndTaken()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickPositionButton", "tap PositionPage ChangeTabNoAppointment",
@@ -167,7 +167,7 @@ public class GuildMemberTests : PlayerTest
 	}
 
 	[Fact]
-	public void J21_AMemberSearchesAndAppliesToAGuild()
+	public void AMemberSearchesAndAppliesToAGuild()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickGuildSearchButton", "tap GuildSearchTopPage OnClickGuildSearch", "tap GuildSearchItem PushApplyButton");
@@ -179,7 +179,7 @@ public class GuildMemberTests : PlayerTest
 	}
 
 	[Fact]
-	public void J21_MakeGuildRefusesAnEmptyNameAndSendsATypedOne()
+	public void MakeGuildRefusesAnEmptyNameAndSendsATypedOne()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickStandUpButton", "click GuildMakeButton(Clone)", "tap MakeGuildDialogPopup OnClickMakeGuild");
@@ -192,7 +192,7 @@ public class GuildMemberTests : PlayerTest
 	}
 
 	[Fact]
-	public void J21_BackKeyClosesTheStandUpDialogWithoutTheEarlierDialogsCallback()
+	public void BackKeyClosesTheStandUpDialogWithoutTheEarlierDialogsCallback()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickToGuild", "tap GuildPage OnClickStandUpButton", "click GuildMakeButton(Clone)", "type NewGuildNameLabel 新ギルド", "tap MakeGuildDialogPopup OnClickMakeGuild", "click close_closeBtn");
@@ -211,7 +211,7 @@ public class GuildSoloTests : PlayerTest
 		("guilds/show.json", With("guilds/show.json", d => { d["guild"]["id"] = 5; d["guild"]["label"] = "よそのギルド"; }))) { }
 
 	[Fact]
-	public void J21_ALoneLeaderSearchesFromHomeAndJoinsAGuild()
+	public void ALoneLeaderSearchesFromHomeAndJoinsAGuild()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickGuildSearch", "tap GuildSearchTopPage OnClickGuildSearch", "tap GuildSearchItem PushApplyButton", "click decideCancel_decideBtn");

@@ -17,7 +17,7 @@ public class HomeLoginBonusTests : PlayerTest
 	}))) { }
 
 	[Fact]
-	public void J19_J29_LoginBonusAndCapturePanelShowOnHome()
+	public void LoginBonusAndCapturePanelShowOnHome()
 	{
 		LogIn();
 		Assert.NotNull(Object.FindObjectOfType<LoginBonusPopup>());
@@ -33,7 +33,7 @@ public class HomeLoginBonusTests : PlayerTest
 public class HomeTests : PlayerTest
 {
 	[Fact]
-	public void J04_SlimePowerupAndDropRateShowTheServersRows()
+	public void SlimePowerupAndDropRateShowTheServersRows()
 	{
 		LogIn();
 		Run("tap HomeQuestPage OnClickDevil", "wait 100", "tap HomeDevilPopup OnClickTabSlime", "tap InfoItemSlimeCtrl OnClickPowerup", "tap ConfirmUseHomePointPopup OnClickUseHomePoint", "wait 100");
@@ -45,7 +45,7 @@ public class HomeTests : PlayerTest
 	}
 
 	[Fact]
-	public void J04_FooterHomeMenuOpensAndClosesAndStaminaRecovers()
+	public void FooterHomeMenuOpensAndClosesAndStaminaRecovers()
 	{
 		LogIn();
 		// The buttons' tweens end with EndTween (their finish hook in the prefab: tapped)
@@ -57,7 +57,7 @@ public class HomeTests : PlayerTest
 	}
 
 	[Fact]
-	public void J04_AreaTurnsRightByItsButtonAndBackBySwipe()
+	public void AreaTurnsRightByItsButtonAndBackBySwipe()
 	{
 		LogIn();
 		Run("click ButtonRight", "wait 300");
@@ -70,7 +70,7 @@ public class HomeTests : PlayerTest
 	}
 
 	[Fact]
-	public void J04_PowderSlimesAreHuntedAndGetItemsSendsTheSavedAmounts()
+	public void PowderSlimesAreHuntedAndGetItemsSendsTheSavedAmounts()
 	{
 		LogIn();
 		Run("tap HomeQuestPage OnClickPowder", "tap UseSlimePowderPopup OnClickUseButton", "wait 600");
@@ -93,7 +93,7 @@ public class HomeTests : PlayerTest
 	}
 
 	[Fact]
-	public void J05_BossSeekPlaysTheResultAndReturnsHome()
+	public void BossSeekPlaysTheResultAndReturnsHome()
 	{
 		LogIn();
 		Run("tap HomeQuestPage OnClickBoss", "tap HomeBossSelectPage OnClickSearchBoss");
@@ -113,7 +113,7 @@ public class HomeChaseTests : PlayerTest
 	public HomeChaseTests() : base(("home/init.json", With("home/init.json", d => Set(d, "user_bosses", "marked", true))), ("init/reload.json", With("init/reload.json", d => Set(d, "bosses", "combat_min", 60000000)))) { }
 
 	[Fact]
-	public void J05_ChaseGiveUpAndNoOrbPopup()
+	public void ChaseGiveUpAndNoOrbPopup()
 	{
 		LogIn();
 		Run("tap HomeQuestPage OnClickBoss", "tap HomeBossSelectPage OnClickedAddMemberButton");
@@ -155,7 +155,7 @@ public class HomeRankingPanelTests : HomeEventPanelTest
 	public HomeRankingPanelTests() : base(("guild_ranking_battles", Term)) { }
 
 	[Fact]
-	public void J29_RankingBattlePanelOpensItsPage()
+	public void RankingBattlePanelOpensItsPage()
 	{
 		PanelOpens<GuildRankingBattleComponent>("_GuildRankingBattleInfoButton", "OnGuildRankingBattleInfoButton", "/guild_ranking_battle/index");
 		Assert.Null(Object.FindObjectOfType<GuildRankingBattleWithEventKingComponent>());
@@ -167,7 +167,7 @@ public class HomeSpecialRulePanelTests : HomeEventPanelTest
 	public HomeSpecialRulePanelTests() : base(("guild_battle_events", Term), ("guild_ranking_battles", Term)) { }
 
 	[Fact]
-	public void J29_SpecialRulePanelBeatsRankingAndOpensItsPage()
+	public void SpecialRulePanelBeatsRankingAndOpensItsPage()
 	{
 		PanelOpens<SpecialRuleBattleComponent>("_SpecialRuleBattleInfoButton", "OnSpecialRuleBattleInfoButton", "/guild_battle_event/index");
 		Assert.Null(Object.FindObjectOfType<GuildRankingBattleComponent>());
@@ -179,7 +179,7 @@ public class HomeRankingWithKingPanelTests : HomeEventPanelTest
 	public HomeRankingWithKingPanelTests() : base(("guild_ranking_battles", Term), ("guild_battle_event_kings", Term)) { }
 
 	[Fact]
-	public void J29_RankingWithOpenKingShowsTheCombinedPanel()
+	public void RankingWithOpenKingShowsTheCombinedPanel()
 	{
 		// WebViewPage swaps the combined URL for the ranking index
 		PanelOpens<GuildRankingBattleWithEventKingComponent>("_GuildRankingBattleWithEventKingInfoButton", "OnGuildRankingBattleWithEventKingInfoButton", "/guild_ranking_battle/index");
@@ -191,7 +191,7 @@ public class HomeKingPanelTests : HomeEventPanelTest
 	public HomeKingPanelTests() : base(("guild_battle_event_kings", Term)) { }
 
 	[Fact]
-	public void J29_KingPanelAndBattleButtonOpenTheKingPage()
+	public void KingPanelAndBattleButtonOpenTheKingPage()
 	{
 		PanelOpens<GuildBattleEventKingComponent>("_GuildBattleKingInfoButton", "OnGuildBattleKingInfoButton", "/guild_battle_event_king/index");
 		// Out of battle, home's battle button leads to the same page instead of the prepare page
@@ -207,7 +207,7 @@ public class HomeBannerTests : PlayerTest
 	public HomeBannerTests() : base(("home/init.json", With("home/init.json", d => d["banners"] = JsonNode.Parse("[{\"id\":7,\"kind\":10,\"page_name\":\"present\",\"image_url\":\"banner_present\",\"weight\":1,\"publish_from\":\"{now-3600}\",\"publish_to\":\"{now+3600}\"}]")))) { }
 
 	[Fact]
-	public void J29_HomeBannerFromHomeInitOpensItsPage()
+	public void HomeBannerFromHomeInitOpensItsPage()
 	{
 		LogIn();
 		Assert.Equal(7, HomeBanner.SamplePublished().Id);
@@ -231,7 +231,7 @@ public class HomeKingInBattleTests : PlayerTest
 		("home/init.json", With("home/init.json", InBattle))) { }
 
 	[Fact]
-	public void J29_KingInBattleHidesTheInfoButtonAndOpensTheEventPage()
+	public void KingInBattleHidesTheInfoButtonAndOpensTheEventPage()
 	{
 		LogIn();
 		Assert.True(User.Me.InBattle);

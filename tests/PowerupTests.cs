@@ -16,7 +16,7 @@ public class PowerupTests : PlayerTest
 	static void OpenPowerup(string tab) { LogIn(); Run("tap CommonFooterCtrl OnClickPowerup", "tap PowerupTopPage " + tab); }
 
 	[Fact]
-	public void J13_CardPowerupWithAutoFeedsShowsCostThenServerLevel()
+	public void CardPowerupWithAutoFeedsShowsCostThenServerLevel()
 	{
 		OpenPowerup("OnClickPowerupCard");
 		Run("tap PowerupTabCtrl OnClickSelectBase");
@@ -35,7 +35,7 @@ public class PowerupTests : PlayerTest
 	}
 
 	[Fact]
-	public void J13_PowerupWithoutFeedIsRefused()
+	public void PowerupWithoutFeedIsRefused()
 	{
 		OpenPowerup("OnClickPowerupCard");
 		Run("tap PowerupTabCtrl OnClickPowerup");
@@ -48,7 +48,7 @@ public class PowerupTests : PlayerTest
 	}
 
 	[Fact]
-	public void J13_EvolutionByFeedsSendsChosenIds()
+	public void EvolutionByFeedsSendsChosenIds()
 	{
 		OpenPowerup("OnClickPowerupCard");
 		Run("tap PowerupPage ChangeTabEvolution", "tap EvolTabCtrl OnClickSelectBase");
@@ -59,7 +59,7 @@ public class PowerupTests : PlayerTest
 	}
 
 	[Fact]
-	public void J13_BurstSendsCardItemAndAmount()
+	public void BurstSendsCardItemAndAmount()
 	{
 		OpenPowerup("OnClickPowerupCard");
 		Run("tap PowerupPage ChangeTabBurst", "tap BurstTabCtrl OnClickSelectBase");
@@ -70,7 +70,7 @@ public class PowerupTests : PlayerTest
 	}
 
 	[Fact]
-	public void J13_InheritanceSendsBaseAndSkill()
+	public void InheritanceSendsBaseAndSkill()
 	{
 		OpenPowerup("OnClickPowerupCard");
 		Run("tap PowerupPage ChangeTabInherit", "tap InheritTabCtrl OnClickSelectBase");
@@ -83,7 +83,7 @@ public class PowerupTests : PlayerTest
 	}
 
 	[Fact]
-	public void J13_BeastPowerupShowsServerLevel()
+	public void BeastPowerupShowsServerLevel()
 	{
 		OpenPowerup("OnClickPowerupBeast");
 		Run("tap BeastPowerupTabCtrl OnClickSelectBase");
@@ -95,7 +95,7 @@ public class PowerupTests : PlayerTest
 	}
 
 	[Fact]
-	public void J13_SellNeedsASelectionThenSellsIt()
+	public void SellNeedsASelectionThenSellsIt()
 	{
 		OpenPowerup("OnClickSellCard");
 		Run("tap GridSellPage OnClickDecide");
@@ -109,7 +109,7 @@ public class PowerupTests : PlayerTest
 	}
 
 	[Fact]
-	public void J13_AutoSelectSettingDecideFillsTheTabAndHintsShow()
+	public void AutoSelectSettingDecideFillsTheTabAndHintsShow()
 	{
 		OpenPowerup("OnClickPowerupCard");
 		Assert.Contains("_HintText \"ヒント 4\"", GamePlayer.Show());
@@ -125,7 +125,7 @@ public class PowerupTests : PlayerTest
 	[InlineData(false, "OnClickSkillupItemTab", "潜在の実", "cards/skillup_by_item user_card_id=1&item_id=211&amount=1&", null)]
 	[InlineData(true, "OnClickBeastPowerupItemTab", "竜の肉", "beasts/powerup_by_item user_beast_id=1&item_id=231&amount=1&", null)]
 	[InlineData(true, "OnClickBeastPowerupItemTab", "進化の角", "beasts/evolup_by_item user_beast_id=1&item_id=241&amount=1&", null)]
-	public void J13_ItemUseSendsBaseAndItemThenTapsBack(bool beast, string tab, string item, string request, string level)
+	public void ItemUseSendsBaseAndItemThenTapsBack(bool beast, string tab, string item, string request, string level)
 	{
 		string ctrl = beast ? "BeastPowerupTabCtrl" : "PowerupTabCtrl";
 		OpenPowerup(beast ? "OnClickPowerupBeast" : "OnClickPowerupCard");
@@ -144,7 +144,7 @@ public class PowerupTests : PlayerTest
 
 	// the auto-select picks orbs 5, 4, 3 (numbered 1..3); dropping 5 renumbers the rest from 1
 	[Fact]
-	public void J13_SellAutoSelectThenDeselectRenumbers()
+	public void SellAutoSelectThenDeselectRenumbers()
 	{
 		OpenPowerup("OnClickSellCard");
 		Run("tap GridSelectCtrl OnShowAllSellectPopup", "tap AutoSellSelectSettingPopup OnClickR2", "tap AutoSellSelectSettingPopup OnClickEvoled", "tap AutoSellSelectSettingPopup OnClickHasSkill", "tap AutoSellSelectSettingPopup OnClickDecide");
@@ -154,7 +154,7 @@ public class PowerupTests : PlayerTest
 	}
 
 	[Fact]
-	public void J13_BeastSellSendsChosenBeast()
+	public void BeastSellSendsChosenBeast()
 	{
 		OpenPowerup("OnClickSellBeast");
 		Pick(2, true);
@@ -165,7 +165,7 @@ public class PowerupTests : PlayerTest
 	}
 
 	[Fact]
-	public void J16_CardDictionaryListsOwnedAndUnowned()
+	public void CardDictionaryListsOwnedAndUnowned()
 	{
 		OpenPowerup("OnClickDictionaryCard");
 		string shown = GamePlayer.Show();
@@ -184,7 +184,7 @@ public class PowerupNoFeedTests : PlayerTest
 	public PowerupNoFeedTests() : base(("cards/feed_select.json", "{\"selected_user_card_ids\":[]}")) { }
 
 	[Fact]
-	public void J13_AutoSelectWithNoFeedShowsNoFeedPopup()
+	public void AutoSelectWithNoFeedShowsNoFeedPopup()
 	{
 		LogIn();
 		Run("tap CommonFooterCtrl OnClickPowerup", "tap PowerupTopPage OnClickPowerupCard", "tap PowerupTabCtrl OnClickSelectBase");

@@ -18,7 +18,7 @@ public class PresentMissionTests : PlayerTest
 	}
 
 	[Fact]
-	public void J17_PresentBoxListsAndAcceptsOneAndAll()
+	public void PresentBoxListsAndAcceptsOneAndAll()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickPresent");
@@ -35,7 +35,7 @@ public class PresentMissionTests : PlayerTest
 	}
 
 	[Fact]
-	public void J17_AcceptRefusedByServerShowsAlertAndKeepsList()
+	public void AcceptRefusedByServerShowsAlertAndKeepsList()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickPresent");
@@ -49,7 +49,7 @@ public class PresentMissionTests : PlayerTest
 	}
 
 	[Fact]
-	public void J18_MissionListAcceptsRewardsAndShowsCompleted()
+	public void MissionListAcceptsRewardsAndShowsCompleted()
 	{
 		LogIn();
 		Run("tap HomeQuestPage OnClickHomeMission", "wait 200", "tap HomeBingoMissionPopup OpenNorlamMission");
@@ -62,7 +62,7 @@ public class PresentMissionTests : PlayerTest
 	}
 
 	[Fact]
-	public void J18_BingoBoardAndQuizSendsDoneOnlyWhenAllRight()
+	public void BingoBoardAndQuizSendsDoneOnlyWhenAllRight()
 	{
 		LogIn();
 		Run("tap HomeQuestPage OnClickHomeMission", "wait 200");
@@ -89,7 +89,7 @@ public class PresentUnitTests : PlayerTest
 
 	// An accepted card and beast show the item master's card and beast rows, with a button to the unit page.
 	[Fact]
-	public void J17_AcceptedCardAndBeastShowTheirRows()
+	public void AcceptedCardAndBeastShowTheirRows()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickPresent", "tap PresentItemCtrl OnClickRecieve");
@@ -105,7 +105,7 @@ public class MissionWithoutRewardTests : PlayerTest
 	public MissionWithoutRewardTests() : base(("init/reload.json", With("init/reload.json", d => { d["_reloads"]["mission_rewards"].AsArray().RemoveAt(3); }))) { }
 
 	[Fact]
-	public void J18_MissionWithoutRewardIsListed()
+	public void MissionWithoutRewardIsListed()
 	{
 		LogIn();
 		Run("tap HomeQuestPage OnClickHomeMission", "wait 200", "tap HomeBingoMissionPopup OpenNorlamMission");

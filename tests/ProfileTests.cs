@@ -16,7 +16,7 @@ public class ProfileTests : PlayerTest
 	}
 
 	[Fact]
-	public void J24_OtherUsersProfileFavBlockHelloAndMessage()
+	public void OtherUsersProfileFavBlockHelloAndMessage()
 	{
 		ProfilePage page = OpenProfile();
 		Assert.True(Requested("users/show"));
@@ -41,7 +41,7 @@ public class ProfileTests : PlayerTest
 	}
 
 	[Fact]
-	public void J24_EmptyMessageIsRefusedWithoutRequest()
+	public void EmptyMessageIsRefusedWithoutRequest()
 	{
 		OpenProfile();
 		Run("tap ProfilePage OnHelloButton", "type newCommentLabel", "tap HelloPopup OnSendComment");
@@ -50,7 +50,7 @@ public class ProfileTests : PlayerTest
 	}
 
 	[Fact]
-	public void J24_HelloToSelfIsRefused()
+	public void HelloToSelfIsRefused()
 	{
 		OpenProfile();
 		FavActions.Hello(User.Me);
@@ -59,7 +59,7 @@ public class ProfileTests : PlayerTest
 	}
 
 	[Fact]
-	public void J25_VolumeAndNotificationSwitchAreKeptAcrossRestart()
+	public void VolumeAndNotificationSwitchAreKeptAcrossRestart()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickSettings");
@@ -73,7 +73,7 @@ public class ProfileTests : PlayerTest
 	}
 
 	[Fact]
-	public void J26_J28_NewsWebPageLinkOpensTwitterPinCodePopupThatRegistersPin()
+	public void NewsWebPageLinkOpensTwitterPinCodePopupThatRegistersPin()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickNotification");
@@ -87,7 +87,7 @@ public class ProfileTests : PlayerTest
 	}
 
 	[Fact]
-	public void J27_DeckMiniTutorialPlaysItsPagesToTheEndThenIsKeptAsShown()
+	public void DeckMiniTutorialPlaysItsPagesToTheEndThenIsKeptAsShown()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickNotification", "web uniwebview://deck");
@@ -101,7 +101,7 @@ public class ProfileTests : PlayerTest
 	}
 
 	[Fact]
-	public void J03_TransferCodeFromWebPageStoresServerKey()
+	public void TransferCodeFromWebPageStoresServerKey()
 	{
 		Run("tap TitlePage OnClickTransfer");
 		Assert.EndsWith("/transfer/index", Live<UniWebView>().url);
@@ -121,7 +121,7 @@ public class OwnProfileTests : PlayerTest
 	public OwnProfileTests() : base(("users/show.json", With("users/show.json", d => { d["user"]["id"] = 1; d["user"]["label"] = "SampleUser"; }))) { }
 
 	[Fact]
-	public void J24_TypedCaptionIsSentAndShownAndAnEmptyOneRefused()
+	public void TypedCaptionIsSentAndShownAndAnEmptyOneRefused()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickProfile");
@@ -143,7 +143,7 @@ public class NewsLinkTests : PlayerTest
 		("home/init.json", With("home/init.json", d => d["banners"] = JsonNode.Parse("[{\"id\":901,\"kind\":10,\"page_name\":\"web_others\",\"link_url\":\"campaigns/index\",\"image_url\":\"/images/banner/901.png\",\"weight\":1}]")))) { }
 
 	[Fact]
-	public void J26_NewsLetterOpensItsPageAndHomeBannerItsWebPage()
+	public void NewsLetterOpensItsPageAndHomeBannerItsWebPage()
 	{
 		LogIn();
 		Run("tap NewsButtonCtrl OnClickNewsButton");
@@ -161,7 +161,7 @@ public class NewsLinkTests : PlayerTest
 	}
 
 	[Fact]
-	public void J25_PushTokenFromTheDeviceIsSentWithUpdatePushInfo()
+	public void PushTokenFromTheDeviceIsSentWithUpdatePushInfo()
 	{
 		LogIn();
 		Assert.Contains("android/local/notification/AndroidPushNotificationManager.RegisterInBackground", AndroidJavaObject.calls);
@@ -176,7 +176,7 @@ public class GuildlessProfileTests : PlayerTest
 	public GuildlessProfileTests() : base(("users/show.json", With("users/show.json", d => { d["user"]["id"] = 7; d["user"].AsObject().Remove("guild_user"); }))) { }
 
 	[Fact]
-	public void J24_ProfileOfAUserWithoutAGuildIsShown()
+	public void ProfileOfAUserWithoutAGuildIsShown()
 	{
 		LogIn();
 		Run("tap CommonHeaderCtrl OnClickMenu", "tap HomeMenuPopup OnClickProfile");

@@ -108,7 +108,7 @@ public class NoPowderTests : PlayerTest
 	}))) { }
 
 	[Fact]
-	public void J04_PowderWithNoneInStockOffersOnlyTheShop()
+	public void PowderWithNoneInStockOffersOnlyTheShop()
 	{
 		LogIn();
 		Run("tap HomeQuestPage OnClickPowder");

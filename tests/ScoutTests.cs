@@ -13,7 +13,7 @@ public class ScoutTests : PlayerTest
 	}
 
 	[Fact]
-	public void J06_EncounterScoutAndHomeWithRewards()
+	public void EncounterScoutAndHomeWithRewards()
 	{
 		EnterEvent();
 		Assert.True(Requested("scout/encounter"));
@@ -35,7 +35,7 @@ public class ScoutTests : PlayerTest
 	}
 
 	[Fact]
-	public void J06_NoStaminaShowsStaminaPopupThatRecoversSp()
+	public void NoStaminaShowsStaminaPopupThatRecoversSp()
 	{
 		LogIn();
 		typeof(UserScout).GetProperty("Sp").SetValue(User.Me.UserScout, 0);
@@ -51,7 +51,7 @@ public class ScoutTests : PlayerTest
 	}
 
 	[Fact]
-	public void J06_GiveUpEndsTheEncounterAndGoesHome()
+	public void GiveUpEndsTheEncounterAndGoesHome()
 	{
 		EnterEvent();
 		Assert.True(Setting.ScoutEvent.BetweenEncountAndScout);
@@ -68,7 +68,7 @@ public class ScoutLostTests : PlayerTest
 	public ScoutLostTests() : base(("scout/scout.json", With("scout/scout.json", d => { d["result"]["strike"] = false; d["result"]["user_scout_card"]["level"] = 7; }))) { }
 
 	[Fact]
-	public void J06_LostScoutShowsFailedPopupAtHomeThatBuysInfo()
+	public void LostScoutShowsFailedPopupAtHomeThatBuysInfo()
 	{
 		ScoutTests.EnterEvent();
 		Run("tap ScoutPrepareFooter OnTouchScoutBtn", "wait 60", "tap ScoutScoutingFooter OnTouchUpLeftBtn", "wait 30",
@@ -91,7 +91,7 @@ public class ScoutTakenTests : PlayerTest
 	public ScoutTakenTests() : base(("scout/scout.json", With("scout/scout.json", d => { d["result"]["user_scout_card"] = null; }))) { }
 
 	[Fact]
-	public void J06_ScoutReplyWithoutCardStillGoesHome()
+	public void ScoutReplyWithoutCardStillGoesHome()
 	{
 		ScoutTests.EnterEvent();
 		Run("tap ScoutPrepareFooter OnTouchScoutBtn", "wait 60", "tap ScoutScoutingFooter OnTouchUpLeftBtn", "wait 30",

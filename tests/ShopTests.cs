@@ -19,7 +19,7 @@ public class ShopTests : PlayerTest
 	}
 
 	[Fact]
-	public void J20_GemPurchaseUnpaidShowsFailureAndCreditsNothing()
+	public void GemPurchaseUnpaidShowsFailureAndCreditsNothing()
 	{
 		ChooseGem();
 		GamePlayer.Settle();

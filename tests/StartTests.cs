@@ -3,7 +3,7 @@ using UnityEngine;
 public class StartTests : PlayerTest
 {
 	[Fact]
-	public void J02_KnownUserLogsInAndReachesHome()
+	public void KnownUserLogsInAndReachesHome()
 	{
 		LogIn();
 		Assert.True(Requested("init/reload"));
@@ -15,7 +15,7 @@ public class StartTests : PlayerTest
 	}
 
 	[Fact]
-	public void J02_ResumeSendsSavedHomeRewardsElseResumes()
+	public void ResumeSendsSavedHomeRewardsElseResumes()
 	{
 		LogIn();
 		Setting.Home.SavedExp = 30;

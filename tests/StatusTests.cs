@@ -12,7 +12,7 @@ public class StatusTests : PlayerTest
 	public StatusTests() : base(("init/reload.json", Users("init/reload.json")), ("home/init.json", Users("home/init.json"))) { }
 
 	[Fact]
-	public void J15_StatusAllocateSendsThreeCostsAndShowsNewLimits()
+	public void StatusAllocateSendsThreeCostsAndShowsNewLimits()
 	{
 		OpenStatus();
 		Assert.Contains("RemainPoint \"3\"", GamePlayer.Show());
@@ -36,7 +36,7 @@ public class StatusTests : PlayerTest
 	}
 
 	[Fact]
-	public void J15_AutoAllocateSplitsAllPoints()
+	public void AutoAllocateSplitsAllPoints()
 	{
 		OpenStatus();
 		Run("tap StatusAllocatePage OpenAutoAllocatePopup", "tap AutoStatusAllocateConfirmPopup Finish");
@@ -45,7 +45,7 @@ public class StatusTests : PlayerTest
 	}
 
 	[Fact]
-	public void J14_CardPastDeckCostIsRefused()
+	public void CardPastDeckCostIsRefused()
 	{
 		DeckTests.OpenDeck();
 		Run("tap UserDeckCardCtrl OpenCardSelect");
@@ -56,7 +56,7 @@ public class StatusTests : PlayerTest
 	}
 
 	[Fact]
-	public void J16_SkillDictionaryListsPublishedSkillsWithAtlas()
+	public void SkillDictionaryListsPublishedSkillsWithAtlas()
 	{
 		LogIn();
 		Run("tap CommonFooterCtrl OnClickPowerup", "tap PowerupTopPage OnClickDictionarySkill", "wait 30");
@@ -74,7 +74,7 @@ public class StatusErrorTests : PlayerTest
 	public StatusErrorTests() : base(("init/reload.json", StatusTests.Users("init/reload.json")), ("home/init.json", StatusTests.Users("home/init.json")), ("my/cost_up.json", "{\"_errors\":[\"ポイントが足りません\"]}")) { }
 
 	[Fact]
-	public void J15_RefusedCostUpClosesConfirmAndKeepsLimits()
+	public void RefusedCostUpClosesConfirmAndKeepsLimits()
 	{
 		StatusTests.OpenStatus();
 		Run("tap StatusAllocatePage OpenOrbCostPicker", "tap PickerPopup ButtonPush 2", "tap StatusAllocatePage UpdateOrbCost", "tap StatusAllocateConfirmPopup Finish");

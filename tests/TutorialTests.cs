@@ -58,7 +58,7 @@ public class TutorialTests : PlayerTest
 		+ "\"guild_search\":{\"id\":7,\"rookie\":true,\"needed_level_id\":1,\"first_mood_id\":1,\"second_mood_id\":2,\"guild_id\":7}}],\"total_pages\":1,\"total_count\":1,\"current_page\":1}}";
 
 	[Fact]
-	public void J01_NewUserPlaysTheWholeTutorialToHome()
+	public void NewUserPlaysTheWholeTutorialToHome()
 	{
 		RunLines("tap TitlePage NormalStart\nwait 600\ntap WakeUp Wake\ntap TutorialStartEffectTrigger OnTutorialStartEffectEnd\n" + Story(17));
 		Assert.Equal("GachaEffect", Application.loadedLevelName);
@@ -107,7 +107,7 @@ public class TutorialTests : PlayerTest
 	}
 
 	[Fact]
-	public void J01_RestartAfterHomeQuestResumesAtColosseumAndPlaysTheBattle()
+	public void RestartAfterHomeQuestResumesAtColosseumAndPlaysTheBattle()
 	{
 		RestartMidway(TutorialData.TutorialProgress.HomeQuest);
 		Assert.Equal("SceneForTutorialColosseum", Application.loadedLevelName);
@@ -116,7 +116,7 @@ public class TutorialTests : PlayerTest
 	}
 
 	[Fact]
-	public void J01_RestartAfterBattleJoinsRecommendedGuildAndResumesAfterJoin()
+	public void RestartAfterBattleJoinsRecommendedGuildAndResumesAfterJoin()
 	{
 		string dir = RestartMidway(TutorialData.TutorialProgress.BattleEnd, ("guilds/recommended_guild.json", RookieGuild));
 		RunLines(Story(7) + "tap TutorialResultPage OnUserRegister\nwait 300\ntap TutorialGuildPage OnClickRecommend\nwait 100");
@@ -137,7 +137,7 @@ public class TutorialTests : PlayerTest
 	}
 
 	[Fact]
-	public void J01_RestartAfterNameRegisterResumesOnRegisterPageThenHome()
+	public void RestartAfterNameRegisterResumesOnRegisterPageThenHome()
 	{
 		RestartMidway(TutorialData.TutorialProgress.NameRegister);
 		Assert.False(Requested("init/tutorial_start"));
@@ -147,7 +147,7 @@ public class TutorialTests : PlayerTest
 	}
 
 	[Fact]
-	public void J01_RestartAfterBattleMakesGuildAndFinishesAtHome()
+	public void RestartAfterBattleMakesGuildAndFinishesAtHome()
 	{
 		RestartMidway(TutorialData.TutorialProgress.BattleEnd);
 		Assert.NotNull(Object.FindObjectOfType<TutorialResultPage>());
