@@ -139,16 +139,16 @@ public class AsyncChanger : MonoBehaviour
       }
       else
       {
-        float num = Time.deltaTime * (float) this.velocityInt;
+        float step = Time.deltaTime * (float) this.velocityInt;
         // The step is raised to at least one unit so the integer still moves. For example, 10 per
         // second at 60 fps gives 0.17, which becomes 1.
-        if ((double) num > 0.0 && (double) num < 1.0)
-          num = 1f;
-        else if ((double) num < 0.0 && (double) num > -1.0)
-          num = -1f;
+        if ((double) step > 0.0 && (double) step < 1.0)
+          step = 1f;
+        else if ((double) step < 0.0 && (double) step > -1.0)
+          step = -1f;
         // A step that would pass the goal snaps to the goal. Otherwise the sum is truncated toward
         // zero.
-        this.currentInt = ((double) num >= 0.0 || (double) this.currentInt + (double) num >= (double) this.goalInt) && ((double) num <= 0.0 || (double) this.currentInt + (double) num <= (double) this.goalInt) ? (int) ((double) this.currentInt + (double) num) : this.goalInt;
+        this.currentInt = ((double) step >= 0.0 || (double) this.currentInt + (double) step >= (double) this.goalInt) && ((double) step <= 0.0 || (double) this.currentInt + (double) step <= (double) this.goalInt) ? (int) ((double) this.currentInt + (double) step) : this.goalInt;
         this.ChangeInt(this.gameObject, this.currentInt);
       }
     }
@@ -163,12 +163,12 @@ public class AsyncChanger : MonoBehaviour
       }
       else
       {
-        float num = Time.deltaTime * (float) this.velocityLong;
-        if ((double) num > 0.0 && (double) num < 1.0)
-          num = 1f;
-        else if ((double) num < 0.0 && (double) num > -1.0)
-          num = -1f;
-        this.currentLong = ((double) num >= 0.0 || (double) this.currentLong + (double) num >= (double) this.goalLong) && ((double) num <= 0.0 || (double) this.currentLong + (double) num <= (double) this.goalLong) ? (long) ((double) this.currentLong + (double) num) : this.goalLong;
+        float step = Time.deltaTime * (float) this.velocityLong;
+        if ((double) step > 0.0 && (double) step < 1.0)
+          step = 1f;
+        else if ((double) step < 0.0 && (double) step > -1.0)
+          step = -1f;
+        this.currentLong = ((double) step >= 0.0 || (double) this.currentLong + (double) step >= (double) this.goalLong) && ((double) step <= 0.0 || (double) this.currentLong + (double) step <= (double) this.goalLong) ? (long) ((double) this.currentLong + (double) step) : this.goalLong;
         this.ChangeLong(this.gameObject, this.currentLong);
       }
     }
@@ -186,41 +186,41 @@ public class AsyncChanger : MonoBehaviour
       else
       {
         // There is no minimum step here, since floats need no rounding.
-        float num = Time.deltaTime * this.velocityFloat;
-        this.currentFloat = ((double) num >= 0.0 || (double) this.currentFloat + (double) num >= (double) this.goalFloat) && ((double) num <= 0.0 || (double) this.currentFloat + (double) num <= (double) this.goalFloat) ? this.currentFloat + num : this.goalFloat;
+        float step = Time.deltaTime * this.velocityFloat;
+        this.currentFloat = ((double) step >= 0.0 || (double) this.currentFloat + (double) step >= (double) this.goalFloat) && ((double) step <= 0.0 || (double) this.currentFloat + (double) step <= (double) this.goalFloat) ? this.currentFloat + step : this.goalFloat;
         this.ChangeFloat(this.gameObject, this.currentFloat);
       }
     }
   }
 
   /// <summary>
-  /// Jumps with no animation. It returns early if the goal already equals num, even while current
+  /// Jumps with no animation. It returns early if the goal already equals value, even while current
   /// is still moving toward it. The matching Init must have set the callback first.
   /// </summary>
-  public void ChangeNow(int num)
+  public void ChangeNow(int value)
   {
-    if (this.goalInt == num)
+    if (this.goalInt == value)
       return;
-    this.goalInt = num;
-    this.currentInt = num;
+    this.goalInt = value;
+    this.currentInt = value;
     this.ChangeInt(this.gameObject, this.currentInt);
   }
 
-  public void ChangeNow(long num)
+  public void ChangeNow(long value)
   {
-    if (this.goalLong == num)
+    if (this.goalLong == value)
       return;
-    this.goalLong = num;
-    this.currentLong = num;
+    this.goalLong = value;
+    this.currentLong = value;
     this.ChangeLong(this.gameObject, this.currentLong);
   }
 
-  public void ChangeNow(float num)
+  public void ChangeNow(float value)
   {
-    if ((double) this.goalFloat == (double) num)
+    if ((double) this.goalFloat == (double) value)
       return;
-    this.goalFloat = num;
-    this.currentFloat = num;
+    this.goalFloat = value;
+    this.currentFloat = value;
     this.ChangeFloat(this.gameObject, this.currentFloat);
   }
 }

@@ -72,12 +72,12 @@ public class AsyncCurrentMaxLabel : MonoBehaviour
   {
     if (this.goalValue == this.current)
       return;
-    float num = Time.deltaTime * (float) this.velocity;
-    if ((double) num > 0.0 && (double) num < 1.0)
-      num = 1f;
-    else if ((double) num < 0.0 && (double) num > -1.0)
-      num = -1f;
-    this.current = ((double) num >= 0.0 || (double) this.current + (double) num >= (double) this.goalValue) && ((double) num <= 0.0 || (double) this.current + (double) num <= (double) this.goalValue) ? (int) ((double) this.current + (double) num) : this.goalValue;
+    float step = Time.deltaTime * (float) this.velocity;
+    if ((double) step > 0.0 && (double) step < 1.0)
+      step = 1f;
+    else if ((double) step < 0.0 && (double) step > -1.0)
+      step = -1f;
+    this.current = ((double) step >= 0.0 || (double) this.current + (double) step >= (double) this.goalValue) && ((double) step <= 0.0 || (double) this.current + (double) step <= (double) this.goalValue) ? (int) ((double) this.current + (double) step) : this.goalValue;
     this.Label.text = this.current.ToString() + " / " + (object) this.max;
   }
 }
