@@ -65,7 +65,7 @@ public class DragonDropRateCtrl : MonoBehaviour {
 		useFangLabel.text = useFang.ToString ();
 		// 25 percent is the cap: at or above it the spend button stays hidden whatever the fang
 		// balance.
-		var isMax = userBoss.DropRate >= 25;
+		var isMax = userBoss.DropRate >= WhConst.HOME_BOSS_MAX_DROPRATE;
 		var isEnough = useFang <= User.Me.Amount (Item.Types.HomePoint);
 		useFangButton.SetActive (isEnough && !isMax);
 		useFangLabel.gameObject.SetActive (isEnough && !isMax);

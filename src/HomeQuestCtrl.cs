@@ -400,8 +400,8 @@ public class HomeQuestCtrl : MonoBehaviour
         }
 
         // One slot per area. A slot stays null until a slime in that area fails to rebuild.
-        var destroyedSlimeIds = new List<int>[4];
-        for (int partitionId = 0; partitionId < 4; partitionId++)
+        var destroyedSlimeIds = new List<int>[WhConst.HOME_PARTITION_COUNT];
+        for (int partitionId = 0; partitionId < WhConst.HOME_PARTITION_COUNT; partitionId++)
         {
             foreach (var slimeId in SlimePrefs.PartitionSlimeIds[partitionId])
             {
@@ -420,7 +420,7 @@ public class HomeQuestCtrl : MonoBehaviour
 
         // Removal waits until all areas are enumerated, because RemoveSlime changes the
         // PartitionSlimeIds lists being walked above.
-        for (int partitionId = 0; partitionId < 4; partitionId++)
+        for (int partitionId = 0; partitionId < WhConst.HOME_PARTITION_COUNT; partitionId++)
         {
             if (destroyedSlimeIds[partitionId] == null)
             {
@@ -614,7 +614,7 @@ public class HomeQuestCtrl : MonoBehaviour
             int tryCount = 0;
             for (bool created = false; !created && tryCount < 50; tryCount++)
             {
-                int partitionId = UnityEngine.Random.Range(0, 4);
+                int partitionId = UnityEngine.Random.Range(0, WhConst.HOME_PARTITION_COUNT);
                 if (SlimePrefs.PartitionSlimeIds[partitionId].Count < HomeSetting.instance.MaxSlimeCountArea)
                 {
                     created = true;

@@ -546,7 +546,7 @@ public class ProfilePage : BasePage {
         
         // The size limit is 100 units, which the message calls 50 full-width characters.
         if (StringUtil.IsOverwrapSize(input, 100)) {
-            WhSingletonMonoBehaviour<WhDialogManager>.Instance.ShowDialog(string.Format("{0}文字を超えています。\n全角{0}文字以内で入力してください。", 50));
+            WhSingletonMonoBehaviour<WhDialogManager>.Instance.ShowDialog(string.Format("{0}文字を超えています。\n全角{0}文字以内で入力してください。", WhConst.PROFILE_USER_CAPTION_LENGTH_FULL));
             return;
         }
         

@@ -269,7 +269,7 @@ public partial class User : IModel {
 	public int GetStaminaWithRegain(){
 		// Stamina is capped at 3 and returned unchanged when already full or when no last update
 		// time exists, so the regain math only runs below the cap.
-		if (Stamina == 3 || !LastUpdateStamina.HasValue) {
+		if (Stamina == WhConst.STAMINA_MAX || !LastUpdateStamina.HasValue) {
 			return Stamina;
 		}
 
@@ -278,14 +278,14 @@ public partial class User : IModel {
 		// 1, interval 600, 1300 s elapsed gives 1 + 2 = 3.
 		int regainStamina = Stamina + (int)(subTs.TotalSeconds / HomeSetting.instance.RecoverInterval);
 		// Regain is clamped so elapsed time beyond the cap never reports more than 3.
-		return (regainStamina <= 3) ? regainStamina : 3;
+		return (regainStamina <= WhConst.STAMINA_MAX) ? regainStamina : WhConst.STAMINA_MAX;
 	}
 
 	// 1つ分のスタミナを回復するのにかかる時間
 	public TimeSpan GetRegainStaminaSpan()
 	{
 		// 上限に達している場合は計算しない
-		if (LastUpdateStamina != null && GetStaminaWithRegain() < 3)
+		if (LastUpdateStamina != null && GetStaminaWithRegain() < WhConst.STAMINA_MAX)
 		{
 			TimeSpan subTs = Times.Now.Subtract ((DateTime)LastUpdateStamina);
 			// Seconds left in the current interval; e.g. interval 600 and 1300 s elapsed gives
@@ -303,11 +303,11 @@ public partial class User : IModel {
 	public DateTime GetFullRegainStaminaAt()
 	{
 		// 上限に達している場合は計算しない
-		if (LastUpdateStamina != null && GetStaminaWithRegain() < 3)
+		if (LastUpdateStamina != null && GetStaminaWithRegain() < WhConst.STAMINA_MAX)
 		{
 			// Total seconds needed to refill from the stored Stamina, not from the regained value;
 			// e.g. Stamina 1 and interval 600 gives 1200.
-			int fullRegainStaminaSpan = HomeSetting.instance.RecoverInterval * (3 - Stamina);
+			int fullRegainStaminaSpan = HomeSetting.instance.RecoverInterval * (WhConst.STAMINA_MAX - Stamina);
 
 			TimeSpan subTs = Times.Now.Subtract ((DateTime)LastUpdateStamina);
 			// The remainder is taken against the whole refill span, so e.g. 1300 s elapsed on a
