@@ -48,7 +48,7 @@ public class DictionaryCardPage : BasePage
                 idsInDictionary = UserCardDictionary.GetMyDictionaries().Where(x => x.CardId.HasValue).Select(x => x.CardId.Value).ToList();
                 // Ids of 900000 and up are left out. Of an evolution line, only the base form and
                 // the fully evolved form are listed.
-                allUnits.AddRange(Card.PublishingCards().Where(a => a.Id < 900000).Where(a => a.EvolOrigin == a.Id || a.EvolStep == a.MaxEvolStep).Cast<IUnit>().ToList());
+                allUnits.AddRange(Card.PublishingCards().Where(a => a.Id < Unit.EXTRA_UNIT_ID).Where(a => a.EvolOrigin == a.Id || a.EvolStep == a.MaxEvolStep).Cast<IUnit>().ToList());
                 sortType = SortPopup.SORT_TYPE.CardDictionary;
                 countBGSprite.spriteName = "elm_orb_num";
                 break;

@@ -204,7 +204,7 @@ public class GuildBattlePage : BasePage
 
 		if (WhSingletonMonoBehaviour<TutorialManager>.Instance.NowTutorial)
 		{
-			this.GetComponent<HeaderCtrl>().ManualUpdateForTutorial(301923, 613291);
+			this.GetComponent<HeaderCtrl>().ManualUpdateForTutorial(TutorialManager.FIRST_PLAYER_BP_VALUE, TutorialManager.FIRST_ENEMY_BP_VALUE);
 			this.GetComponent<ActionButtonsCtrl>().ManualUpdateForTutorial(true, 74);
 			this.GetComponent<PopupCtrl>().ManualUpdateForTutorial(100, 2);
 		}

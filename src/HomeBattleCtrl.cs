@@ -205,7 +205,7 @@ public class HomeBattleCtrl : MonoBehaviour
 
 	public IEnumerator InitDragonTutorial()
 	{
-		Beast beast = Beast.Find(30009);
+		Beast beast = Beast.Find(TutorialManager.BOSS_ID);
 		yield return base.StartCoroutine(WhSingletonMonoBehaviour<ImageDownloadManager>.Instance.LoadTexture(beast, BEAST_PING_TYPE.Stand, this.dragonQuad.renderer.material, -1, -1));
 		yield break;
 	}

@@ -301,7 +301,7 @@ public class HomeBossPage : BasePage
 			// Tutorial fight is scripted: two cards, two turns, a 300 HP boss, and the boss is
 			// always defeated.
 			bossBattleCards.Add(User.Me.LeaderCard);
-			bossBattleCards.Add(Card.Find(10008));
+			bossBattleCards.Add(Card.Find(TutorialManager.HELPER_CARD_ID));
 			isDefeated = true;
 			bossBattleLogs = new List<BossBattleLog>();
 			currentHp = 300;

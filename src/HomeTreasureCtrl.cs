@@ -38,7 +38,7 @@ public class HomeTreasureCtrl : MonoBehaviour {
 
 	public IEnumerator PlayGetTreasureForTutorial() {
 		// Tutorial reward is always this single fixed beast.
-		Beast beast = Beast.Find(30007);
+		Beast beast = Beast.Find(TutorialManager.GET_BEAST_ID);
 		List<HomeRewardModel> rewardModels = new List<HomeRewardModel>();
 		rewardModels.Add(new HomeRewardModel(beast));
 		

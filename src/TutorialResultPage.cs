@@ -31,7 +31,7 @@ public class TutorialResultPage : BasePage {
 			User.Me.UserCards[0].Card, CARD_PING_TYPE.Face512, PlayerCardTexture, -1, -1));
 
 		// ターゲット
-		Card card = Card.Find(5056);
+		Card card = Card.Find(TutorialManager.MVP_BACK_CARD_ID);
 		yield return StartCoroutine(WhSingletonMonoBehaviour<ImageDownloadManager>.Instance.LoadTexture(
 			card, CARD_PING_TYPE.Face512, BackCardTexture, -1, -1));
 	}
