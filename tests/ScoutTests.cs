@@ -12,6 +12,15 @@ public class ScoutTests : PlayerTest
 		if (Object.FindObjectOfType<ScoutPopupTutorial>() != null) Run("tap ScoutPopupTutorial OnCloseBtnAction", "wait 60");
 	}
 
+	// Into the event, one scout through its animation events and the result, back home.
+	internal static void ScoutToHome()
+	{
+		EnterEvent();
+		Run("tap ScoutPrepareFooter OnTouchScoutBtn", "wait 60", "tap ScoutScoutingFooter OnTouchUpLeftBtn", "wait 30",
+			"tap ScoutAttackUICtrl Event_DamageUIActive", "tap ScoutGionNormal Event_AnimationCallback", "wait 30",
+			"tap ScoutEnemyCtrl Event_ResultUIActive", "tap ScoutResultUICtrl Event_BackJudgeResultSelif", "wait 120");
+	}
+
 	[Fact]
 	public void EncounterScoutAndHomeWithRewards()
 	{
@@ -70,10 +79,7 @@ public class ScoutLostTests : PlayerTest
 	[Fact]
 	public void LostScoutShowsFailedPopupAtHomeThatBuysInfo()
 	{
-		ScoutTests.EnterEvent();
-		Run("tap ScoutPrepareFooter OnTouchScoutBtn", "wait 60", "tap ScoutScoutingFooter OnTouchUpLeftBtn", "wait 30",
-			"tap ScoutAttackUICtrl Event_DamageUIActive", "tap ScoutGionNormal Event_AnimationCallback", "wait 30",
-			"tap ScoutEnemyCtrl Event_ResultUIActive", "tap ScoutResultUICtrl Event_BackJudgeResultSelif", "wait 120");
+		ScoutTests.ScoutToHome();
 		Assert.Equal("HomeQuest", Application.loadedLevelName);
 		string shown = GamePlayer.Show();
 		Assert.Contains("ScoutPopupFailed [ScoutPopupFaild", shown);
@@ -93,10 +99,7 @@ public class ScoutTakenTests : PlayerTest
 	[Fact]
 	public void ScoutReplyWithoutCardStillGoesHome()
 	{
-		ScoutTests.EnterEvent();
-		Run("tap ScoutPrepareFooter OnTouchScoutBtn", "wait 60", "tap ScoutScoutingFooter OnTouchUpLeftBtn", "wait 30",
-			"tap ScoutAttackUICtrl Event_DamageUIActive", "tap ScoutGionNormal Event_AnimationCallback", "wait 30",
-			"tap ScoutEnemyCtrl Event_ResultUIActive", "tap ScoutResultUICtrl Event_BackJudgeResultSelif", "wait 120");
+		ScoutTests.ScoutToHome();
 		Assert.Equal("HomeQuest", Application.loadedLevelName);
 	}
 }
