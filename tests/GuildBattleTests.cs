@@ -13,6 +13,9 @@ public class GuildBattleTests : PlayerTest
 	}
 
 	// A command does not wait for PubSub's long poll: step until its first answer is in (the next poll has started).
+	// guild_battles/init's document with the battle ending at another time than the sample's hour from now
+	internal static string EndAt(string init, string at) => init.Replace("\"end_at\":\"{now+3600}\"", "\"end_at\":\"" + at + "\"");
+
 	internal static void PubSubAnswered()
 	{
 		for (int i = 0; i < 5000 && Requests().Count(l => l.Contains(" /sub/s3cr3t-guild-1")) < 2; i++) EngineLoop.Step();
@@ -68,7 +71,7 @@ public class GuildBattleTwoSkillsTests : PlayerTest
 public class GuildBattleEndTests : PlayerTest
 {
 	public GuildBattleEndTests() : base(("guild_battles/init.json",
-		File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "guild_battles/init.json")).Replace("\"end_at\":\"{now+3600}\"", "\"end_at\":\"{now-1}\""))) { }
+		GuildBattleTests.EndAt(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "guild_battles/init.json")), "{now-1}"))) { }
 
 	[Fact]
 	public void BattleEndGoesBackToThePreparePage()
@@ -225,7 +228,7 @@ public class GuildBattleEventKingTests : PlayerTest
 public class GuildBattleEventKingEndTests : PlayerTest
 {
 	public GuildBattleEventKingEndTests() : base(("init/reload.json", With("init/reload.json", d => GuildBattleEventKingTests.Doc(d, true))), ("home/init.json", With("home/init.json", d => GuildBattleEventKingTests.Doc(d, false))),
-		("guild_battles/init.json", With("guild_battles/init.json", GuildBattleEventKingTests.Init).Replace("\"end_at\":\"{now+3600}\"", "\"end_at\":\"{now-1}\""))) { }
+		("guild_battles/init.json", GuildBattleTests.EndAt(With("guild_battles/init.json", GuildBattleEventKingTests.Init), "{now-1}"))) { }
 
 	[Fact]
 	public void KingBattleEndGoesBackToThePreparePage()
@@ -256,7 +259,7 @@ public class GuildBattleStunnedAllyTests : PlayerTest
 public class GuildBattleLongTests : PlayerTest
 {
 	public GuildBattleLongTests() : base(("guild_battles/init.json",
-		File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "guild_battles/init.json")).Replace("\"end_at\":\"{now+3600}\"", "\"end_at\":\"{now+5400}\""))) { }
+		GuildBattleTests.EndAt(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "guild_battles/init.json")), "{now+5400}"))) { }
 
 	[Fact]
 	public void HeaderCountdownKeepsTheHours()

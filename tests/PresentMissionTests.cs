@@ -6,6 +6,14 @@ using Object = UnityEngine.Object;
 
 public class PresentMissionTests : PlayerTest
 {
+	// Home's mission list, its story tapped on until the rewards are claimed (home/accept_all_mission_rewards).
+	internal static void OpenMissionList()
+	{
+		LogIn();
+		Run("tap HomeQuestPage OnClickHomeMission", "wait 200", "tap HomeBingoMissionPopup OpenNorlamMission");
+		for (int i = 0; i < 12 && !Requested("home/accept_all_mission_rewards"); i++) Run("tap StoryViewer Tap");
+	}
+
 	// Answers every later request from an empty data folder (`_errors`), as a server refusing it.
 	static void ServerRefuses()
 	{
@@ -51,9 +59,7 @@ public class PresentMissionTests : PlayerTest
 	[Fact]
 	public void MissionListAcceptsRewardsAndShowsCompleted()
 	{
-		LogIn();
-		Run("tap HomeQuestPage OnClickHomeMission", "wait 200", "tap HomeBingoMissionPopup OpenNorlamMission");
-		for (int i = 0; i < 12 && !Requested("home/accept_all_mission_rewards"); i++) Run("tap StoryViewer Tap");
+		PresentMissionTests.OpenMissionList();
 		Assert.True(Requested("home/accept_all_mission_rewards"));
 		Assert.Contains("報酬はプレゼントから受け取れるよ", GamePlayer.Show());
 		Run("tap HomeMissionListPopup OnClickGoDone");
@@ -107,9 +113,7 @@ public class MissionWithoutRewardTests : PlayerTest
 	[Fact]
 	public void MissionWithoutRewardIsListed()
 	{
-		LogIn();
-		Run("tap HomeQuestPage OnClickHomeMission", "wait 200", "tap HomeBingoMissionPopup OpenNorlamMission");
-		for (int i = 0; i < 12 && !Requested("home/accept_all_mission_rewards"); i++) Run("tap StoryViewer Tap");
+		PresentMissionTests.OpenMissionList();
 		Assert.True(Requested("home/accept_all_mission_rewards"));
 		Assert.Contains("missionLabel \"ガチャを1回引こう\"", GamePlayer.Show());
 	}
