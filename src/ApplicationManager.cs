@@ -169,9 +169,7 @@ public class ApplicationManager : WhSingletonMonoBehaviour<ApplicationManager>
             return false;
         }
 
-        // Unlike the waiting version, captureP is read but not passed to the server, yet it is
-        // still subtracted on success.
-        HomeApi.GetItems(exp, gachap, penny, huntCount, slashedEventSlimeCount, rareToken, data =>
+        HomeApi.GetItems(exp, gachap, penny, huntCount, captureP, rareToken, data =>
         {
             var present = data["levelup_reward"].As<Present>();
             if (present != null)
@@ -253,7 +251,7 @@ public class ApplicationManager : WhSingletonMonoBehaviour<ApplicationManager>
 
         // The coroutine ends right after starting the request and does not wait for the reply;
         // callback or onEffor reports the outcome.
-        HomeApi.GetItems(exp, gachap, penny, huntCount, slashedEventSlimeCount, rareToken, data =>
+        HomeApi.GetItems(exp, gachap, penny, huntCount, captureP, rareToken, data =>
         {
             var present = data["levelup_reward"].As<Present>();
             if (present != null)

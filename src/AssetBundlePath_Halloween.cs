@@ -11,8 +11,7 @@ public class AssetBundlePath_Halloween : IAssetBundlePath {
     public enum ResourceType {
         /// <summary>
         /// Member names follow "asset_&lt;Name&gt;_&lt;Type&gt;"; loaders drop the first six
-        /// characters and take the text before the next underscore as the asset name, so a resource
-        /// name must not contain an underscore.
+        /// characters and take the text before the last underscore as the asset name.
         /// </summary>
         asset_EnSlime01_GameObject,//GameObject	EnSlime01
         asset_Jack_splinter_Texture,//Texture	Jack_splinter

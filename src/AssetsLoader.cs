@@ -13,9 +13,9 @@ public class AssetsLoader  {
     public Texture LoadTextureImmidiatlyFromAssetBundle<T>( T value ) {
         System.Type type = value.GetType();
         string enumName = System.Enum.GetName( type, value );
-        // Example: "asset_Jack_blue_Texture" becomes "Jack_blue_Texture" after Substring(6), and
-        // splitting on '_' gives "Jack".
-        string resourceName = enumName.Substring( 6 ).Split( '_' )[ 0 ];
+        // Example: "asset_Jack_blue_Texture" gives "Jack_blue": the text between "asset_" and the
+        // last '_'.
+        string resourceName = enumName.Substring( 6, enumName.LastIndexOf( '_' ) - 6 );
 
         Texture tex = null;
         // Returns null when no asset of that name and type is in the bundle.
@@ -35,7 +35,7 @@ public class AssetsLoader  {
 
         System.Type type = value.GetType();
         string enumName = System.Enum.GetName( type, value );
-        string resourceName = enumName.Substring( 6 ).Split( '_' )[ 0 ];
+        string resourceName = enumName.Substring( 6, enumName.LastIndexOf( '_' ) - 6 );
 
 
         Texture tex = null;
@@ -47,13 +47,13 @@ public class AssetsLoader  {
     }
 
     /// <summary>
-    /// Same name rule as the texture loaders; prefab names like "EnSlime01" have no underscore.
+    /// Same name rule as the texture loaders, e.g. "asset_EnSlime01_GameObject" gives "EnSlime01".
     /// </summary>
     public GameObject LoadGameObjectImmidiatlyFromAssetBundle<T>( T value ) {
         //イミディエイト
         System.Type type = value.GetType();
         string enumName = System.Enum.GetName( type, value );
-        string resourceName = enumName.Substring( 6 ).Split( '_' )[ 0 ];
+        string resourceName = enumName.Substring( 6, enumName.LastIndexOf( '_' ) - 6 );
 
 
         GameObject go = null;
@@ -68,7 +68,7 @@ public class AssetsLoader  {
     private IEnumerator LoadGameObjectAsync<T>( T value ) {
         System.Type type = value.GetType();
         string enumName = System.Enum.GetName( type, value );
-        string resourceName = enumName.Substring( 6 ).Split( '_' )[ 0 ];
+        string resourceName = enumName.Substring( 6, enumName.LastIndexOf( '_' ) - 6 );
 
 
         GameObject go = null;

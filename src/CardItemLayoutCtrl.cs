@@ -206,11 +206,14 @@ public class CardItemLayoutCtrl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Opens the popup with userUnit, which is null when the panel was built from a bare IUnit.
+	/// Opens the popup with userUnit, or with the bare IUnit the panel was built from.
 	/// </summary>
 	public void OnClickShowDetail()
 	{
-		if( showDetail ) PopupManager.Instance.CreateCardDetailPopup(userUnit, 0);
+		if( showDetail ) {
+			if( userUnit != null ) PopupManager.Instance.CreateCardDetailPopup(userUnit, 0);
+			else PopupManager.Instance.CreateCardDetailPopup(unit, 0);
+		}
 	}
 
 	/// <summary>

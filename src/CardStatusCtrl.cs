@@ -142,7 +142,7 @@ public class CardStatusCtrl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Spawns a heart row named by id but never initialises its component, unlike skill rows.
+	/// Spawns a heart row named by id, showing the heart's name and level as skill rows do.
 	/// </summary>
 	void InitHeartStatus(UserBeast userBeast, int layer)
 	{
@@ -151,7 +151,13 @@ public class CardStatusCtrl : MonoBehaviour {
 		{
 			var skillGo = NGUITools.AddChild(skillGrid.gameObject, elmSkillPrefab);
 			skillGo.name = "01_heart" + string.Format("{0:000}", beastHeart.Heart.Id);
+			ChangeLayer(skillGo.transform, layer);
+			var heartCtrl = skillGo.GetComponent<ElmSKillCtrl>();
+			heartCtrl.levelLabel.text = beastHeart.Level.ToString();
+			heartCtrl.nameLabel.text = beastHeart.Heart.Label;
 		}
+
+		skillGrid.Reposition();
 	}
 
 	void InitSkillStatus(UserCard userCard, int layer)

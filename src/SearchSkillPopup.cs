@@ -75,9 +75,9 @@ public class SearchSkillPopup : BasePopup
         {
             this.iSearchSkillPopup = (SearchSkillPopup.ISearchSkillPopup)param["iSearchSkillPopup"];
             this.skillCosts = (int[])param["skillCosts"];
-            // All four keys must be present with boxed ints; a missing key throws on the unboxing.
-            // The category is always set here, so "ALL" shows for it only when param is null.
-            this.selectedSkillKind = new Skill.KIND?((Skill.KIND)((int)param["selectedSkillCategory"]));
+            // All four keys must be present; a missing cost or order throws on the unboxing. A null
+            // category (none chosen yet) shows "ALL".
+            this.selectedSkillKind = (Skill.KIND?)param["selectedSkillCategory"];
             this.selectedSkillCost = (int)param["selectedSkillCost"];
             this.selectedSkillOrder = (SKILL_ORDER)((int)param["selectedSkillOrder"]);
         }

@@ -176,7 +176,7 @@ public class SelectFromSkillPage : BasePage, SearchHeartPopup.ISearchHeartPopup,
 
 	private void UpdateTable()
 	{
-		// Sorting reorders the list only; the default order leaves it as built.
+		// The default order leaves the list as built.
 		switch (this.selectedSkillOrder)
 		{
 		case SearchSkillPopup.SKILL_ORDER.HIGH_SKILL_COST:
@@ -216,10 +216,10 @@ public class SelectFromSkillPage : BasePage, SearchHeartPopup.ISearchHeartPopup,
 		foreach (ListItemSkillCtrl skill in this.PageData.ListItemSkills)
 		{
 			// Rows are renamed 1, 2, 3 in sorted order so the table lays them out by the new
-			// order.
+			// order; only those of the chosen category and cost (cost 0: any) are shown.
 			skill.gameObject.name = num + string.Empty;
 			num++;
-			skill.gameObject.SetActive(true);
+			skill.gameObject.SetActive((!this.selectedSkillCategory.HasValue || skill.Skill.KindEnum == this.selectedSkillCategory.Value) && (this.selectedSkillCost == 0 || skill.Skill.Cost == this.selectedSkillCost));
 		}
 
 		this.PageData.table.Reposition();

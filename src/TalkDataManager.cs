@@ -44,7 +44,7 @@ public class TalkDataManager : WhSingletonMonoBehaviour<TalkDataManager>
 			} else if (data ["messages"] != null) {
 				List<GuildMessage> newMessages = data ["messages"].As<List<GuildMessage>>();
 				foreach (GuildMessage newMessage in newMessages) {
-					if (newMessage.Id > Messages[0].Id) {
+					if (Messages.Count == 0 || newMessage.Id > Messages[0].Id) {
 						Messages.Insert (0, newMessage);
 					}
 				}

@@ -655,10 +655,10 @@ public class WhAssetBundleManager2 : WhSingletonMonoBehaviour<WhAssetBundleManag
 			return null;
 		}
 		
-		url = url + "android" + urlAdd;
+		url = url + DeviceType + urlAdd;
 		
 		//リリース時のみバージョンフォルダを参照する
-		if(_UrlType != UrlType.EditorDebug) url += _AndroidVersionName;
+		if(_UrlType != UrlType.EditorDebug) url += DeviceType == "ios" ? _iPhoneVersionName : DeviceType == "webplayer" ? _WebPlayerVersionName : _AndroidVersionName;
 		
 		//OS差分はフォルダ名で対応
 		url = url + "/" + assetName;

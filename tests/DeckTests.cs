@@ -169,3 +169,26 @@ public class DeckRemoveAndHeartTests : PlayerTest
 		Assert.Equal(new[] { "05_heart_001", "05_heart_002" }, GameObject.Find("UserDeckSkill_0").GetComponentsInChildren<ListItemHeartCtrl>().Select(c => c.name).OrderBy(n => n));
 	}
 }
+
+// Card 4 also holds skill 2, of cost 5: the skill list has a row of cost 3 (skill 3) and one of cost 5.
+public class DeckSkillSearchTests : PlayerTest
+{
+	public DeckSkillSearchTests() : base(("init/reload.json", With("init/reload.json", d =>
+	{
+		JsonNode r = d["_reloads"];
+		r["user_card_skills"].AsArray().Add(JsonNode.Parse("[7,1,false,1,4,2]"));
+		r["card_skills"].AsArray().Add(JsonNode.Parse("[6,4,2]"));
+		r["skills"][2][12] = 5;
+	}))) { }
+
+	[Fact]
+	public void SkillSearchShowsOnlyTheChosenCost()
+	{
+		DeckTests.OpenDeck();
+		Run("tap UserDeckCardCtrl OpenSelectFromSkill", "tap SelectFromSkillPage OnSearchSkillButtonClicked", "tap SearchSkillPopup OnSkillCostClicked",
+			"tap PickerPopup ButtonPush 2", "tap SearchSkillPopup OnSearchClicked");
+		var rows = Object.FindObjectOfType<SelectFromSkillPage>().PageData.ListItemSkills;
+		Assert.Equal(2, rows.Count);
+		Assert.Equal(new[] { "アクアショット" }, rows.Where(c => c.gameObject.activeSelf).Select(c => c.Skill.Label));
+	}
+}

@@ -125,6 +125,21 @@ public class GuildTests : PlayerTest
 		Assert.Equal(new[] { 2, 1 }, talk.Messages.Select(m => m.Id));
 	}
 
+	// A battle whose talk is still empty takes the first message polled
+	[Fact]
+	public void TalkPollFillsAnEmptyTalk()
+	{
+		Restart(DataWith(new[] { ("guild_battles/init.json", With("guild_battles/init.json", d => d["guild_battle"]["messages"] = new System.Text.Json.Nodes.JsonArray())) }));
+		LogIn();
+		var talk = new GameObject("TalkDataManager").AddComponent<TalkDataManager>();
+		GamePlayer.Settle();
+		talk.enableSubscribe = true;
+		GuildBattleTests.PubSubAnswered();
+		talk.enableSubscribe = false;
+		GamePlayer.Settle();
+		Assert.Equal(new[] { 2 }, talk.Messages.Select(m => m.Id));
+	}
+
 	[Fact]
 	public void PreparePageShowsMatchScheduleAndHistory()
 	{

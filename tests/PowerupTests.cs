@@ -171,6 +171,10 @@ public class PowerupTests : PlayerTest
 		string shown = GamePlayer.Show();
 		Assert.Contains("currentCountLabel \"4\"", shown);
 		Assert.True(Object.FindObjectsOfType<DictionaryUnitItemCtrl>().Length > 4);
+		// a met orb's detail, and from its card the detail once more
+		Run("tap DictionaryUnitItemCtrl@000_Unit ShowDetailPopup", "tap CardItemLayoutCtrl OnClickShowDetail");
+		Assert.Equal(2, Object.FindObjectsOfType<CardDetailPopup>().Count(p => p.GetComponentInChildren<CardItemLayoutCtrl>() != null));
+		Run("tap CardDetailPopup OnClickClose", "tap CardDetailPopup OnClickClose");
 		// a sort decided in the popup lists the met orbs that pass it: rarity N (orb 1) off leaves orbs 2..4
 		Run("tap DictionaryCardPage OnClickSort", "click cardRarityLayout/N", "tap SortPopup OnClickDecide");
 		Assert.Null(Shown());

@@ -1,4 +1,4 @@
-// The rules the game rests on: the reply checks of the network layer, model loading, coroutines, history, the slime tamper check.
+// The rules the game rests on: the reply checks of the network layer, model loading, bundle asset names, coroutines, history, the slime tamper check.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -68,6 +68,14 @@ public class RuleTests : PlayerTest
 		EngineLoop.Step(3);
 		Assert.Equal(42, ok.Value);
 		Assert.Throws<InvalidOperationException>(() => bad.Value);
+	}
+
+	[Fact]
+	public void BundleAssetNameIsBetweenThePrefixAndTheTypeSuffix()
+	{
+		var loader = new AssetsLoader { m_AssetBundle = new AssetBundle() };
+		Assert.Equal("Jack_splinter_blue", loader.LoadTextureImmidiatlyFromAssetBundle(AssetBundlePath_Halloween.ResourceType.asset_Jack_splinter_blue_Texture).name);
+		Assert.Equal("EnSlime01", loader.LoadGameObjectImmidiatlyFromAssetBundle(AssetBundlePath_Halloween.ResourceType.asset_EnSlime01_GameObject).name);
 	}
 
 	[Fact]

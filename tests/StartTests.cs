@@ -19,13 +19,15 @@ public class StartTests : PlayerTest
 	{
 		LogIn();
 		Setting.Home.SavedExp = 30;
+		Setting.Home.SavedCaptureP = 7;
 		int from = GamePlayer.Server.Log.Count;
 		EngineLoop.Pause(true);
 		EngineLoop.Pause(false);
 		GamePlayer.Settle();
-		Assert.True(Requested("home/get_items", from));
+		Assert.Contains(Requests(from), l => l.Contains("/home/get_items exp=30&") && l.Contains("&capture_p=7&"));
 		Assert.False(Requested("init/resume", from));
 		Assert.Equal(0, Setting.Home.SavedExp);
+		Assert.Equal(0, Setting.Home.SavedCaptureP);
 
 		from = GamePlayer.Server.Log.Count;
 		EngineLoop.Pause(true);
