@@ -118,26 +118,17 @@ public class GuildTests : PlayerTest
 		var talk = new GameObject("TalkDataManager").AddComponent<TalkDataManager>();
 		GamePlayer.Settle();
 		Assert.Equal(new[] { 1 }, talk.Messages.Select(m => m.Id));
-		talk.enableSubscribe = true;
-		GuildBattleTests.PubSubAnswered();
-		talk.enableSubscribe = false;
-		GamePlayer.Settle();
+		PollTalk(talk);
 		Assert.Equal(new[] { 2, 1 }, talk.Messages.Select(m => m.Id));
 	}
 
-	// A battle whose talk is still empty takes the first message polled
-	[Fact]
-	public void TalkPollFillsAnEmptyTalk()
+	// One PubSub poll of the battle talk, answered by the sample's message 2
+	internal static void PollTalk(TalkDataManager talk)
 	{
-		Restart(DataWith(new[] { ("guild_battles/init.json", With("guild_battles/init.json", d => d["guild_battle"]["messages"] = new System.Text.Json.Nodes.JsonArray())) }));
-		LogIn();
-		var talk = new GameObject("TalkDataManager").AddComponent<TalkDataManager>();
-		GamePlayer.Settle();
 		talk.enableSubscribe = true;
 		GuildBattleTests.PubSubAnswered();
 		talk.enableSubscribe = false;
 		GamePlayer.Settle();
-		Assert.Equal(new[] { 2 }, talk.Messages.Select(m => m.Id));
 	}
 
 	[Fact]
@@ -235,5 +226,21 @@ public class GuildSoloTests : PlayerTest
 		Assert.NotNull(Object.FindObjectOfType<GuildPage>());
 		Assert.Contains("guildNameLabel [UIButton] \"よそのギルド\"", GamePlayer.Show());
 		Assert.Equal(5, User.Me.GuildUser.GuildId);
+	}
+}
+
+// A battle whose talk is still empty
+public class GuildEmptyTalkTests : PlayerTest
+{
+	public GuildEmptyTalkTests() : base(("guild_battles/init.json", With("guild_battles/init.json", d => d["guild_battle"]["messages"] = new System.Text.Json.Nodes.JsonArray()))) { }
+
+	[Fact]
+	public void TalkPollFillsAnEmptyTalk()
+	{
+		LogIn();
+		var talk = new GameObject("TalkDataManager").AddComponent<TalkDataManager>();
+		GamePlayer.Settle();
+		GuildTests.PollTalk(talk);
+		Assert.Equal(new[] { 2 }, talk.Messages.Select(m => m.Id));
 	}
 }
